@@ -1,0 +1,57 @@
+using UnityEngine;
+using UnityEngine.UI;
+using CardGameFramework;
+
+public class AppRating : MonoBehaviour
+{
+    public Button YesButton;
+    public Button NoButton;
+    public Button LaterButton;
+
+    /// <summary>
+    /// 1 means rated, -1 means declined and 0 means not asked; IsAppRated treats both nonzero
+    /// values as rated.
+    /// </summary>
+    static string appRatingKey = "appRating";
+    public static bool IsAppRated
+    {
+        get
+        {
+            return PlayerPrefs.GetInt(appRatingKey, 0) != 0;
+        }
+    }
+
+    /// <summary>
+    /// Listeners are added each time the object is enabled and never removed, so every re-enable
+    /// adds another call per click.
+    /// </summary>
+    void OnEnable()
+    {
+        YesButton.onClick.AddListener(OnPressYesButton);
+        NoButton.onClick.AddListener(OnPressNoButton);
+        LaterButton.onClick.AddListener(OnPressLaterButton);
+    }
+
+    void OnPressYesButton()
+    {
+        PlayerPrefs.SetInt(appRatingKey, 1);
+        Application.OpenURL(Constants.storeURL);
+        UIManager.Instance.ChangeState(UIState.GAME_WIN);
+    }
+
+    void OnPressNoButton()
+    {
+        PlayerPrefs.SetInt(appRatingKey, -1);
+        UIManager.Instance.ChangeState(UIState.GAME_WIN);
+    }
+
+    /// <summary>
+    /// Later clears the win counter without saving a choice, so the prompt can come back after more
+    /// wins.
+    /// </summary>
+    void OnPressLaterButton()
+    {        
+        CardGamelogic.gameWinCount = 0;
+        UIManager.Instance.ChangeState(UIState.GAME_WIN);
+    }
+}

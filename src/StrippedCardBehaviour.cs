@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Empty type with no members.
+/// </summary>
+public class StrippedCardBehaviour {
+
+
+}
