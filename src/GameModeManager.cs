@@ -5,7 +5,7 @@ using UnityEngine;
 /// with NewGame first.
 /// </summary>
 public class GameModeManager : MonoBehaviour {
-	public enum GameMode {Strategy, Classic, Tutorial};
+	public enum GameMode {Strategy, Classic, Tutorial, Undo, RANDOM};
 	
 	public GameObject StrategyGameplayController;
 	public GameObject ClassicGameplayController;
