@@ -30,7 +30,7 @@ public class ChangeUIAnimationOnOrientationChange : MonoBehaviour {
         // unchanged.
         if (newOrientation == ScreenOrientation.LandscapeLeft)
         {
-            if (CardGameFramework.CardGameLayout.IsTablet)
+            if (CardGameLayout.IsTablet)
             {
                 // Setting a trigger while already in the target state would leave it pending and
                 // replay the transition later, so the trigger is skipped here.

@@ -16,7 +16,7 @@ namespace CardGameFramework
         /// GameMode is stored in the save data as given. The Pyramid save adds CardsOnPile but no
         /// deck or foundations.
         /// </summary>
-        public static string ConvertPyramidDataToJSON(ClassicSolitaireLogic cardlogic, int GameMode)
+        public static string ConvertPyramidDataToJSON(CardGamelogic cardlogic, int GameMode)
         {
             PyramidCardGameData savedData = new PyramidCardGameData(GameMode);
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace CardGameFramework {
     /// <summary>
@@ -127,10 +128,10 @@ namespace CardGameFramework {
         string GetCardJson(CardGamelogic gameLogic) {
             string json = string.Empty;
 
-            // Direct cast: a game logic that is not ClassicSolitaireLogic throws here.
-            ClassicSolitaireLogic csLogic = (ClassicSolitaireLogic)gameLogic;
+            // A game logic that is not ClassicSolitaireLogic is a pyramid game, saved with its mode.
+            ClassicSolitaireLogic csLogic = gameLogic as ClassicSolitaireLogic;
 
-            json = CardJson.ConvertClassicDataToJSON(csLogic);
+            json = csLogic != null ? CardJson.ConvertClassicDataToJSON(csLogic) : CardJson.ConvertPyramidDataToJSON(gameLogic, (int)GameModeManager.currentGameMode);
             return json;
         }
 
@@ -138,6 +139,9 @@ namespace CardGameFramework {
             Utilities.DebugLog("Get json data for Classic Solitaire");
 
             ClassicSolitaireLogic.savedData = JsonConvert.DeserializeObject<ClassicSolitaireGameData>(json);
+            // Only a pyramid save holds its game mode; any other save is a Classic game.
+            PyramidLogic.pyramidCardData = JsonConvert.DeserializeObject<PyramidCardGameData>(json);
+            GameModeManager.currentGameMode = JObject.Parse(json)["GameMode"] != null ? (GameModeManager.GameMode)PyramidLogic.pyramidCardData.GameMode : GameModeManager.GameMode.Classic;
 
             m_CardGameData = ClassicSolitaireLogic.savedData.cardGameData;
 

@@ -1,0 +1,41 @@
+// Stand-in for the engine's Input, KeyCode and Gyroscope: the pointer, keys and gyro that player/ sets from typed commands.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		Return = 13, Escape = 27, Space = 32,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+	}
+
+	public class Gyroscope
+	{
+		public bool enabled { get; set; }
+		public Vector3 rotationRateUnbiased { get; set; }
+	}
+
+	public static class Input
+	{
+		static readonly bool[] s_MouseButtons = new bool[3];
+		static readonly Dictionary<KeyCode, int> s_KeyDownFrame = new Dictionary<KeyCode, int>();
+
+		public static Vector3 mousePosition { get; set; }
+		public static int touchCount { get; set; }
+		public static Gyroscope gyro { get; } = new Gyroscope();
+
+		public static bool GetMouseButton(int button) { return s_MouseButtons[button]; }
+		public static void SetMouseButton(int button, bool down) { s_MouseButtons[button] = down; }
+
+		/// <summary>
+		/// True during the frame after PressKey.
+		/// </summary>
+		public static bool GetKeyDown(KeyCode key)
+		{
+			int frame;
+			return s_KeyDownFrame.TryGetValue(key, out frame) && frame == Time.frameCount;
+		}
+
+		public static void PressKey(KeyCode key) { s_KeyDownFrame[key] = Time.frameCount + 1; }
+	}
+}
