@@ -148,8 +148,8 @@ public static class UIPrefabs {
 	}
 
 	/// <summary>
-	/// HasSaveData 1 (no save) leads to GoToTutorialOnExit, 0 (a saved game) straight to GAME. It starts at -1 so
-	/// that neither is taken before LoadingImageBehaviour sets it.
+	/// The loading clip plays for two seconds; then HasSaveData 1 (no save) leads to GoToTutorialOnExit and 0 (a
+	/// saved game) straight to GAME. The info screen shows over this clip as well.
 	/// </summary>
 	static GameObject LoadingImage () {
 		GameObject panel = Panel ("LoadingImage");
@@ -158,8 +158,11 @@ public static class UIPrefabs {
 		typeof (TransitionScreenManager).GetField ("spriteImages", BindingFlags.NonPublic | BindingFlags.Instance)
 			.SetValue (transition, new List<Sprite> { Blank (), Blank () });
 		panel.AddComponent<LoadingImageBehaviour> ();
-		Animate (panel, On ("HasSaveData=1", new GoToTutorialOnExit ()), On ("HasSaveData=0", Go (UIState.GAME)))
-			.SetInteger ("HasSaveData", -1);
+		panel.AddComponent<Animator> ().runtimeAnimatorController = new RuntimeAnimatorController ()
+			.State ("Loading", new ClipEnd { seconds = 2f }).State ("Loaded").State ("NoSave", new GoToTutorialOnExit ())
+			.State ("Saved", Go (UIState.GAME)).State ("Done").Transition ("Loading", "Loaded", "ClipEnd")
+			.Transition ("Loaded", "NoSave", "HasSaveData", 1).Transition ("Loaded", "Saved", "HasSaveData", 0)
+			.Transition ("NoSave", "Done").Transition ("Saved", "Done");
 		return panel;
 	}
 
@@ -359,6 +362,18 @@ public static class UIPrefabs {
 		Panel ("Image", image).AddComponent<Image> ();
 		image.SetActive (false);
 		return panel;
+	}
+}
+
+/// <summary>
+/// Stands for the length of a state's clip: once it has played for that long, it sets the trigger ClipEnd.
+/// </summary>
+public class ClipEnd : StateMachineBehaviour {
+	public float seconds;
+
+	public override void OnStateUpdate (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
+		if (stateInfo.normalizedTime * stateInfo.length >= seconds)
+			animator.SetTrigger ("ClipEnd");
 	}
 }
 
