@@ -69,16 +69,16 @@ public static class Program {
 	}
 
 	/// <summary>
-	/// A scene object by name, active ones first; "(Clone)" may be left off.
+	/// A scene object by name, active ones first (only those unless anyState); "(Clone)" may be left off.
 	/// </summary>
-	static GameObject Find (string name) {
+	static GameObject Find (string name, bool anyState = false) {
 		GameObject inactive = null;
 		foreach (GameObject go in Engine.SceneObjects) {
 			if (go == null || Name (go) != name && go.name != name)
 				continue;
 			if (go.activeInHierarchy)
 				return go;
-			if (inactive == null)
+			if (inactive == null && anyState)
 				inactive = go;
 		}
 		if (inactive == null)
@@ -131,7 +131,7 @@ public static class Program {
 
 	static void Drag (string name, string targetName) {
 		GameObject go = Find (name);
-		GameObject target = Find (targetName);
+		GameObject target = Find (targetName, true);
 		if (go == null || target == null)
 			return;
 		Vector3 from = ScreenPosition (go);
@@ -207,7 +207,7 @@ public static class Program {
 	/// </summary>
 	static string Label (GameObject button) {
 		foreach (Transform t in button.GetComponentsInChildren<Transform> ()) {
-			string text = t.gameObject.activeInHierarchy ? TextOf (t.gameObject) : null;
+			string text = TextOf (t.gameObject);
 			if (!string.IsNullOrEmpty (text))
 				return " " + text;
 		}

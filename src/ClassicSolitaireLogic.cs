@@ -70,6 +70,7 @@ public class ClassicSolitaireLogic : CardGamelogic {
 		}
 		AssignEmptySlotForKings();
 		OnFinishDealCardsEvent(this);
+		CheckGameState();
 	}
 
 	/// <summary>

@@ -37,7 +37,11 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; } = new byte[0];
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public override bool keepWaiting { get { return !isDone; } }
+		/// <summary>
+		/// Game time here runs far faster than the clock, so a coroutine that yields the download
+		/// waits for it within the frame, as a frame of the engine would see a local server answer.
+		/// </summary>
+		public override bool keepWaiting { get { m_Task.Wait(); return !isDone; } }
 
 		/// <summary>
 		/// Gives the texture the size of the downloaded PNG.
