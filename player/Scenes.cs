@@ -78,7 +78,9 @@ public static class Scenes {
 		Canvas ("Canvas-Tutorial").AddComponent<TutorialUIManager> ();
 		Canvas ("Canvas-Prompt").AddComponent<UIPromptController> ();
 		// The ad window opens and closes through its animator's Interstitial and Video bools.
-		Canvas ("Canvas-Ads").AddComponent<Animator> ().gameObject.AddComponent<AdManager> ();
+		GameObject ads = Canvas ("Canvas-Ads");
+		ads.AddComponent<Animator> ();
+		ads.AddComponent<AdManager> ();
 	}
 
 	static T Manager<T> () where T : Component {

@@ -253,7 +253,7 @@ public class ClassicSolitaireLogic : CardGamelogic {
 	}
 
 	CardBehaviour FindTableTarget(CardBehaviour card) {
-		return AvailableCards.Find(c => c.childCard == null && IsValidMove(card.GetCard(), c.GetCard()));
+		return AvailableCards.Find(c => c.childCard == null && c.Interactable && IsValidMove(card.GetCard(), c.GetCard()));
 	}
 
 	/// <summary>

@@ -37,8 +37,8 @@ public class LocalNotificationController : MonoBehaviour {
 	} 
 	
 	/// <summary>
-	/// The five-second wait comes before the message is picked and the events are subscribed, so UI
-	/// state changes during that time are not seen.
+	/// The five-second wait lets the server's texts arrive before the message is picked; a HOME
+	/// reached during the wait is taken up once it ends.
 	/// </summary>
 	IEnumerator Start () { 
 		yield return new WaitForSeconds (5f);
@@ -52,6 +52,7 @@ public class LocalNotificationController : MonoBehaviour {
 		GameSettings.OnNotificationSettingChange += GameSettings_OnNotificationSettingChange;
 
 		UIManager.OnChangeUIStateEvent += UIManager_OnChangeUIStateEvent;
+		UIManager_OnChangeUIStateEvent (UIManager.Instance.currentState);
 	}
 
 	/// <summary>

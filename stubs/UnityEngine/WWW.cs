@@ -18,6 +18,8 @@ namespace UnityEngine
 			{
 				try
 				{
+					if (Application.internetReachability == NetworkReachability.NotReachable)
+						throw new HttpRequestException("no internet connection");
 					using (HttpResponseMessage response = await s_Client.GetAsync(url))
 					{
 						bytes = await response.Content.ReadAsByteArrayAsync();
