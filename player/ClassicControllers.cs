@@ -31,7 +31,10 @@ public static class ClassicControllers {
 		// Spaces for the scene's camera, whose screen is 10 units high; a card is 1 unit at scale 1.
 		layout.Phone_Portrait_horizontalSpace = 0.75f;
 		layout.Phone_Portrait_verticalSpace = 0.3f;
-		layout.Phone_Landscape_horizontalSpace = 0.75f;
+		// In landscape the table sits between the foundations and the deck (and its drawn cards), so its columns stand
+		// closer, and left-handed the table moves right, off the deck's fan.
+		layout.Phone_Landscape_horizontalSpace = 0.55f;
+		layout.adjustForLeftHandLayout = 0.55f;
 		layout.Phone_Landscape_verticalSpace = 0.4f;
 		layout.Phone_Landscape_CardScaleMultiply = 0.72f;
 		layout.Phone_Offset_Vertical_For_Foundation = 1.2f;

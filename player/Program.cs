@@ -189,6 +189,11 @@ public static class Program {
 				faceDown ? "##" : Name (go), v.x, v.y, card.Interactable ? " *" : ""));
 		}
 
+		// The largest shift of a card part (CardParallax) that a tilt has made.
+		CardParallax[] parts = active.SelectMany (go => go.GetComponents<CardParallax> ()).ToArray ();
+		if (parts.Length > 0)
+			Console.WriteLine (string.Format (Inv, "tilt {0:0.0000}", parts.Max (p => Mathf.Abs (p.transform.localPosition.x))));
+
 		CardGamelogic logic = UnityEngine.Object.FindObjectOfType<CardGamelogic> ();
 		if (logic != null)
 			Console.WriteLine ("deck " + logic.CardsOnDeck.Count + " drawn " + logic.DrawnCards.Count

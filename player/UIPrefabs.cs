@@ -16,7 +16,7 @@ public static class UIPrefabs {
 		Engine.RegisterPrefab ("Panel-Home Screen", HomeScreen);
 		Engine.RegisterPrefab ("DrawCardOptions", () => DrawOptions ("DrawCardOptions", UIState.SHOW_AD_BEFORE_GAME_SCREEN, false));
 		Engine.RegisterPrefab ("DrawCardOptionsLeaderBoard", () => DrawOptions ("DrawCardOptionsLeaderBoard", UIState.LEADERBOARD, true));
-		Engine.RegisterPrefab ("Panel-Game Win", () => GameOver ("Panel-Game Win", "You won!"));
+		Engine.RegisterPrefab ("Panel-Game Win", () => WinCard (GameOver ("Panel-Game Win", "You won!")));
 		Engine.RegisterPrefab ("Panel-Game Lose", () => GameOver ("Panel-Game Lose", "No more moves"));
 		Engine.RegisterPrefab ("Panel-Info", Info);
 		Engine.RegisterPrefab ("Panel-Home Menu Overlay", MenuOverlay);
@@ -229,6 +229,22 @@ public static class UIPrefabs {
 	}
 
 	/// <summary>
+	/// The win panel's card that flies onto the pile trailing gold particles until it has landed; its clip's event
+	/// at landing plays its sound.
+	/// </summary>
+	static GameObject WinCard (GameObject panel) {
+		GameObject card = Panel ("WinCard", panel);
+		card.AddComponent<TriggerSoundOnMove> ();
+		TriggerParticleOnMove trail = card.AddComponent<TriggerParticleOnMove> ();
+		trail.StateName = "Landed";
+		trail.animator = card.AddComponent<Animator> ();
+		trail.animator.runtimeAnimatorController = new RuntimeAnimatorController ()
+			.State ("Fly", new ClipEnd { seconds = 1f, move = new Vector3 (0f, -1000f, 0f), clipEvent = "PlaySound" })
+			.State ("Landed").Transition ("Fly", "Landed", "ClipEnd");
+		return panel;
+	}
+
+	/// <summary>
 	/// A panel whose close button runs its exit animation (UIPanel) and then returns home.
 	/// </summary>
 	static GameObject Closable (string name, string title) {
@@ -366,14 +382,23 @@ public static class UIPrefabs {
 }
 
 /// <summary>
-/// Stands for the length of a state's clip: once it has played for that long, it sets the trigger ClipEnd.
+/// Stands for a state's clip: it moves the object by move over its length; once it has played for that long, it
+/// sets the trigger ClipEnd, and leaving the state sends the clip's event (a message named clipEvent).
 /// </summary>
 public class ClipEnd : StateMachineBehaviour {
 	public float seconds;
+	public Vector3 move;
+	public string clipEvent;
 
 	public override void OnStateUpdate (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
+		animator.transform.position += move * (Time.deltaTime / seconds);
 		if (stateInfo.normalizedTime * stateInfo.length >= seconds)
 			animator.SetTrigger ("ClipEnd");
+	}
+
+	public override void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
+		if (clipEvent != null)
+			animator.SendMessage (clipEvent);
 	}
 }
 

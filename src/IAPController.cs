@@ -24,7 +24,6 @@ public class IAPController : MonoBehaviour {
 	}
 
 	void BuyRemoveAds () {
-		Utilities.DebugLog ("Buy " + RemoveAdsProductID);
 		NPBinding.Billing.BuyProduct (RemoveAdsProductID);
 	}
 

@@ -28,8 +28,8 @@ namespace CardGameFramework
             SaveUndoMoves(ref savedData.cardGameData);
             SaveStats(ref savedData.cardGameData);
 
-            //Convert
-            return JsonConvert.SerializeObject(savedData, Formatting.Indented);
+            //Convert; the moves' Vector3 offsets refer to themselves through 'normalized', which is skipped
+            return JsonConvert.SerializeObject(savedData, Formatting.Indented, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
 
         }
 

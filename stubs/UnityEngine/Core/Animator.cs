@@ -102,7 +102,9 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { m_Name = m_State == null ? null : m_State.Name, m_EnterTime = m_EnterTime };
+			// Before its first frame an animator is already in its entry state, as the engine's is from OnEnable.
+			RuntimeAnimatorController.StateDef s = m_State ?? (m_Controller == null || m_Controller.m_States.Count == 0 ? null : m_Controller.m_States[0]);
+			return new AnimatorStateInfo { m_Name = s == null ? null : s.Name, m_EnterTime = m_EnterTime };
 		}
 
 		public void Play(string stateName) { Play(stateName, 0); }

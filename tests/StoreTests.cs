@@ -1,0 +1,113 @@
+using CardGameFramework;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using VoxelBusters.NativePlugins;
+using Xunit;
+
+/// <summary>
+/// Job 19: purchases; job 20: best score and boards; job 21: the native ad.
+/// </summary>
+public class StoreTests
+{
+	static PlayerRun AtHome()
+	{
+		var p = new PlayerRun();
+		File.WriteAllText(Path.Combine(p.DataDir, "PlayerPrefs.json"), "{\"Ints\":{\"TutorialComplete\":1}}");
+		return p;
+	}
+
+	static string Show(string output, int n)
+	{
+		string part = output.Split("> show\n")[n];
+		int end = part.IndexOf("\n> ");
+		return end < 0 ? part : part.Substring(0, end);
+	}
+
+	[Fact]
+	public void UnpaidRemoveAdsLeavesAdsOnAndRestoreFindsNone()
+	{
+		var p = AtHome();
+		string output = p.Run("wait 4", "click Button-RemoveAds", "click Button-Settings", "click Button-Restore", "show",
+			"click Button-OK", "click Button-Close", "click Button-Strategy", "wait 2", "quit");
+		Assert.Contains("text Message There were no purchases made on this account", Show(output, 1));
+		Assert.Contains("button Button-RemoveAds", Show(output, 1));
+		int failed = p.Log.IndexOf("[billing] remove_ads FAILED");
+		Assert.True(failed >= 0 && p.Log.IndexOf("[ad] interstitial") > failed, p.Log);
+	}
+
+	[Fact]
+	public void WithoutInternetRemoveAdsAndRestoreSaySo()
+	{
+		var p = AtHome();
+		p.Env["SOLITAIRE_OFFLINE"] = "1";
+		string output = p.Run("wait 4", "click Button-RemoveAds", "show", "click Button-Settings", "click Button-Restore", "show", "quit");
+		Assert.Contains("text Text-NoInternet Please enable your internet connection", Show(output, 1));
+		Assert.DoesNotContain("[billing] remove_ads", p.Log);
+		Assert.Contains("text Message Please Enable Internet Connection!", Show(output, 2));
+	}
+
+	[Fact]
+	public void BestScoreSignsInAndBoardsKeepTheirDrawOption()
+	{
+		var p = AtHome();
+		string output = p.Run("wait 4", "click Button-BestScore", "show", "click Button-Close", "wait 1",
+			"click Button-Boards", "click Button-Draw3", "show", "quit");
+		Assert.Contains("Local user authentication finished.", p.Log);
+		Assert.Contains("text Title Best score", Show(output, 1));
+		Assert.Contains("state UIManager LEADERBOARD", Show(output, 2));
+		Assert.Contains("text Title Leaderboard, draw 3", Show(output, 2));
+	}
+
+	[Fact]
+	public void NativeAdFillsTheMenuOverlay()
+	{
+		var p = AtHome();
+		string output = p.Run("wait 4", "click Button-Strategy", "wait 2", "click Button-Menu", "show", "quit");
+		Assert.Contains("text Title Stand-in ad", Show(output, 1));
+		Assert.Contains("text SocialContext Blank placeholder", Show(output, 1));
+		Assert.Contains("button Button-AdAction Learn more", Show(output, 1));
+	}
+}
+
+[CollectionDefinition("Billing pays", DisableParallelization = true)]
+public class BillingPaysCollection { }
+
+/// <summary>
+/// Job 19 when the store takes payment: only a test's own call makes the billing stand-in pay, so this runs
+/// in-process with the few objects a purchase goes through.
+/// </summary>
+[Collection("Billing pays")]
+public class StorePaysTests
+{
+	[Fact]
+	public void PaidRemoveAdsRemovesAdsAndMakesUndosUnlimited()
+	{
+		Environment.SetEnvironmentVariable("SOLITAIRE_DATA", Path.Combine(Path.GetTempPath(), "rem-pay-" + Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable("XP_OUT_URL", "http://127.0.0.1:9/none");
+		new GameObject("ServerDataController").AddComponent<ServerDataController>();
+		new GameObject("AdController").AddComponent<AdController>();
+		new GameObject("IAPController").AddComponent<IAPController>();
+		var undoObject = new GameObject("UndoController");
+		undoObject.SetActive(false);
+		var undo = undoObject.AddComponent<UndoController>();
+		var badge = new GameObject("Badge");
+		var count = new GameObject("Text-Count");
+		count.transform.SetParent(badge.transform);
+		undo.UndoButtons = new Button[0];
+		undo.UndoCountText = new[] { count.AddComponent<TextMeshProUGUI>() };
+		undoObject.SetActive(true);
+		var removeAds = new GameObject("Button-RemoveAds").AddComponent<OnClickRemoveAds>();
+
+		Assert.True(AdController.ShowAd);
+		Billing.StandInPays = true;
+		try { removeAds.OnPointerClick(null); }
+		finally { Billing.StandInPays = false; }
+
+		Assert.False(AdController.ShowAd);
+		Assert.False(removeAds.gameObject.activeSelf);
+		Assert.False(badge.activeSelf);
+		CardGamelogic.UndoCount = 0;
+		Assert.Equal(CardGamelogic.UNDO_COUNT, CardGamelogic.UndoCount);
+	}
+}
