@@ -91,7 +91,7 @@ public static class GameScreenPrefabs {
 		Label (outOfMovePanel.OutOfMoveUI, "Text-OutOfMoves", "No more moves!");
 		outOfMovePanel.OkButton = NewButton (outOfMovePanel.OutOfMoveUI, "Button-OutOfMovesOK", "OK");
 
-		Rect ("WinOnTap", screen).AddComponent<WinOnTap> ();
+		Rect ("WinOnTap", screen).AddComponent<WinOnTap> ().gameObject.AddComponent<BoxCollider> ();
 		return screen;
 	}
 

@@ -116,9 +116,19 @@ public static class Program {
 		return Camera.main.WorldToScreenPoint (go.transform.position);
 	}
 
+	/// <summary>
+	/// The engine sends mouse messages only to an object whose collider is on.
+	/// </summary>
+	static bool UnderPointer (GameObject go) {
+		Collider collider = go == null ? null : go.GetComponent<Collider> ();
+		if (go != null && (collider == null || !collider.enabled))
+			Console.WriteLine ("no collider on " + Name (go));
+		return collider != null && collider.enabled;
+	}
+
 	static void Tap (string name) {
 		GameObject go = Find (name);
-		if (go == null)
+		if (!UnderPointer (go))
 			return;
 		Input.mousePosition = ScreenPosition (go);
 		Input.SetMouseButton (0, true);
@@ -132,7 +142,7 @@ public static class Program {
 	static void Drag (string name, string targetName) {
 		GameObject go = Find (name);
 		GameObject target = Find (targetName, true);
-		if (go == null || target == null)
+		if (!UnderPointer (go) || target == null)
 			return;
 		Vector3 from = ScreenPosition (go);
 		Vector3 to = ScreenPosition (target);
