@@ -18,7 +18,7 @@ public static class TutorialPrefabs {
 		("ClassicTutorial-Play", "Now play on your own", UIState.TUTORIAL_IDLE),
 		("ClassicTutorial-Draw", "Tap the deck to draw a card", UIState.NONE),
 		("ClassicTutorial-10", "Move the drawn 10 onto the table", UIState.NONE),
-		("ClassicTutorial-End", "Well done! Finish the game", UIState.TUTORIAL_IDLE),
+		("ClassicTutorial-End", "Well done! You know how to play", UIState.GAME_WIN_TUTORIAL),
 		("Tutorial-Match-2-Cards", "Pick two cards that add up to 13", UIState.NONE),
 		("Tutorial-Select-King", "A king is 13 on its own: tap it", UIState.NONE),
 		("Tutorial-Draw-Card", "Tap the deck to draw a card", UIState.NONE),
@@ -69,7 +69,8 @@ public static class TutorialPrefabs {
 
 	/// <summary>
 	/// A step's panel, which TutorialUIManager removes through UIElementBehaviour. The Classic steps' OK changes
-	/// the tutorial state at once; the pyramid's runs the panel's exit first (OnExitChangeTutorialState).
+	/// the tutorial state at once, the last one's the main UI's (the panel stays until the tutorial ends); the
+	/// pyramid's runs the panel's exit first (OnExitChangeTutorialState).
 	/// </summary>
 	static GameObject Step (string name, string text, UIState next) {
 		bool exitFirst = next == UIState.END_TUTORIAL;
@@ -78,6 +79,8 @@ public static class TutorialPrefabs {
 		Label (panel, "Text-Step", text);
 		if (exitFirst)
 			Button (panel, "Button-OK", "OK", panel.AddComponent<ButtonManager> ().OnClickExitOverlayMenu);
+		else if (next == UIState.GAME_WIN_TUTORIAL)
+			GoOnClick (panel, "Button-OK", "OK", next);
 		else if (next != UIState.NONE)
 			Clickable<OnClickChangeTutorialState> (panel, "Button-OK", "OK").newState = next;
 		return panel;

@@ -110,7 +110,6 @@ public class PyramidLogic : CardGamelogic
     {
         foreach (CardBehaviour card in CardsOnTable)
         {
-            card.Interactable = false;
             StartCoroutine(card.FlipCardCoroutine(GetSlotPosition(card.CardSlot), Quaternion.Euler(0f, 180f, 0f), cardGameLayout.RandomDealingDuration.y, cardGameLayout.CardAnimationCurve));
             yield return new WaitForSeconds(cardGameLayout.RandomDealingDelay.x);
         }
@@ -334,11 +333,6 @@ public class PyramidLogic : CardGamelogic
         StartCoroutine(card.MoveCardCoroutine(position, cardGameLayout.RandomDealingDuration.y, cardGameLayout.CardAnimationCurve));
     }
 
-    protected override void UndoController_OnPressUndoEvent(CardMove c)
-    {
-        m_selectedCard = null;
-    }
-
     public override void RestartGame()
     {
         m_selectedCard = null;
@@ -358,7 +352,7 @@ public class PyramidLogic : CardGamelogic
     }
 
     /// <summary>
-    /// Adds the top drawn card to the free table cards.
+    /// The table cards and the top drawn card.
     /// </summary>
     List<CardBehaviour> GetPlayableCards()
     {

@@ -32,12 +32,14 @@ public class RemoteTests
 	[Fact]
 	public void ServerValuesReplaceDefaultsAndAreKeptForAStartWithoutIt()
 	{
-		var server = new SettingsServer();
+		// A refresh limit of 1 for three-card draws: the first refresh reads it (and keeps it), a second is refused.
+		var server = new SettingsServer(("GameOverRefresh_3Card", "1"));
 		var p = AtHome(server.Url);
+		string[] classic = { "click Button-Classic", "click Button-Draw3", "wait 3" };
 		string output;
 		using (server)
-			output = p.Run("wait 4", "show", "click Button-Close", "key N", "show", "click Button-Close",
-				"click Button-Strategy", "wait 2", "show", "quit");
+			output = p.Run(new[] { "wait 4", "show", "click Button-Close", "key N", "show", "click Button-Close" }
+				.Concat(classic).Append("show").Concat(Enumerable.Repeat("tap Deck", 9)).Append("quit").ToArray());
 		Assert.Contains(Motd, Show(output, 1));
 		Assert.Contains("button Button-Image", Show(output, 1));
 		Assert.Contains("text Message Win 2 classic games today for a reward!", Show(output, 2));
@@ -46,9 +48,10 @@ public class RemoteTests
 		Assert.Contains("button Button-Hint 7", Show(output, 3));
 
 		int seen = p.Log.Length;
-		output = p.Run("wait 7", "click Button-Strategy", "wait 2", "show", "quit");
+		output = p.Run(new[] { "wait 7" }.Concat(classic).Concat(Enumerable.Repeat("tap Deck", 18)).Append("show").Append("quit").ToArray());
 		Assert.Contains("button Button-Undo 8", Show(output, 1));
 		Assert.Contains("button Button-Hint 7", Show(output, 1));
+		Assert.Contains("deck 0 drawn 24", Show(output, 1));
 		Assert.Matches(@"\[notification\] scheduled (Your Solitaire deal is waiting|A fresh Pyramid is ready)", p.Log.Substring(seen));
 	}
 
