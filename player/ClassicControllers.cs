@@ -34,7 +34,7 @@ public static class ClassicControllers {
 		// In landscape the table sits between the foundations and the deck (and its drawn cards), so its columns stand
 		// closer, and left-handed the table moves right, off the deck's fan.
 		layout.Phone_Landscape_horizontalSpace = 0.55f;
-		layout.adjustForLeftHandLayout = 0f;
+		layout.adjustForLeftHandLayout = 0.55f;
 		layout.Phone_Landscape_verticalSpace = 0.4f;
 		layout.Phone_Landscape_CardScaleMultiply = 0.72f;
 		layout.Phone_Offset_Vertical_For_Foundation = 1.2f;

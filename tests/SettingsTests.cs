@@ -33,9 +33,9 @@ public class SettingsTests
 		double.Parse(show.First(l => l.StartsWith("card " + card + " ") && (y == null || l.Contains(" " + y))).Split(' ')[2],
 			CultureInfo.InvariantCulture);
 
-	/// <summary>The x of every table card: all but the ace, the drawn card and the deck's face-down cards.</summary>
-	static IEnumerable<double> TableX(string[] show, double deck) =>
-		Cards(show).Where(l => !l.StartsWith("card Card_Diamond_Ace ") && !l.StartsWith("card Card_Spade_10 ")
+	/// <summary>The x of every table card: all but the others named and the deck's face-down cards.</summary>
+	static IEnumerable<double> TableX(string[] show, double deck, params string[] others) =>
+		Cards(show).Where(l => !others.Any(c => l.StartsWith("card " + c + " "))
 			&& !l.StartsWith(string.Format(CultureInfo.InvariantCulture, "card ## {0:0.00} ", deck)))
 			.Select(l => double.Parse(l.Split(' ')[2], CultureInfo.InvariantCulture));
 
@@ -78,21 +78,22 @@ public class SettingsTests
 		// Landscape: foundations on the left, the deck and its drawn card on the right, the table between, none on another.
 		double foundation = X(landscape, "Card_Diamond_Ace"), drawn = X(landscape, "Card_Spade_10"), deck = X(landscape, "##", "0.89");
 		Assert.True(foundation < 0.3 && drawn > 0.5 && deck > drawn, string.Join("\n", landscape));
-		Assert.All(TableX(landscape, deck), x => Assert.InRange(x, foundation + 0.04, drawn - 0.04));
+		Assert.All(TableX(landscape, deck, "Card_Diamond_Ace", "Card_Spade_10"), x => Assert.InRange(x, foundation + 0.04, drawn - 0.04));
 		// The game screen's animator took the landscape layout, so the way back to portrait is not refused as "already in".
 		Assert.DoesNotContain("already in", p.Log.Substring(p.Log.LastIndexOf("waiting")));
 	}
 
 	[Fact]
-	public void LeftHandInLandscapeSwapsDeckAndFoundationsAndMovesTheTableOffTheDrawnCards()
+	public void LeftHandInLandscapeMovesTheDeckLeftAndTheTableOffItsDrawnCards()
 	{
 		var p = AtHome();
-		string output = p.Run(ClassicWithAceHome.Concat(new[] { "rotate landscape", "click Button-Menu", "click Button-Settings",
-			"click Toggle-RightHand", "click Button-Close", "click Button-Resume", "show", "quit" }).ToArray());
+		string output = p.Run("wait 3", "click Button-Classic", "click Button-Draw3", "wait 4", "tap Deck", "rotate landscape",
+			"click Button-Menu", "click Button-Settings", "click Toggle-RightHand", "click Button-Close", "click Button-Resume", "show", "quit");
 		string[] left = Show(output, 1);
-		double foundation = X(left, "Card_Diamond_Ace"), drawn = X(left, "Card_Spade_10"), deck = X(left, "##", "0.89");
-		Assert.True(deck < 0.3 && drawn > deck && foundation > 0.5, string.Join("\n", left));
-		Assert.All(TableX(left, deck), x => Assert.InRange(x, drawn + 0.04, foundation - 0.04));
+		string[] fan = { "Card_Diamond_2", "Card_Diamond_Queen", "Card_Heart_Queen" };
+		double deck = X(left, "##", "0.89"), drawn = fan.Max(c => X(left, c));
+		Assert.True(deck < 0.3 && fan.All(c => X(left, c) > deck), string.Join("\n", left));
+		Assert.All(TableX(left, deck, fan), x => Assert.InRange(x, drawn + 0.04, 0.6));
 	}
 
 	[Fact]

@@ -103,7 +103,7 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			// Before its first frame an animator is already in its entry state, as the engine's is from OnEnable.
-			RuntimeAnimatorController.StateDef s = m_State; var unused = (m_Controller == null || m_Controller.m_States.Count == 0 ? null : m_Controller.m_States[0]);
+			RuntimeAnimatorController.StateDef s = m_State ?? (m_Controller == null || m_Controller.m_States.Count == 0 ? null : m_Controller.m_States[0]);
 			return new AnimatorStateInfo { m_Name = s == null ? null : s.Name, m_EnterTime = m_EnterTime };
 		}
 

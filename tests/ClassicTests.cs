@@ -1,0 +1,239 @@
+using CardGameFramework;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The Classic game: job 2 deal, job 3 draw and refresh, job 4 moves, job 8 auto-complete, job 9 win, loss
+/// and rating, job 10 menu overlay, job 11 save and resume; then faults found in the rules they rest on.
+/// </summary>
+public class ClassicTests
+{
+	const string SaveFile = "Classic_Solitaire_Data.json";
+
+	static PlayerRun AtHome(int seed, string prefs = "")
+	{
+		var p = new PlayerRun(seed);
+		File.WriteAllText(Path.Combine(p.DataDir, "PlayerPrefs.json"), "{\"Ints\":{\"TutorialComplete\":1" + prefs + "}}");
+		return p;
+	}
+
+	/// <summary>Home, Classic, the draw option ("Draw1"/"Draw3"), then the commands and quit.</summary>
+	static string Play(PlayerRun p, string draw, params string[] commands) =>
+		p.Run(new[] { "wait 4", "click Button-Classic", "click Button-" + draw, "wait 2" }.Concat(commands).Append("quit").ToArray());
+
+	/// <summary>The lines of the n-th `show` (from 1).</summary>
+	static string[] Show(string output, int n)
+	{
+		string part = output.Split("> show\n")[n];
+		int end = part.IndexOf("\n> ");
+		return (end < 0 ? part : part.Substring(0, end)).Split('\n');
+	}
+
+	static string[] Cards(string[] show) => show.Where(l => l.StartsWith("card ")).ToArray();
+
+	/// <summary>"x y" of a face-up card, or null when it is not shown face-up.</summary>
+	static string At(string[] show, string card) =>
+		show.Where(l => l.StartsWith("card Card_" + card + " ")).Select(l => l.Split(' ')[2] + " " + l.Split(' ')[3]).SingleOrDefault();
+
+	static string Counts(string[] show) => show.Single(l => l.StartsWith("deck "));
+
+	/// <summary>A hand-made save: table cards like "H12@10" (heart queen in slot 10), "-" after the slot for
+	/// face-down; the drawn pile likewise; foundation f holds suit f (Club, Diamond, Heart, Spades) up to tops[f].</summary>
+	static void WriteSave(PlayerRun p, string table, string drawn, params int[] tops)
+	{
+		var data = new ClassicSolitaireGameData();
+		CardData Parse(string s)
+		{
+			int suit = "CDHS".IndexOf(s[0]), at = s.IndexOf('@'), value = int.Parse(s.Substring(1, at - 1));
+			return new CardData(new Card((CardType)suit, value, suit * 13 + value), int.Parse(s.Substring(at + 1).TrimEnd('-')), s.EndsWith("-") ? 1 : 0);
+		}
+		data.cardGameData.CardsOnTable.AddRange(table.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Parse));
+		data.cardGameData.DrawnCards.AddRange(drawn.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Parse));
+		for (int f = 0; f < 4; f++)
+			data.CardsOnFoundations.Add(new CardFoundationData(Enumerable.Range(1, tops[f]).Select(v => Parse("CDHS"[f] + v.ToString() + "@0")).ToList()));
+		File.WriteAllText(Path.Combine(p.DataDir, SaveFile), JsonConvert.SerializeObject(data));
+	}
+
+	[Fact]
+	public void DealLaysTwentyFourInTheDeckAndSevenColumnsOfOneToSevenWithTheLastUp()
+	{
+		var p = AtHome(1);
+		string output = Play(p, "Draw1", "show", "tap Deck", "show");
+		string[] deal = Show(output, 1);
+		Assert.Equal("deck 24 drawn 0 pile 0 table 28", Counts(deal));
+		var places = Cards(deal).GroupBy(l => l.Split(' ')[2] + " " + l.Split(' ')[3]).ToArray();
+		Assert.Single(places, g => g.Count() == 24 && g.All(l => l.StartsWith("card ## ")));
+		var columns = places.Where(g => g.Count() == 1).Select(g => g.Single().Split(' ')).GroupBy(l => l[2]).ToArray();
+		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, columns.Select(c => c.Count()).OrderBy(n => n));
+		Assert.All(columns, c => Assert.All(c.OrderBy(l => l[3]).Select((l, row) => l[1] == "##" == (row > 0)), Assert.True));
+		Assert.Contains("before finding a winner", p.Log);
+		Assert.Equal("deck 23 drawn 1 pile 0 table 28", Counts(Show(output, 2)));
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(3)]
+	public void DealOfTheWinnableCheckCanBeWon(int seed)
+	{
+		var go = new GameObject("Layout");
+		go.SetActive(false);
+		var layout = go.AddComponent<ClassicSolitaireLayout>();
+		for (int row = 0; row < 7; row++)
+			for (int column = row; column < 7; column++)
+				layout.InitCardSlot.Add(row * 7 + column);
+		UnityEngine.Random.InitState(seed);
+		CardDeck deck = new ClassicSolitaireDeckCreation(layout, 1).CreateDeck(GameModeManager.GameMode.Classic);
+		int Code(int i) => (int)deck.GetCard(i).GetCardSuit() * 13 + deck.GetCard(i).GetCardIntValue() - 1;
+		var columns = Enumerable.Range(0, 7).Select(_ => new List<int>()).ToArray();
+		for (int k = 0; k < 28; k++)
+			columns[layout.InitCardSlot[k] % 7].Add(Code(51 - k));
+		Assert.True(Solve(columns, Enumerable.Range(0, 7).ToArray(), Enumerable.Range(0, 24).Select(Code).ToList(), new int[4], new HashSet<string>()));
+	}
+
+	/// <summary>Klondike, draw one with the stock open (any stock card playable), depth-first. Cards are
+	/// suit * 13 + rank - 1; down[c] counts the face-down cards of column c.</summary>
+	static bool Solve(List<int>[] columns, int[] down, List<int> stock, int[] found, HashSet<string> seen)
+	{
+		if (found.Sum() == 52)
+			return true;
+		string key = string.Join("|", columns.Select((l, c) => down[c] + ":" + string.Join(",", l))) + "/" + string.Join(",", stock.OrderBy(x => x));
+		if (seen.Count > 200000 || !seen.Add(key))
+			return false;
+		bool Fits(int card, int on) => (card / 13 is 1 or 2) != (on / 13 is 1 or 2) && card % 13 + 1 == on % 13;
+		var moves = new List<(int rank, int from, int at, int to)>();
+		for (int from = -1; from < 7; from++)
+			for (int at = from < 0 ? 0 : down[from]; at < (from < 0 ? stock.Count : columns[from].Count); at++)
+			{
+				int card = from < 0 ? stock[at] : columns[from][at];
+				if ((from < 0 || at == columns[from].Count - 1) && card % 13 == found[card / 13])
+					moves.Add((0, from, at, -1));
+				for (int to = 0; to < 7; to++)
+					if (to != from && (columns[to].Count == 0 ? card % 13 == 12 && (from < 0 || at > 0) : Fits(card, columns[to].Last())))
+						moves.Add((from < 0 ? 2 : at == down[from] && at > 0 ? 1 : 3, from, at, to));
+			}
+		foreach (var m in moves.OrderBy(m => m.rank))
+		{
+			var c2 = columns.Select(l => l.ToList()).ToArray();
+			var d2 = (int[])down.Clone();
+			var s2 = stock.ToList();
+			var f2 = (int[])found.Clone();
+			var run = m.from < 0 ? new List<int> { s2[m.at] } : c2[m.from].Skip(m.at).ToList();
+			if (m.from < 0)
+				s2.RemoveAt(m.at);
+			else
+			{
+				c2[m.from].RemoveRange(m.at, run.Count);
+				d2[m.from] = Math.Min(d2[m.from], Math.Max(0, c2[m.from].Count - 1));
+			}
+			if (m.to < 0)
+				f2[run[0] / 13]++;
+			else
+				c2[m.to].AddRange(run);
+			if (Solve(c2, d2, s2, f2, seen))
+				return true;
+		}
+		return false;
+	}
+
+	[Fact]
+	public void DrawsThreeAndRefreshesInOrderUntilTheLimitThenATapOnlySounds()
+	{
+		var p = AtHome(1, ",\"GameOverRefresh3Card\":1");
+		var pass = Enumerable.Repeat("tap Deck", 7);
+		string output = Play(p, "Draw3", new[] { "tap Deck", "show" }.Concat(pass).Concat(new[] { "show", "tap Deck", "wait 3", "show" })
+			.Concat(pass).Concat(new[] { "tap Deck", "show" }).ToArray());
+		Assert.Equal("deck 21 drawn 3 pile 0 table 28", Counts(Show(output, 1)));
+		Assert.Equal("deck 0 drawn 24 pile 0 table 28", Counts(Show(output, 2)));
+		Assert.Equal(Cards(Show(output, 1)), Cards(Show(output, 3)));
+		Assert.Equal("deck 0 drawn 24 pile 0 table 28", Counts(Show(output, 4)));
+		Assert.Single(p.Log.Split('\n'), l => l == "[log] [sound] invalidMoveSound");
+	}
+
+	// Seed 50, draw 1: the heart ace alone in column 0, spade 4 on the heart 5 beside it, the club king in column 3
+	// over the spade ace; the club 8 goes on the diamond 9 and uncovers the spade 6, which takes the heart 5 and 4.
+	[Fact]
+	public void TapAndDragLandLegalMovesTurnUpUncoveredCardsAndRefuseIllegalOnes()
+	{
+		var p = AtHome(50);
+		string output = Play(p, "Draw1", "show", "tap Card_Heart_Ace", "drag Card_Spade_4 Card_Heart_5", "drag Card_Club_King EmptySlot-0",
+			"tap Card_Spade_Ace", "tap Card_Club_8", "drag Card_Heart_5 Card_Spade_6", "tap Card_Club_2", "drag Card_Heart_8 Card_Club_King", "show");
+		string[] before = Show(output, 1), after = Show(output, 2);
+		Assert.Equal("deck 24 drawn 0 pile 2 table 26", Counts(after));
+		Assert.Equal(("0.17 0.87", "0.31 0.87"), (At(after, "Heart_Ace"), At(after, "Spade_Ace")));
+		Assert.Equal("0.10 0.74", At(after, "Club_King"));
+		Assert.Equal(("0.50 0.71", "0.50 0.68"), (At(after, "Heart_5"), At(after, "Spade_4")));
+		Assert.Equal("0.63 0.59", At(after, "Club_8"));
+		Assert.Equal(("0.23 0.74", "0.50 0.74"), (At(after, "Club_5"), At(after, "Spade_6")));
+		Assert.Equal((At(before, "Club_2"), At(before, "Heart_8")), (At(after, "Club_2"), At(after, "Heart_8")));
+		Assert.Equal(2, p.Log.Split('\n').Count(l => l.StartsWith("[log] Invalid move: ")));
+		Assert.Equal(2, p.Log.Split('\n').Count(l => l == "[log] [sound] invalidMoveSound"));
+	}
+
+	[Fact]
+	public void LastCardUpWithTheDeckSpentShowsAutoCompleteWhichWins()
+	{
+		var p = AtHome(1);
+		// Left: the clubs' and diamonds' queens on their kings, the heart king, the spade king under the heart queen.
+		WriteSave(p, "C13@0 D13@1 H13@2 S13@3- D12@7 C12@8 H12@10", "", 11, 11, 11, 12);
+		string output = p.Run("wait 4", "show", "tap Card_Heart_Queen", "show", "click Button-AutoComplete", "wait 5", "show", "quit");
+		Assert.DoesNotContain("button Button-AutoComplete", Show(output, 1));
+		Assert.Contains("button Button-AutoComplete Auto Complete", Show(output, 2));
+		Assert.Equal("deck 0 drawn 0 pile 52 table 0", Counts(Show(output, 3)));
+		Assert.Contains("ui GAME_WIN", output);
+	}
+
+	[Fact]
+	public void WinOnTapWinsAndTheThirdWinAsksForARatingUntilAnswered()
+	{
+		var p = AtHome(1);
+		var again = new[] { "click Button-NewGame", "wait 2", "tap WinOnTap" };
+		string output = Play(p, "Draw1", new[] { "tap WinOnTap" }.Concat(again).Concat(again).Append("click Button-No").Concat(again).ToArray());
+		var states = output.Split('\n').Where(l => l.StartsWith("ui GAME_")).ToArray();
+		Assert.Equal(new[] { "ui GAME", "ui GAME_WIN", "ui GAME", "ui GAME_WIN", "ui GAME", "ui GAME_RATING", "ui GAME_WIN", "ui GAME", "ui GAME_WIN" }, states);
+	}
+
+	[Fact]
+	public void StuckGameIsLost()
+	{
+		var p = AtHome(1);
+		// The queens are up over the kings and jacks; the spade ten is the last card that can go.
+		WriteSave(p, "H13@0- D13@1- C13@2- S13@3- C11@7- S11@8- H11@9- D11@10- S12@14 C12@15 D12@16 H12@17", "S10@-1", 10, 10, 10, 9);
+		string output = p.Run("wait 4", "tap Card_Spade_10", "quit");
+		Assert.EndsWith("ui GAME\n> tap Card_Spade_10\nui GAME_LOSE", output.Substring(0, output.IndexOf("\n> quit")));
+	}
+
+	[Fact]
+	public void MenuResumesRestartsTheSameDealDealsANewOneAndGoesHome()
+	{
+		var p = AtHome(1);
+		string output = Play(p, "Draw1", "tap Deck", "tap Card_Spade_Ace", "show", "click Button-Menu", "click Button-Restart", "wait 2",
+			"tap Deck", "tap Card_Spade_Ace", "show", "click Button-Menu", "click Button-NewGame", "wait 2", "tap Deck", "show",
+			"click Button-Menu", "click Button-Resume", "show", "click Button-Menu", "click Button-Home", "show");
+		Assert.Equal(Cards(Show(output, 1)), Cards(Show(output, 2)));
+		Assert.NotEqual(Cards(Show(output, 1)).Where(l => !l.StartsWith("card ##")), Cards(Show(output, 3)).Where(l => !l.StartsWith("card ##")));
+		Assert.Equal("deck 23 drawn 1 pile 0 table 28", Counts(Show(output, 3)));
+		Assert.Contains("state UIManager GAME", Show(output, 4));
+		Assert.Contains("state UIManager HOME", Show(output, 5));
+	}
+
+	[Fact]
+	public void PausedGameComesBackWithItsCardsCountersAndUndoAndHomeLeavesNoSave()
+	{
+		var p = AtHome(50);
+		string output = Play(p, "Draw3", "tap Deck", "tap Card_Heart_Ace", "drag Card_Spade_4 Card_Heart_5", "click Button-Hint", "show", "pause");
+		string[] paused = Show(output, 1);
+		Assert.True(File.Exists(Path.Combine(p.DataDir, SaveFile)));
+		output = p.Run("wait 4", "show", "click Button-Undo", "show", "pause", "click Button-Menu", "click Button-Home", "quit");
+		string[] resumed = Show(output, 1), undone = Show(output, 2);
+		Assert.DoesNotContain("ui HOME\n> show", output);
+		Assert.Equal(Cards(paused).OrderBy(l => l), Cards(resumed).OrderBy(l => l));
+		Assert.Equal(paused.Where(l => l.StartsWith("button Button-")), resumed.Where(l => l.StartsWith("button Button-")));
+		Assert.Contains("button Button-Hint 4", resumed);
+		Assert.Equal(("0.23 0.71", null), (At(undone, "Spade_4"), At(undone, "Club_5")));
+		Assert.Contains("button Button-Undo 9", undone);
+		Assert.EndsWith("ui HOME", output.TrimEnd());
+		Assert.False(File.Exists(Path.Combine(p.DataDir, SaveFile)));
+	}
+}

@@ -1,0 +1,126 @@
+using Xunit;
+
+/// <summary>
+/// Job 13: the Classic tutorial; job 14: the pyramid tutorial (SOLITAIRE_TUTORIAL=pyramid).
+/// </summary>
+public class TutorialTests
+{
+	static readonly string[] ClassicSteps = {
+		"tap Card_Heart_Queen", "tap Card_Club_King", "tap Card_Spade_Jack", "tap Card_Spade_7", "tap Card_Club_Ace", "tap Card_Club_2",
+		"click Button-OK", "tap Card_Diamond_6", "tap Card_Diamond_4", "tap Card_Club_5", "tap Card_Heart_King", "tap Card_Diamond_Ace" };
+
+	static readonly string[] PyramidSteps = {
+		"tap Card_Heart_3", "tap Card_Club_10", "tap Card_Diamond_King", "tap Card_Diamond_4", "tap Card_Diamond_9", "tap Deck",
+		"tap Card_Club_Queen", "tap Card_Spade_Ace", "click Button-OK" };
+
+	static string[] Play(params string[][] parts)
+	{
+		return new[] { "wait 4", "click Button-PlayTutorial", "wait 3" }.Concat(parts.SelectMany(p => p)).ToArray();
+	}
+
+	static string Show(string output, int n)
+	{
+		string part = output.Split("> show\n")[n];
+		int end = part.IndexOf("\n> ");
+		return end < 0 ? part : part.Substring(0, end);
+	}
+
+	/// <summary>The cards that can be played (the step's cards), by name.</summary>
+	static string Playable(string show)
+	{
+		return string.Join(" ", show.Split('\n').Where(l => l.StartsWith("card ") && l.EndsWith(" *")).Select(l => l.Split(' ')[1]));
+	}
+
+	/// <summary>The UI states in the order they came, NONE left out.</summary>
+	static string States(string output)
+	{
+		return string.Join(" ", output.Split('\n').Where(l => l.StartsWith("ui ") && l != "ui NONE").Select(l => l.Substring(3)));
+	}
+
+	static string NextStart(PlayerRun p)
+	{
+		return PlayerRun.LastShow(p.Run("wait 4", "show", "quit")).First(l => l.StartsWith("state UIManager"));
+	}
+
+	[Fact]
+	public void ClassicTutorialStepsThenWinThenClassicGame()
+	{
+		var p = new PlayerRun();
+		string output = p.Run(Play(new[] { "show" }, ClassicSteps,
+			new[] { "show", "tap Deck", "tap Card_Diamond_10", "click Button-OK", "click Button-Play", "wait 3", "show", "quit" }));
+		Assert.Equal("LOADING TUTORIAL_PROMPT GAME_TUTORIAL CLASSIC_TUTORIAL_START CLASSIC_TUTORIAL_KING CLASSIC_TUTORIAL_JACK CLASSIC_TUTORIAL_7 "
+			+ "CLASSIC_TUTORIAL_ACE CLASSIC_TUTORIAL_2 CLASSIC_TUTORIAL_PLAY TUTORIAL_IDLE CLASSIC_TUTORIAL_DRAW CLASSIC_TUTORIAL_10 "
+			+ "CLASSIC_END_TUTORIAL GAME_WIN_TUTORIAL GAME", States(output));
+		Assert.Contains("text Text-Step Move a card onto one a rank higher of the other colour", Show(output, 1));
+		Assert.Equal("Card_Club_King Card_Heart_Queen", Playable(Show(output, 1)));
+		// Free play lasts until no move is left: the last one opens the draw step.
+		Assert.True(output.IndexOf("ui CLASSIC_TUTORIAL_DRAW") > output.IndexOf("> tap Card_Diamond_Ace"), output);
+		Assert.Contains("deck 24 drawn 0 pile 3 table 25", Show(output, 2));
+		Assert.Contains("state UIManager GAME", Show(output, 3));
+		Assert.Contains("deck 24 drawn 0 pile 0 table 28", Show(output, 3));
+		Assert.DoesNotContain("[exception]", p.Log);
+		Assert.Equal("state UIManager HOME", NextStart(p));
+	}
+
+	[Fact]
+	public void ClassicStepRefusesOtherCardsAndTheDeck()
+	{
+		var p = new PlayerRun();
+		string output = p.Run(Play(new[] { "tap Card_Club_King", "tap Card_Club_5", "tap Deck", "show", "quit" }));
+		Assert.Contains("Invalid move: [Card]_Club_King", p.Log);
+		Assert.Contains("[sound] invalidMoveSound", p.Log);
+		Assert.Contains("no collider on Deck", output);
+		Assert.Contains("state TutorialUIManager CLASSIC_TUTORIAL_START", Show(output, 1));
+		Assert.Contains("deck 24 drawn 0 pile 0 table 28", Show(output, 1));
+		Assert.Equal("Card_Club_King Card_Heart_Queen", Playable(Show(output, 1)));
+	}
+
+	[Fact]
+	public void SkippingTheTutorialEndsItButQuittingDoesNot()
+	{
+		var skipped = new PlayerRun();
+		string output = skipped.Run(Play(new[] { "tap Card_Heart_Queen", "click Button-Skip", "wait 3", "show", "quit" }));
+		Assert.Contains("state UIManager GAME", Show(output, 1));
+		Assert.Contains("state TutorialUIManager NONE", Show(output, 1));
+		Assert.Equal("state UIManager HOME", NextStart(skipped));
+
+		var quit = new PlayerRun();
+		quit.Run(Play(new[] { "tap Card_Heart_Queen", "quit" }));
+		Assert.Equal("state UIManager TUTORIAL_PROMPT", NextStart(quit));
+	}
+
+	[Fact]
+	public void PyramidTutorialStepsThenWinThenClassicGame()
+	{
+		var p = new PlayerRun();
+		p.Env["SOLITAIRE_TUTORIAL"] = "pyramid";
+		string output = p.Run(Play(new[] { "show" }, PyramidSteps, new[] {
+			"tap Card_Heart_8", "tap Card_Club_5", "tap Card_Diamond_10", "tap Card_Spade_3", "tap Card_Diamond_Queen", "tap Card_Diamond_Ace",
+			"tap Card_Spade_Queen", "tap Card_Heart_Ace", "tap Deck", "tap Card_Spade_6", "tap Card_Club_7", "tap Card_Spade_5",
+			"tap Card_Club_8", "tap Card_Heart_10", "tap Card_Club_3", "tap Card_Spade_King", "tap Card_Diamond_7", "tap Card_Heart_6",
+			"tap Card_Heart_King", "tap Card_Spade_9", "tap Card_Spade_4", "tap Card_Diamond_Jack", "tap Card_Club_2", "tap Card_Club_King",
+			"show", "click Button-Play", "wait 3", "show", "quit" }));
+		Assert.Equal("LOADING TUTORIAL_PROMPT GAME_TUTORIAL TUTORIAL_MATCH_CARDS TUTORIAL_SELECT_KING TUTORIAL_IDLE TUTORIAL_DRAW_CARD "
+			+ "TUTORIAL_MATCH_CARDS TUTORIAL_FINISH_GAME END_TUTORIAL GAME_WIN_TUTORIAL GAME", States(output));
+		Assert.Contains("text Text-Step Pick two cards that add up to 13", Show(output, 1));
+		Assert.Equal("Card_Heart_3 Card_Club_10", Playable(Show(output, 1)));
+		Assert.Contains("deck 0 drawn 0 pile 30 table 0", Show(output, 2));
+		Assert.Contains("deck 24 drawn 0 pile 0 table 28", Show(output, 3));
+		Assert.DoesNotContain("[exception]", p.Log);
+		Assert.Equal("state UIManager HOME", NextStart(p));
+	}
+
+	[Fact]
+	public void PyramidFreePlayRefusesAWrongPairAndADrawSkipsTheDrawStep()
+	{
+		var p = new PlayerRun();
+		p.Env["SOLITAIRE_TUTORIAL"] = "pyramid";
+		string output = p.Run(Play(PyramidSteps.Take(3).ToArray(),
+			new[] { "tap Card_Diamond_Queen", "tap Card_Diamond_10", "show", "tap Deck", "show", "quit" }));
+		Assert.Contains("[sound] invalidMoveSound", p.Log);
+		Assert.Contains("deck 2 drawn 0 pile 3 table 25", Show(output, 1));
+		Assert.Contains("state TutorialUIManager TUTORIAL_MATCH_CARDS", Show(output, 2));
+		Assert.Equal("Card_Club_Queen Card_Spade_Ace", Playable(Show(output, 2)));
+		Assert.DoesNotContain("TUTORIAL_DRAW_CARD", output);
+	}
+}
