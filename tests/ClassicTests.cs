@@ -152,21 +152,22 @@ public class ClassicTests
 	}
 
 	// Seed 50, draw 1: the heart ace alone in column 0, spade 4 on the heart 5 beside it, the club king in column 3
-	// over the spade ace; the club 8 goes on the diamond 9 and uncovers the spade 6, which takes the heart 5 and 4.
+	// over the spade ace; the club 8 goes on the diamond 9 and uncovers the spade 6, which takes the heart 5 and 4;
+	// the club 5 has nowhere to go.
 	[Fact]
 	public void TapAndDragLandLegalMovesTurnUpUncoveredCardsAndRefuseIllegalOnes()
 	{
 		var p = AtHome(50);
 		string output = Play(p, "Draw1", "show", "tap Card_Heart_Ace", "drag Card_Spade_4 Card_Heart_5", "drag Card_Club_King EmptySlot-0",
-			"tap Card_Spade_Ace", "tap Card_Club_8", "drag Card_Heart_5 Card_Spade_6", "tap Card_Club_2", "drag Card_Heart_8 Card_Club_King", "show");
+			"tap Card_Spade_Ace", "tap Card_Club_8", "drag Card_Heart_5 Card_Spade_6", "tap Card_Club_5", "drag Card_Heart_8 Card_Club_King", "show");
 		string[] before = Show(output, 1), after = Show(output, 2);
 		Assert.Equal("deck 24 drawn 0 pile 2 table 26", Counts(after));
 		Assert.Equal(("0.17 0.87", "0.31 0.87"), (At(after, "Heart_Ace"), At(after, "Spade_Ace")));
 		Assert.Equal("0.10 0.74", At(after, "Club_King"));
 		Assert.Equal(("0.50 0.71", "0.50 0.68"), (At(after, "Heart_5"), At(after, "Spade_4")));
 		Assert.Equal("0.63 0.59", At(after, "Club_8"));
-		Assert.Equal(("0.23 0.74", "0.50 0.74"), (At(after, "Club_5"), At(after, "Spade_6")));
-		Assert.Equal((At(before, "Club_2"), At(before, "Heart_8")), (At(after, "Club_2"), At(after, "Heart_8")));
+		Assert.Equal(("0.50 0.74", "0.37 0.71"), (At(after, "Spade_6"), At(after, "Heart_3")));
+		Assert.Equal(("0.23 0.74", At(before, "Heart_8")), (At(after, "Club_5"), At(after, "Heart_8")));
 		Assert.Equal(2, p.Log.Split('\n').Count(l => l.StartsWith("[log] Invalid move: ")));
 		Assert.Equal(2, p.Log.Split('\n').Count(l => l == "[log] [sound] invalidMoveSound"));
 	}
@@ -190,7 +191,7 @@ public class ClassicTests
 		var p = AtHome(1);
 		var again = new[] { "click Button-NewGame", "wait 2", "tap WinOnTap" };
 		string output = Play(p, "Draw1", new[] { "tap WinOnTap" }.Concat(again).Concat(again).Append("click Button-No").Concat(again).ToArray());
-		var states = output.Split('\n').Where(l => l.StartsWith("ui GAME_")).ToArray();
+		var states = output.Split('\n').Where(l => l.StartsWith("ui GAME")).ToArray();
 		Assert.Equal(new[] { "ui GAME", "ui GAME_WIN", "ui GAME", "ui GAME_WIN", "ui GAME", "ui GAME_RATING", "ui GAME_WIN", "ui GAME", "ui GAME_WIN" }, states);
 	}
 
@@ -221,19 +222,22 @@ public class ClassicTests
 	[Fact]
 	public void PausedGameComesBackWithItsCardsCountersAndUndoAndHomeLeavesNoSave()
 	{
+		// Seed 50, draw 3: the heart ace comes up in the first draw, the club ace covers the diamond queen, which
+		// can go on the spade king.
 		var p = AtHome(50);
-		string output = Play(p, "Draw3", "tap Deck", "tap Card_Heart_Ace", "drag Card_Spade_4 Card_Heart_5", "click Button-Hint", "show", "pause");
+		string output = Play(p, "Draw3", "tap Deck", "tap Card_Heart_Ace", "tap Card_Club_Ace", "drag Card_Diamond_Queen Card_Spade_King", "click Button-Hint", "show", "pause");
 		string[] paused = Show(output, 1);
 		Assert.True(File.Exists(Path.Combine(p.DataDir, SaveFile)));
 		output = p.Run("wait 4", "show", "click Button-Undo", "show", "pause", "click Button-Menu", "click Button-Home", "quit");
 		string[] resumed = Show(output, 1), undone = Show(output, 2);
-		Assert.DoesNotContain("ui HOME\n> show", output);
+		Assert.DoesNotContain("ui HOME", output.Substring(0, output.IndexOf("> show")));
 		Assert.Equal(Cards(paused).OrderBy(l => l), Cards(resumed).OrderBy(l => l));
 		Assert.Equal(paused.Where(l => l.StartsWith("button Button-")), resumed.Where(l => l.StartsWith("button Button-")));
 		Assert.Contains("button Button-Hint 4", resumed);
-		Assert.Equal(("0.23 0.71", null), (At(undone, "Spade_4"), At(undone, "Club_5")));
+		Assert.Equal("0.77 0.62", At(undone, "Diamond_Queen"));
+		Assert.Equal(Cards(resumed).Count(l => l.StartsWith("card Card_")) - 1, Cards(undone).Count(l => l.StartsWith("card Card_")));
 		Assert.Contains("button Button-Undo 9", undone);
-		Assert.EndsWith("ui HOME", output.TrimEnd());
+		Assert.Contains("> click Button-Home\nui HOME", output);
 		Assert.False(File.Exists(Path.Combine(p.DataDir, SaveFile)));
 	}
 }

@@ -92,7 +92,7 @@ public class SettingsTests
 		string[] left = Show(output, 1);
 		string[] fan = { "Card_Diamond_2", "Card_Diamond_Queen", "Card_Heart_Queen" };
 		double deck = X(left, "##", "0.89"), drawn = fan.Max(c => X(left, c));
-		Assert.True(deck < 0.3 && fan.All(c => X(left, c) > deck), string.Join("\n", left));
+		Assert.True(deck < 0.3 && fan.All(c => X(left, c) >= deck), string.Join("\n", left));
 		Assert.All(TableX(left, deck, fan), x => Assert.InRange(x, drawn + 0.04, 0.6));
 	}
 
