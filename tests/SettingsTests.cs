@@ -52,7 +52,7 @@ public class SettingsTests
 		string[] right = Show(output, 1), left = Show(output, 4);
 		Assert.Equal((0.86, 0.17, 0.90), (X(right, "Card_Spade_10"), X(right, "Card_Diamond_Ace"), X(right, "##", "0.87")));
 		Assert.Equal((0.21, 0.90, 0.17), (X(left, "Card_Spade_10"), X(left, "Card_Diamond_Ace"), X(left, "##", "0.87")));
-		Assert.Equal(Cards(right).Where(l => !l.EndsWith("0.87") && !l.EndsWith("0.87 *")), Cards(left).Where(l => !l.EndsWith("0.87") && !l.EndsWith("0.87 *")));
+		Assert.Equal(Cards(right).Where(l => !l.Contains(" 0.87")), Cards(left).Where(l => !l.Contains(" 0.87")));
 		// The game's clock stands still while its menu and settings are open.
 		Assert.Equal(Show(output, 2).Single(l => l.StartsWith("text Text-Time")), Show(output, 3).Single(l => l.StartsWith("text Text-Time")));
 		string log = p.Log;
@@ -106,7 +106,7 @@ public class SettingsTests
 		var lines = Regex.Matches(p.Log, @"\[notification\] (cancelled all|scheduled .*)").Select(m => m.Groups[1].Value).ToArray();
 		// First start: HOME schedules, off cancels; next start: HOME only cancels, on schedules again.
 		Assert.Equal("cscccs", string.Concat(lines.Select(l => l[0])));
-		Assert.All(lines.Where(l => l.StartsWith("scheduled")), l => Assert.True(l.Length > "scheduled ".Length + 5, l));
+		Assert.All(lines.Where(l => l.StartsWith("scheduled")), l => Assert.Matches("^scheduled .{10}", l));
 	}
 
 	[Fact]
