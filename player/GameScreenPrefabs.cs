@@ -47,6 +47,8 @@ public static class GameScreenPrefabs {
 		handed.RightHandPos = new Vector3 (300f, 0f, 0f);
 		handed.LeftHandPos = new Vector3 (-300f, 0f, 0f);
 		bar.AddComponent<ScaleUIOnOrientationChange> ().ScaleOnLandScape = 0.8f;
+		// The draw-one mark over the drawn pile; a draw-three game hides it.
+		Label (screen, "Text-DrawOne", "Draw one").gameObject.AddComponent<DisableObjectWhenIn3Cards> ();
 
 		GameObject menu = Rect ("Button-Menu", bar);
 		Label (menu, "Text", "Menu");

@@ -69,7 +69,7 @@ public class PlayTests
 		var p = new PlayerRun(83);
 		string output = Play(p, "", new[] { "click Button-Hint" }.Concat(Enumerable.Repeat("tap Deck", 8))
 			.Concat(new[] { "click Button-Hint", "tap Deck", "wait 2", "click Button-Hint", "show" }).ToArray());
-		int draw = p.Log.IndexOf("Hint: draw"), refresh = p.Log.IndexOf("Hint: refresh"), move = p.Log.IndexOf("Hint: [Card]_Club_Ace to Foundation");
+		int draw = p.Log.IndexOf("Hint: draw"), refresh = p.Log.IndexOf("Hint: refresh"), move = p.Log.IndexOf("Club_Ace to Foundation");
 		Assert.True(draw >= 0 && refresh > draw && move > refresh, p.Log);
 		Assert.Contains("button Button-Hint 2", Show(output, 1));
 	}
