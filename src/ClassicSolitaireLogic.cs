@@ -48,6 +48,8 @@ public class ClassicSolitaireLogic : CardGamelogic {
 	IEnumerator DealClassicCardsSequence() {
 		CardPositionBeforeDeal = cardGameLayout.DeckHolder.position;
 		if (PlayerStateController.HasSavedData) {
+			// A frame first, so the deck trigger and the new game screen's auto-complete button listen.
+			yield return null;
 			DealSavedCards();
 		} else {
 			// A restart keeps the deal; a new game has cleared the deck.
@@ -508,7 +510,9 @@ public class ClassicSolitaireLogic : CardGamelogic {
 	}
 
 	public override void DrawCard() {
-		StartCoroutine(DrawCardSequence());
+		if (!isCardMoving) {
+			StartCoroutine(DrawCardSequence());
+		}
 	}
 
 	IEnumerator DrawCardSequence() {

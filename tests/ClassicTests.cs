@@ -7,6 +7,7 @@ using Xunit;
 /// The Classic game: job 2 deal, job 3 draw and refresh, job 4 moves, job 8 auto-complete, job 9 win, loss
 /// and rating, job 10 menu overlay, job 11 save and resume; then faults found in the rules they rest on.
 /// </summary>
+[Collection("In-process engine")]
 public class ClassicTests
 {
 	const string SaveFile = "Classic_Solitaire_Data.json";
@@ -39,8 +40,9 @@ public class ClassicTests
 	static string Counts(string[] show) => show.Single(l => l.StartsWith("deck "));
 
 	/// <summary>A hand-made save: table cards like "H12@10" (heart queen in slot 10), "-" after the slot for
-	/// face-down; the drawn pile likewise; foundation f holds suit f (Club, Diamond, Heart, Spades) up to tops[f].</summary>
-	static void WriteSave(PlayerRun p, string table, string drawn, params int[] tops)
+	/// face-down; the drawn pile likewise; foundation f holds suit f (Club, Diamond, Heart, Spades) up to tops[f];
+	/// the undo history holds that many refreshes.</summary>
+	static void WriteSave(PlayerRun p, string table, string drawn, int[] tops, int refreshes = 0)
 	{
 		var data = new ClassicSolitaireGameData();
 		CardData Parse(string s)
@@ -52,6 +54,7 @@ public class ClassicTests
 		data.cardGameData.DrawnCards.AddRange(drawn.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Parse));
 		for (int f = 0; f < 4; f++)
 			data.CardsOnFoundations.Add(new CardFoundationData(Enumerable.Range(1, tops[f]).Select(v => Parse("CDHS"[f] + v.ToString() + "@0")).ToList()));
+		data.cardGameData.MoveData.AddRange(Enumerable.Range(0, refreshes).Select(_ => new CardMoveData { MoveType = MoveType.RefreshDeck }));
 		File.WriteAllText(Path.Combine(p.DataDir, SaveFile), JsonConvert.SerializeObject(data));
 	}
 
@@ -71,11 +74,8 @@ public class ClassicTests
 		Assert.Equal("deck 23 drawn 1 pile 0 table 28", Counts(Show(output, 2)));
 	}
 
-	[Theory]
-	[InlineData(1)]
-	[InlineData(2)]
-	[InlineData(3)]
-	public void DealOfTheWinnableCheckCanBeWon(int seed)
+	[Fact]
+	public void DealsOfTheWinnableCheckCanBeWon()
 	{
 		var go = new GameObject("Layout");
 		go.SetActive(false);
@@ -83,17 +83,21 @@ public class ClassicTests
 		for (int row = 0; row < 7; row++)
 			for (int column = row; column < 7; column++)
 				layout.InitCardSlot.Add(row * 7 + column);
-		UnityEngine.Random.InitState(seed);
-		CardDeck deck = new ClassicSolitaireDeckCreation(layout, 1).CreateDeck(GameModeManager.GameMode.Classic);
-		int Code(int i) => (int)deck.GetCard(i).GetCardSuit() * 13 + deck.GetCard(i).GetCardIntValue() - 1;
-		var columns = Enumerable.Range(0, 7).Select(_ => new List<int>()).ToArray();
-		for (int k = 0; k < 28; k++)
-			columns[layout.InitCardSlot[k] % 7].Add(Code(51 - k));
-		Assert.True(Solve(columns, Enumerable.Range(0, 7).ToArray(), Enumerable.Range(0, 24).Select(Code).ToList(), new int[4], new HashSet<string>()));
+		for (int seed = 1; seed <= 3; seed++)
+		{
+			UnityEngine.Random.InitState(seed);
+			CardDeck deck = new ClassicSolitaireDeckCreation(layout, 1).CreateDeck(GameModeManager.GameMode.Classic);
+			int Code(int i) => (int)deck.GetCard(i).GetCardSuit() * 13 + deck.GetCard(i).GetCardIntValue() - 1;
+			var columns = Enumerable.Range(0, 7).Select(_ => new List<int>()).ToArray();
+			for (int k = 0; k < 28; k++)
+				columns[layout.InitCardSlot[k] % 7].Add(Code(51 - k));
+			Assert.True(Solve(columns, Enumerable.Range(0, 7).ToArray(), Enumerable.Range(0, 24).Select(Code).ToList(), new int[4], new HashSet<string>()), "seed " + seed);
+		}
 	}
 
-	/// <summary>Klondike, draw one with the stock open (any stock card playable), depth-first. Cards are
-	/// suit * 13 + rank - 1; down[c] counts the face-down cards of column c.</summary>
+	/// <summary>Klondike, draw one with the stock open (any stock card playable), depth-first; a run leaves a
+	/// column only to turn up or empty it or to free the card below for a foundation; one empty column is tried.
+	/// Cards are suit * 13 + rank - 1; down[c] counts the face-down cards of column c.</summary>
 	static bool Solve(List<int>[] columns, int[] down, List<int> stock, int[] found, HashSet<string> seen)
 	{
 		if (found.Sum() == 52)
@@ -110,7 +114,8 @@ public class ClassicTests
 				if ((from < 0 || at == columns[from].Count - 1) && card % 13 == found[card / 13])
 					moves.Add((0, from, at, -1));
 				for (int to = 0; to < 7; to++)
-					if (to != from && (columns[to].Count == 0 ? card % 13 == 12 && (from < 0 || at > 0) : Fits(card, columns[to].Last())))
+					if (to != from && (from < 0 || at == down[from] || columns[from][at - 1] % 13 == found[columns[from][at - 1] / 13])
+						&& (columns[to].Count == 0 ? card % 13 == 12 && (from < 0 || at > 0) && Array.FindIndex(columns, l => l.Count == 0) == to : Fits(card, columns[to].Last())))
 						moves.Add((from < 0 ? 2 : at == down[from] && at > 0 ? 1 : 3, from, at, to));
 			}
 		foreach (var m in moves.OrderBy(m => m.rank))
@@ -142,7 +147,8 @@ public class ClassicTests
 	{
 		var p = AtHome(1, ",\"GameOverRefresh3Card\":1");
 		var pass = Enumerable.Repeat("tap Deck", 7);
-		string output = Play(p, "Draw3", new[] { "tap Deck", "show" }.Concat(pass).Concat(new[] { "show", "tap Deck", "wait 3", "show" })
+		// The second tap comes while the refresh still runs.
+		string output = Play(p, "Draw3", new[] { "tap Deck", "show" }.Concat(pass).Concat(new[] { "show", "tap Deck", "tap Deck", "wait 3", "show" })
 			.Concat(pass).Concat(new[] { "tap Deck", "show" }).ToArray());
 		Assert.Equal("deck 21 drawn 3 pile 0 table 28", Counts(Show(output, 1)));
 		Assert.Equal("deck 0 drawn 24 pile 0 table 28", Counts(Show(output, 2)));
@@ -177,7 +183,7 @@ public class ClassicTests
 	{
 		var p = AtHome(1);
 		// Left: the clubs' and diamonds' queens on their kings, the heart king, the spade king under the heart queen.
-		WriteSave(p, "C13@0 D13@1 H13@2 S13@3- D12@7 C12@8 H12@10", "", 11, 11, 11, 12);
+		WriteSave(p, "C13@0 D13@1 H13@2 S13@3- D12@7 C12@8 H12@10", "", new[] { 11, 11, 11, 12 });
 		string output = p.Run("wait 4", "show", "tap Card_Heart_Queen", "show", "click Button-AutoComplete", "wait 5", "show", "quit");
 		Assert.DoesNotContain("button Button-AutoComplete", Show(output, 1));
 		Assert.Contains("button Button-AutoComplete Auto Complete", Show(output, 2));
@@ -190,9 +196,12 @@ public class ClassicTests
 	{
 		var p = AtHome(1);
 		var again = new[] { "click Button-NewGame", "wait 2", "tap WinOnTap" };
-		string output = Play(p, "Draw1", new[] { "tap WinOnTap" }.Concat(again).Concat(again).Append("click Button-No").Concat(again).ToArray());
+		string output = Play(p, "Draw1", new[] { "pause", "tap WinOnTap" }.Concat(again).Concat(again).Append("click Button-No").Concat(again).ToArray());
 		var states = output.Split('\n').Where(l => l.StartsWith("ui GAME")).ToArray();
 		Assert.Equal(new[] { "ui GAME", "ui GAME_WIN", "ui GAME", "ui GAME_WIN", "ui GAME", "ui GAME_RATING", "ui GAME_WIN", "ui GAME", "ui GAME_WIN" }, states);
+		// A finished game leaves no save.
+		Assert.Contains("[log] Save card", p.Log);
+		Assert.False(File.Exists(Path.Combine(p.DataDir, SaveFile)));
 	}
 
 	[Fact]
@@ -200,7 +209,7 @@ public class ClassicTests
 	{
 		var p = AtHome(1);
 		// The queens are up over the kings and jacks; the spade ten is the last card that can go.
-		WriteSave(p, "H13@0- D13@1- C13@2- S13@3- C11@7- S11@8- H11@9- D11@10- S12@14 C12@15 D12@16 H12@17", "S10@-1", 10, 10, 10, 9);
+		WriteSave(p, "H13@0- D13@1- C13@2- S13@3- C11@7- S11@8- H11@9- D11@10- S12@14 C12@15 D12@16 H12@17", "S10@-1", new[] { 10, 10, 10, 9 });
 		string output = p.Run("wait 4", "tap Card_Spade_10", "quit");
 		Assert.EndsWith("ui GAME\n> tap Card_Spade_10\nui GAME_LOSE", output.Substring(0, output.IndexOf("\n> quit")));
 	}
@@ -217,6 +226,7 @@ public class ClassicTests
 		Assert.Equal("deck 23 drawn 1 pile 0 table 28", Counts(Show(output, 3)));
 		Assert.Contains("state UIManager GAME", Show(output, 4));
 		Assert.Contains("state UIManager HOME", Show(output, 5));
+		Assert.Empty(Cards(Show(output, 5)));
 	}
 
 	[Fact]
@@ -239,5 +249,17 @@ public class ClassicTests
 		Assert.Contains("button Button-Undo 9", undone);
 		Assert.Contains("> click Button-Home\nui HOME", output);
 		Assert.False(File.Exists(Path.Combine(p.DataDir, SaveFile)));
+	}
+
+	// Faults found in the rules the jobs rest on.
+
+	[Fact]
+	public void ResumedGameReadyToFinishShowsAutoCompleteAndItsSpentRefreshesOnlySound()
+	{
+		var p = AtHome(1);
+		WriteSave(p, "C13@0 D13@1 H13@2 S13@3 D12@7 C12@8", "", new[] { 11, 11, 12, 12 }, 3);
+		string output = p.Run("wait 4", "show", "tap Deck", "quit");
+		Assert.Contains("button Button-AutoComplete Auto Complete", Show(output, 1));
+		Assert.Contains("[sound] invalidMoveSound", p.Log);
 	}
 }

@@ -6,6 +6,17 @@ using System.Diagnostics;
 /// </summary>
 public sealed class PlayerRun
 {
+	/// <summary>
+	/// Tests that run the game's code in this process get a fresh data folder of their own and no
+	/// remote settings; they share one collection, as the engine's state is static.
+	/// </summary>
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void InProcessSettings()
+	{
+		Environment.SetEnvironmentVariable("SOLITAIRE_DATA", Path.Combine(Path.GetTempPath(), "solitaire-test-" + Guid.NewGuid().ToString("N")));
+		Environment.SetEnvironmentVariable("XP_OUT_URL", "http://127.0.0.1:9/none");
+	}
+
 	public string DataDir { get; }
 	public int Seed { get; }
 	public Dictionary<string, string> Env { get; } = new Dictionary<string, string>();

@@ -48,7 +48,9 @@ public class RemoteTests
 		Assert.Contains("button Button-Hint 7", Show(output, 3));
 
 		int seen = p.Log.Length;
-		output = p.Run(new[] { "wait 7" }.Concat(classic).Concat(Enumerable.Repeat("tap Deck", 18)).Append("show").Append("quit").ToArray());
+		// The refresh after the ninth draw takes two seconds; a tap during it is ignored.
+		string[] drawAll = Enumerable.Repeat("tap Deck", 9).Append("wait 3").Concat(Enumerable.Repeat("tap Deck", 9)).ToArray();
+		output = p.Run(new[] { "wait 7" }.Concat(classic).Concat(drawAll).Append("show").Append("quit").ToArray());
 		Assert.Contains("button Button-Undo 8", Show(output, 1));
 		Assert.Contains("button Button-Hint 7", Show(output, 1));
 		Assert.Contains("deck 0 drawn 24", Show(output, 1));

@@ -70,21 +70,19 @@ public class StoreTests
 	}
 }
 
-[CollectionDefinition("Billing pays", DisableParallelization = true)]
-public class BillingPaysCollection { }
+[CollectionDefinition("In-process engine")]
+public class InProcessEngineCollection { }
 
 /// <summary>
 /// Job 19 when the store takes payment: only a test's own call makes the billing stand-in pay, so this runs
 /// in-process with the few objects a purchase goes through.
 /// </summary>
-[Collection("Billing pays")]
+[Collection("In-process engine")]
 public class StorePaysTests
 {
 	[Fact]
 	public void PaidRemoveAdsRemovesAdsAndMakesUndosUnlimited()
 	{
-		Environment.SetEnvironmentVariable("SOLITAIRE_DATA", Path.Combine(Path.GetTempPath(), "rem-pay-" + Guid.NewGuid().ToString("N")));
-		Environment.SetEnvironmentVariable("XP_OUT_URL", "http://127.0.0.1:9/none");
 		new GameObject("ServerDataController").AddComponent<ServerDataController>();
 		new GameObject("AdController").AddComponent<AdController>();
 		new GameObject("IAPController").AddComponent<IAPController>();
