@@ -18,8 +18,6 @@ public class AdController : MonoBehaviour {
 	/// </summary>
 	static int m_removeAds = -1;
 
-	AdManager m_adManager;
-
 	public static bool ShowAd
 	{
 		get
@@ -54,11 +52,7 @@ public class AdController : MonoBehaviour {
 	{
 		if (!hasInternet)
 		{
-			GameObject notReadyPanel = GameObject.Find ("RewardedVideoNotReadyPanel");
-			if (notReadyPanel != null)
-			{
-				notReadyPanel.GetComponent<Animator> ().SetTrigger (AnimationHashID.TriggerScaleIn);
-			}
+			GameObject.Find ("RewardedVideoNotReadyPanel").GetComponent<Animator> ().SetTrigger (AnimationHashID.TriggerScaleIn);
 			return;
 		}
 
@@ -96,17 +90,13 @@ public class AdController : MonoBehaviour {
 	/// </summary>
 	IEnumerator PlayAd (AdManager.AdType type, bool isUndo)
 	{
-		if (m_adManager == null)
-		{
-			m_adManager = FindObjectOfType<AdManager> ();
-		}
-
-		m_adManager.OpenAdWindow (type);
+		AdManager adManager = FindObjectOfType<AdManager> ();
+		adManager.OpenAdWindow (type);
 		Utilities.DebugLog (type == AdManager.AdType.Interstitial ? "[ad] interstitial" : "[ad] rewarded video");
 
 		yield return new WaitForSeconds (adDuration);
 
-		m_adManager.CloseAdWindow ();
+		adManager.CloseAdWindow ();
 
 		if (type == AdManager.AdType.Interstitial)
 		{

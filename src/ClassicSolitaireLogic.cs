@@ -325,8 +325,7 @@ public class ClassicSolitaireLogic : CardGamelogic {
 		} else if (CanGoToEmptySlot(card)) {
 			StartCoroutine(MoveToSlot(card, EmptySlotForKing[0]));
 		} else {
-			Utilities.DebugLog("Invalid move: " + card.GetCard());
-			OnInvalidMoveEvent(this);
+			InvalidMove(card);
 		}
 	}
 
@@ -348,8 +347,7 @@ public class ClassicSolitaireLogic : CardGamelogic {
 			} else if (card.childCard == null && card.myCardList != CardsOnPile && foundation.CanAddCard(card.GetCard())) {
 				StartCoroutine(MoveToFoundation(card, foundation));
 			} else {
-				Utilities.DebugLog("Invalid move: " + card.GetCard());
-				OnInvalidMoveEvent(this);
+				InvalidMove(card);
 			}
 		} else if (column == ownColumn) {
 			StartCoroutine(card.MoveBackToOriginalPosition());
@@ -358,9 +356,13 @@ public class ClassicSolitaireLogic : CardGamelogic {
 		} else if (target == null && card.GetCard().GetCardIntValue() == 13) {
 			StartCoroutine(MoveToSlot(card, column));
 		} else {
-			Utilities.DebugLog("Invalid move: " + card.GetCard());
-			OnInvalidMoveEvent(this);
+			InvalidMove(card);
 		}
+	}
+
+	void InvalidMove(CardBehaviour card) {
+		Utilities.DebugLog("Invalid move: " + card.GetCard());
+		OnInvalidMoveEvent(this);
 	}
 
 	/// <summary>
@@ -374,15 +376,15 @@ public class ClassicSolitaireLogic : CardGamelogic {
 	}
 
 	public IEnumerator MoveToFoundation(CardBehaviour card, CardFoundation foundation, bool isUndo = false) {
-		yield return StartCoroutine(MoveCard(card, null, 0, foundation, isUndo));
+		return MoveCard(card, null, 0, foundation, isUndo);
 	}
 
 	public IEnumerator MoveToCard(CardBehaviour card, CardBehaviour parentCard, bool isUndo = false) {
-		yield return StartCoroutine(MoveCard(card, parentCard, parentCard.CardSlot + 7, null, isUndo));
+		return MoveCard(card, parentCard, parentCard.CardSlot + 7, null, isUndo);
 	}
 
 	public IEnumerator MoveToSlot(CardBehaviour card, int slot, bool isUndo = false) {
-		yield return StartCoroutine(MoveCard(card, null, slot, null, isUndo));
+		return MoveCard(card, null, slot, null, isUndo);
 	}
 
 	/// <summary>

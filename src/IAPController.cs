@@ -34,9 +34,6 @@ public class IAPController : MonoBehaviour {
 	}
 
 	void OnDidFinishRestoringPurchases (BillingTransaction[] _transactions, string _error) {
-		if (_transactions == null)
-			return;
-
 		foreach (BillingTransaction transaction in _transactions) {
 			if (transaction.ProductIdentifier == RemoveAdsProductID && transaction.TransactionState == eBillingTransactionState.RESTORED)
 				RemoveAds ();

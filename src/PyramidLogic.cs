@@ -12,7 +12,6 @@ using System.Linq;
 /// </summary>
 public class PyramidLogic : CardGamelogic
 {
-    public const int PyramidSlots = 28;
     const int winsToAskRating = 3;
 
     /// <summary>
@@ -46,7 +45,7 @@ public class PyramidLogic : CardGamelogic
             deck = m_carddeck;
         }
 
-        for (int slot = 0; slot < PyramidSlots; slot++)
+        for (int slot = 0; slot < ClassicPyramidLayout.CardSlotsInPyramid; slot++)
         {
             Card card;
             if (PlayerStateController.HasSavedData)
@@ -75,8 +74,6 @@ public class PyramidLogic : CardGamelogic
             cardObject.transform.position = CardPositionBeforeDeal;
 
             CardBehaviour cb = cardObject.GetComponent<CardBehaviour>();
-            cb.initScale = cardObject.transform.localScale;
-            cb.indexOnTableCards = cardIndex - 1;
             cb.CardSlot = slot;
             CardsOnTable.Add(cb);
         }

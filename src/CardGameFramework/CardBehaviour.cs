@@ -20,7 +20,6 @@ namespace CardGameFramework
     {
         public static event System.Action<GameObject> OnDragEvent;
 
-        public Card card;
         public CardGamelogic gameLogic;
         public List<CardBehaviour> myCardList;
 
@@ -53,6 +52,7 @@ namespace CardGameFramework
         const float flipDuration = 0.2f;
         static readonly Color inactiveColor = new Color(0.6f, 0.6f, 0.6f, 1f);
 
+        private Card m_card;
         private Animator m_animator;
         private bool m_pressed;
         private bool m_dragging;
@@ -68,7 +68,7 @@ namespace CardGameFramework
 
         public Card GetCard()
         {
-            return card;
+            return m_card;
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace CardGameFramework
         /// </summary>
         public void AssignCard(Card newCard, CardGamelogic logic, List<CardBehaviour> cardList)
         {
-            card = newCard;
+            m_card = newCard;
             gameLogic = logic;
             myCardList = cardList;
         }
@@ -254,7 +254,7 @@ namespace CardGameFramework
 
         void PlayInvalidMoveAnimation()
         {
-            if (m_animator != null && m_animator.enabled)
+            if (m_animator.enabled)
             {
                 gameLogic.disableCardMotion = true;
                 m_animator.SetTrigger(m_dragging ? AnimationHashID.DragCardTrigger : AnimationHashID.TapCardTrigger);

@@ -21,7 +21,6 @@ namespace VoxelBusters.NativePlugins
 	{
 		public string ProductIdentifier;
 		public eBillingTransactionState TransactionState;
-		public string Error;
 	}
 
 	public class Billing
@@ -47,7 +46,6 @@ namespace VoxelBusters.NativePlugins
 			else
 			{
 				transaction.TransactionState = eBillingTransactionState.FAILED;
-				transaction.Error = "Payment declined";
 			}
 			Debug.Log("[billing] " + productIdentifier + " " + transaction.TransactionState);
 			if (DidFinishProductPurchaseEvent != null)
@@ -98,22 +96,19 @@ namespace VoxelBusters.NativePlugins
 
 	public class NotificationService
 	{
-		/// <summary>
-		/// The local notifications scheduled and not cancelled.
-		/// </summary>
-		public readonly List<CrossPlatformNotification> Scheduled = new List<CrossPlatformNotification>();
-
 		public void RegisterNotificationTypes(NotificationType types) { }
+
+		readonly List<CrossPlatformNotification> m_scheduled = new List<CrossPlatformNotification>();
 
 		public void ScheduleLocalNotification(CrossPlatformNotification notification)
 		{
-			Scheduled.Add(notification);
-			Debug.Log("[notification] scheduled " + notification.AlertBody);
+			m_scheduled.Add(notification);
+			Debug.Log("[notification] scheduled " + notification.AlertBody + " (" + m_scheduled.Count + " pending)");
 		}
 
 		public void CancelAllLocalNotification()
 		{
-			Scheduled.Clear();
+			m_scheduled.Clear();
 			Debug.Log("[notification] cancelled all");
 		}
 	}

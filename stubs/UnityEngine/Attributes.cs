@@ -13,9 +13,5 @@ namespace UnityEngine
 	public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute
-	{
-		public Type m_Type0;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-	}
+	public class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
 }

@@ -1,7 +1,5 @@
 // Stand-in for the engine's Screen, ScreenOrientation and Camera: a 1080x1920 portrait screen (dpi 400)
 // that player/ may resize and turn, and orthographic cameras.
-using System;
-
 namespace UnityEngine
 {
 	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
@@ -45,7 +43,12 @@ namespace UnityEngine
 		/// </summary>
 		public static Camera main
 		{
-			get { return Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.CompareTag("MainCamera")); }
+			get
+			{
+				foreach (Camera c in Engine.FindActive(typeof(Camera)))
+					if (c.enabled && c.gameObject.tag == "MainCamera") return c;
+				return null;
+			}
 		}
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }

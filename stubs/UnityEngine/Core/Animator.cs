@@ -1,5 +1,5 @@
 // Stand-in for the engine's Animator and its controller: named states with StateMachineBehaviours and
-// transitions on triggers, bools, ints or none (a clip that has played); no animation is sampled.
+// transitions on triggers, ints or none (a clip that has played); no animation is sampled.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,15 +8,12 @@ namespace UnityEngine
 	{
 		internal string m_Name;
 		internal float m_EnterTime;
-		public int fullPathHash { get { return m_Name == null ? 0 : Animator.StringToHash("Base Layer." + m_Name); } }
-		public int shortNameHash { get { return m_Name == null ? 0 : Animator.StringToHash(m_Name); } }
-		public int nameHash { get { return fullPathHash; } }
 		public float length { get { return 1f; } }
 		public float normalizedTime { get { return m_Name == null ? 0f : Time.time - m_EnterTime; } }
 		public bool IsName(string name) { return m_Name != null && (name == m_Name || name == "Base Layer." + m_Name); }
 	}
 
-	public class StateMachineBehaviour : ScriptableObject
+	public class StateMachineBehaviour : Object
 	{
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
@@ -27,7 +24,7 @@ namespace UnityEngine
 	public class RuntimeAnimatorController : Object
 	{
 		internal class StateDef { public string Name; public StateMachineBehaviour[] Behaviours; }
-		internal class TransitionDef { public string From, To; public int Parameter; public int Kind; public int Value; } // Kind: 0 none, 1 trigger, 2 bool, 3 int
+		internal class TransitionDef { public string From, To; public int Parameter; public int Kind; public int Value; } // Kind: 0 none, 1 trigger, 3 int
 
 		internal readonly List<StateDef> m_States = new List<StateDef>();
 		internal readonly List<TransitionDef> m_Transitions = new List<TransitionDef>();
@@ -39,7 +36,6 @@ namespace UnityEngine
 		}
 		public RuntimeAnimatorController Transition(string from, string to) { return Add(from, to, null, 0, 0); }
 		public RuntimeAnimatorController Transition(string from, string to, string trigger) { return Add(from, to, trigger, 1, 1); }
-		public RuntimeAnimatorController Transition(string from, string to, string parameter, bool value) { return Add(from, to, parameter, 2, value ? 1 : 0); }
 		public RuntimeAnimatorController Transition(string from, string to, string parameter, int value) { return Add(from, to, parameter, 3, value); }
 
 		RuntimeAnimatorController Add(string from, string to, string parameter, int kind, int value)
@@ -67,7 +63,6 @@ namespace UnityEngine
 		float m_EnterTime;
 
 		public bool applyRootMotion;
-		public float speed = 1f;
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
@@ -85,35 +80,15 @@ namespace UnityEngine
 
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void SetTrigger(int id) { m_Parameters[id] = true; }
-		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-		public void ResetTrigger(int id) { m_Parameters[id] = false; }
-		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-		public void SetBool(int id, bool value) { m_Parameters[id] = value; }
-		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-		public bool GetBool(int id) { object v; return m_Parameters.TryGetValue(id, out v) && v is bool && (bool)v; }
+		public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
 		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
 		public void SetInteger(int id, int value) { m_Parameters[id] = value; }
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-		public int GetInteger(int id) { object v; return m_Parameters.TryGetValue(id, out v) && v is int ? (int)v : 0; }
-		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-		public void SetFloat(int id, float value) { m_Parameters[id] = value; }
-		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-		public float GetFloat(int id) { object v; return m_Parameters.TryGetValue(id, out v) && v is float ? (float)v : 0f; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			// Before its first frame an animator is already in its entry state, as the engine's is from OnEnable.
 			RuntimeAnimatorController.StateDef s = m_State ?? (m_Controller == null || m_Controller.m_States.Count == 0 ? null : m_Controller.m_States[0]);
 			return new AnimatorStateInfo { m_Name = s == null ? null : s.Name, m_EnterTime = m_EnterTime };
-		}
-
-		public void Play(string stateName) { Play(stateName, 0); }
-		public void Play(string stateName, int layer)
-		{
-			RuntimeAnimatorController.StateDef s = m_Controller == null ? null : m_Controller.Find(stateName);
-			if (s == null) return;
-			if (m_State != null) Call(m_State, false);
-			Enter(s);
 		}
 
 		internal override void EngineDisable() { m_State = null; }
@@ -147,7 +122,7 @@ namespace UnityEngine
 				switch (t.Kind)
 				{
 					case 0: if (Time.frameCount > m_EnterFrame) return t; break;
-					case 1: case 2: if ((v is bool && (bool)v) == (t.Value == 1)) return t; break;
+					case 1: if ((v is bool && (bool)v) == (t.Value == 1)) return t; break;
 					case 3: if ((v is int ? (int)v : 0) == t.Value) return t; break;
 				}
 			}

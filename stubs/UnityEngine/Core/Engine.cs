@@ -15,22 +15,18 @@ namespace UnityEngine
 		static readonly Dictionary<int, Action> s_Scenes = new Dictionary<int, Action>();
 		static readonly Dictionary<string, Func<GameObject>> s_PrefabBuilds = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
-		internal static readonly Dictionary<string, TextAsset> s_Texts = new Dictionary<string, TextAsset>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-		static readonly List<DestroyEntry> s_Destroys = new List<DestroyEntry>();
+		static readonly List<Object> s_Destroys = new List<Object>();
 		static bool s_InFrame, s_PastEndOfFrame;
 		static int s_PendingScene = -1;
-		internal static int s_CurrentScene = -1;
 
-		class InvokeEntry { public MonoBehaviour Owner; public string Name; public float Time; public float Repeat; }
-		class DestroyEntry { public Object Target; public float Time; }
+		class InvokeEntry { public MonoBehaviour Owner; public string Name; public float Time; }
 
 		// ---- the driver ----
 
 		public static void RegisterScene(int index, Action build) { s_Scenes[index] = build; }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { s_PrefabBuilds[path] = build; s_Prefabs.Remove(path); }
-		public static void RegisterText(string path, string text) { s_Texts[path] = new TextAsset(text) { name = LastPart(path) }; }
 
 		public static IEnumerable<GameObject> SceneObjects
 		{
@@ -83,14 +79,13 @@ namespace UnityEngine
 				Animator a = c as Animator;
 				if (a != null && a.isActiveAndEnabled) Guard(a, a.Tick);
 			}
-			SendToStarted(all, "LateUpdate");
 			SendToStarted(all, "OnGUI");
 			s_PastEndOfFrame = true;
 			RunCoroutines(true);
-			List<DestroyEntry> due = s_Destroys.FindAll(d => Due(d.Time));
-			s_Destroys.RemoveAll(d => Due(d.Time));
-			foreach (DestroyEntry d in due)
-				if (Object.IsAlive(d.Target)) DestroyNow(d.Target);
+			List<Object> due = new List<Object>(s_Destroys);
+			s_Destroys.Clear();
+			foreach (Object o in due)
+				if (Object.IsAlive(o)) DestroyNow(o);
 			s_InFrame = false;
 			if (s_PendingScene >= 0)
 			{
@@ -128,10 +123,8 @@ namespace UnityEngine
 			Action build;
 			if (!s_Scenes.TryGetValue(index, out build)) { Debug.LogError("Scene " + index + " couldn't be loaded: it is not registered."); return; }
 			foreach (GameObject go in s_Objects.ToArray())
-				if (!go.m_Destroyed && ReferenceEquals(go.transform.m_Parent, null) && !go.m_DontDestroy) DestroyNow(go);
-			s_Destroys.RemoveAll(d => !Object.IsAlive(d.Target));
-			s_CurrentScene = index;
-			Time.levelLoadTime = Time.time;
+				if (!go.m_Destroyed && ReferenceEquals(go.transform.m_Parent, null)) DestroyNow(go);
+			s_Destroys.RemoveAll(o => !Object.IsAlive(o));
 			InScope(() => { build(); return null; });
 		}
 
@@ -160,12 +153,7 @@ namespace UnityEngine
 
 		internal static Object LoadResource(string path, Type type)
 		{
-			if (type == typeof(TextAsset) || type == typeof(Object))
-			{
-				TextAsset text;
-				if (s_Texts.TryGetValue(path, out text)) return text;
-				if (type == typeof(TextAsset)) return null;
-			}
+			if (type != typeof(Object) && type != typeof(GameObject)) return null;
 			GameObject prefab;
 			if (!s_Prefabs.TryGetValue(path, out prefab))
 			{
@@ -178,24 +166,16 @@ namespace UnityEngine
 				prefab.m_PrefabPath = path;
 				s_Prefabs[path] = prefab;
 			}
-			if (type == typeof(Object) || type == typeof(GameObject)) return prefab;
-			return typeof(Component).IsAssignableFrom(type) ? prefab.GetComponent(type) : null;
+			return prefab;
 		}
 
 		static string LastPart(string path) { return path.Substring(path.LastIndexOf('/') + 1); }
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (!Object.IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			Component comp = original as Component;
 			GameObject go = comp != null ? comp.gameObject : original as GameObject;
-			if (go == null)
-			{
-				Object copy = original.ShallowCopy();
-				copy.m_Destroyed = false;
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
 			GameObject clone = InScope(() =>
 			{
 				GameObject c;
@@ -209,7 +189,6 @@ namespace UnityEngine
 					c = CloneTree(go);
 					c.name = go.name + "(Clone)";
 				}
-				if (parent != null) c.transform.SetParent(parent, worldStays);
 				if (position.HasValue) c.transform.position = position.Value;
 				if (rotation.HasValue) c.transform.rotation = rotation.Value;
 				return c;
@@ -240,7 +219,6 @@ namespace UnityEngine
 			GameObject dst = new GameObject(src.name, src.transform is RectTransform);
 			dst.m_ActiveSelf = src.m_ActiveSelf;
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			dst.transform.CopyFrom(src.transform);
 			dst.transform.m_GameObject = dst;
 			map[src] = dst;
@@ -339,7 +317,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void ScheduleDestroy(Object obj, float delay) { s_Destroys.Add(new DestroyEntry { Target = obj, Time = Time.time + delay }); }
+		internal static void ScheduleDestroy(Object obj) { s_Destroys.Add(obj); }
 
 		internal static void DestroyNow(Object obj)
 		{
@@ -387,7 +365,6 @@ namespace UnityEngine
 			foreach (GameObject go in s_Objects.ToArray())
 			{
 				if (go.m_Destroyed || !go.activeInHierarchy) continue;
-				if (type == typeof(GameObject) || type == typeof(Object)) { yield return go; continue; }
 				foreach (Component c in go.m_Components.ToArray())
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed) yield return c;
 			}
@@ -434,18 +411,17 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string name, float time)
 		{
 			if (FindMethod(mb.GetType(), name) == null)
 			{
 				Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called.");
 				return;
 			}
-			s_Invokes.Add(new InvokeEntry { Owner = mb, Name = name, Time = Time.time + time, Repeat = repeat });
+			s_Invokes.Add(new InvokeEntry { Owner = mb, Name = name, Time = Time.time + time });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour mb, string name) { s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, mb) && (name == null || i.Name == name)); }
-		internal static bool IsInvoking(MonoBehaviour mb, string name) { return s_Invokes.Exists(i => ReferenceEquals(i.Owner, mb) && (name == null || i.Name == name)); }
+		internal static void CancelInvoke(MonoBehaviour mb) { s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, mb)); }
 
 		// Game time has reached t (allowing for float steps of 1/60 s).
 		static bool Due(float t) { return Time.time + 1e-4f >= t; }
@@ -457,8 +433,7 @@ namespace UnityEngine
 				if (!s_Invokes.Contains(i)) continue;
 				if (!Object.IsAlive(i.Owner)) { s_Invokes.Remove(i); continue; }
 				if (!Due(i.Time)) continue;
-				if (i.Repeat > 0) i.Time += i.Repeat;
-				else s_Invokes.Remove(i);
+				s_Invokes.Remove(i);
 				Message(i.Owner, i.Name, null);
 			}
 		}

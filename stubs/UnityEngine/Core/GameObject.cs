@@ -4,28 +4,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsPrefab;      // built for Resources.Load: not in the scene, gets no messages
 		internal bool m_Pending;       // created in a build scope that has not ended yet
-		internal bool m_DontDestroy;
 		internal string m_PrefabPath;  // set on a prefab's root: Instantiate runs its build again
 		Transform m_Transform;
 
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, null) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			if (components != null)
-				foreach (Type t in components) AddComponent(t);
-		}
+		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool isRectTransform)
 		{
 			this.name = name;
@@ -36,7 +26,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_Transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy
 		{
@@ -47,7 +36,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -80,72 +68,42 @@ namespace UnityEngine
 			m_Transform = rt;
 		}
 
-		public Component AddComponent(Type type)
+		public T AddComponent<T>() where T : Component
 		{
-			if (type == typeof(RectTransform) || type == typeof(Transform)) { if (type == typeof(RectTransform)) UseRectTransform(); return m_Transform; }
+			Type type = typeof(T);
+			if (type == typeof(RectTransform) || type == typeof(Transform)) { if (type == typeof(RectTransform)) UseRectTransform(); return (T)(Component)m_Transform; }
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			if (!m_IsPrefab && !m_Pending && activeInHierarchy) Engine.Wake(c);
-			return c;
-		}
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in m_Components)
-				if (type.IsInstanceOfType(c) && IsAlive(c)) return c;
-			return null;
-		}
-		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				if (c.GetType().Name == type && IsAlive(c)) return c;
-			return null;
-		}
-		public Component[] GetComponents(Type type) { return Collect(type, false, true, false).ToArray(); }
-		public T[] GetComponents<T>() { return Cast<T>(Collect(typeof(T), false, true, false)); }
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			List<Component> l = Collect(type, true, includeInactive, true);
-			return l.Count > 0 ? l[0] : null;
-		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(Collect(typeof(T), true, includeInactive, false)); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Collect(type, true, includeInactive, false).ToArray(); }
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
-			{
-				if (!t.m_GameObject.activeInHierarchy) continue;
-				Component c = t.m_GameObject.GetComponent(type);
-				if (!ReferenceEquals(c, null)) return c;
-			}
-			return null;
+			return (T)c;
 		}
 
-		List<Component> Collect(Type type, bool children, bool includeInactive, bool firstOnly)
+		public T GetComponent<T>()
+		{
+			foreach (Component c in m_Components)
+				if (c is T && IsAlive(c)) return (T)(object)c;
+			return default(T);
+		}
+		public T[] GetComponents<T>() { return Cast<T>(Collect(typeof(T), false, true)); }
+		public T[] GetComponentsInChildren<T>() { return Cast<T>(Collect(typeof(T), true, false)); }
+
+		List<Component> Collect(Type type, bool children, bool includeInactive)
 		{
 			List<Component> list = new List<Component>();
-			CollectInto(this, type, children, includeInactive, firstOnly, list);
+			CollectInto(this, type, children, includeInactive, list);
 			return list;
 		}
-		static void CollectInto(GameObject go, Type type, bool children, bool includeInactive, bool firstOnly, List<Component> list)
+		static void CollectInto(GameObject go, Type type, bool children, bool includeInactive, List<Component> list)
 		{
 			if (!includeInactive && !go.activeInHierarchy) return;
 			foreach (Component c in go.m_Components)
 			{
-				if (firstOnly && list.Count > 0) return;
 				if (type.IsInstanceOfType(c) && IsAlive(c)) list.Add(c);
 			}
 			if (!children) return;
 			foreach (Transform t in go.m_Transform.m_Children.ToArray())
-				CollectInto(t.m_GameObject, type, true, includeInactive, firstOnly, list);
+				CollectInto(t.m_GameObject, type, true, includeInactive, list);
 		}
 		static T[] Cast<T>(List<Component> l)
 		{
@@ -154,15 +112,12 @@ namespace UnityEngine
 			return a;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName)
 		{
 			foreach (Component c in m_Components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (IsAlive(mb) && mb.isActiveAndEnabled) Engine.Message(mb, methodName, value);
+				if (IsAlive(mb) && mb.isActiveAndEnabled) Engine.Message(mb, methodName, null);
 			}
 		}
 
@@ -182,20 +137,6 @@ namespace UnityEngine
 				if (i < 0 && (!name.StartsWith("/") || ReferenceEquals(t.m_Parent, null))) return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects)
-				if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

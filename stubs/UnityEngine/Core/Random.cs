@@ -14,14 +14,5 @@ namespace UnityEngine
 
 		// Max inclusive for floats.
 		public static float Range(float min, float max) { return min + (max - min) * (float)s_Random.NextDouble(); }
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r);
-			}
-		}
 	}
 }

@@ -8,21 +8,13 @@ namespace UnityEngine
 
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		internal static float levelLoadTime;
 
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value; } }
 
 		internal static void Advance()
 		{
 			frameCount++;
-			unscaledDeltaTime = FrameStep;
-			unscaledTime += FrameStep;
 			deltaTime = FrameStep * s_TimeScale;
 			time += deltaTime;
 		}

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Root;
@@ -20,15 +18,13 @@ namespace UnityEngine
 		internal Coroutine() { }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
 	// Like the engine's: an IEnumerator the coroutine runs until keepWaiting is false.
 	public abstract class CustomYieldInstruction : IEnumerator
@@ -44,19 +40,5 @@ namespace UnityEngine
 		readonly Func<bool> m_Predicate;
 		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
 		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_Until;
-		public WaitForSecondsRealtime(float time) { m_Until = Time.unscaledTime + time; }
-		public override bool keepWaiting { get { return Time.unscaledTime < m_Until; } }
 	}
 }
