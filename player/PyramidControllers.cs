@@ -32,6 +32,10 @@ public static class PyramidControllers {
 		layout.Phone_Portrait_horizontalSpace = layout.Phone_PortraitSmall_horizontalSpace = layout.Tablet_Portrait_horizontalSpace = 0.65f;
 		layout.Split_Thin_horizontalSpace = layout.Split_PortraitWide_horizontalSpace = layout.Split_PortraitThin_horizontalSpace = 0.65f;
 		layout.Phone_Portrait_verticalSpace = layout.Tablet_Portrait_verticalSpace = layout.Split_Thin_VerticalSpace = 0.35f;
+		// Landscape keeps the portrait card size and spacing, so the pyramid's cards don't overlap there either.
+		layout.Phone_Landscape_horizontalSpace = layout.Tablet_Landscape_horizontalSpace = 0.65f;
+		layout.Phone_Landscape_verticalSpace = layout.Tablet_Landscape_verticalSpace = 0.35f;
+		layout.Phone_Landscape_CardScaleMultiply = layout.Tablet_Landscape_CardScaleMultiply = 0.72f;
 
 		GameObject deck = Child (layout.DeckHolder, "Deck");
 		deck.AddComponent<BoxCollider> ();
