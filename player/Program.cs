@@ -199,6 +199,12 @@ public static class Program {
 				faceDown ? "##" : Name (go), v.x, v.y, card.Interactable ? " *" : ""));
 		}
 
+		// The hint and tutorial arrows the camera shows.
+		foreach (GameObject go in active.Where (go => go.GetComponent<HintArrowBehaviour> () != null && camera != null)) {
+			Vector3 v = camera.WorldToViewportPoint (go.transform.position);
+			Console.WriteLine (string.Format (Inv, "arrow {0} {1:0.00} {2:0.00}", Name (go), v.x, v.y));
+		}
+
 		// The largest shift of a card part (CardParallax) that a tilt has made.
 		CardParallax[] parts = active.SelectMany (go => go.GetComponents<CardParallax> ()).ToArray ();
 		if (parts.Length > 0)

@@ -72,6 +72,7 @@ public class PlayTests
 		int draw = p.Log.IndexOf("Hint: draw"), refresh = p.Log.IndexOf("Hint: refresh"), move = p.Log.IndexOf("Club_Ace to Foundation");
 		Assert.True(draw >= 0 && refresh > draw && move > refresh, p.Log);
 		Assert.Contains("button Button-Hint 2", Show(output, 1));
+		Assert.Equal(2, Show(output, 1).Split("\narrow ").Length - 1); // at the ace and at its foundation
 	}
 
 	[Fact]

@@ -81,8 +81,10 @@ public class StrategyTests
 			"Diamond_Queen Diamond_Ace,Heart_10 Heart_3,Spade_Queen Heart_Ace,Diamond_Jack Spade_2,Spade_5 Club_8,Spade_4 Spade_9," +
 			"Diamond_9 Diamond_4,Club_Jack Club_2")).Append("quit").ToArray());
 		Assert.DoesNotContain("ui HOME", output);
-		// The same cards in the same places (the pile's are made after the table's), scores, undos and hints.
-		Assert.Equal(Show(before, 1).Where(l => !l.StartsWith("text Text-Time")).Order(), Show(output, 1).Where(l => !l.StartsWith("text Text-Time")).Order());
+		// The same cards in the same places (the pile's are made after the table's), scores, undos and hints;
+		// the hint's arrows are not kept.
+		static bool Kept(string l) => !l.StartsWith("text Text-Time") && !l.StartsWith("arrow ");
+		Assert.Equal(Show(before, 1).Where(Kept).Order(), Show(output, 1).Where(Kept).Order());
 		Assert.Contains("button Button-Hint 4", Show(output, 1));
 		// Undo takes back the last move made before the pause: 8♦ and 5♦ cover A♦ and 6♥ again.
 		string[] undone = Show(output, 2);
