@@ -8,7 +8,9 @@ namespace UnityEngine
 	public class Gyroscope
 	{
 		public bool enabled { get; set; }
-		public Vector3 rotationRateUnbiased { get; set; }
+		Vector3 m_RotationRate;
+		/// <summary>A gyro that is off reports no rotation.</summary>
+		public Vector3 rotationRateUnbiased { get { return enabled ? m_RotationRate : Vector3.zero; } set { m_RotationRate = value; } }
 	}
 
 	public static class Input
