@@ -23,7 +23,7 @@ public static class GameScreenPrefabs {
 	}
 
 	static GameObject GameScreen () {
-		GameObject screen = Rect ("Panel-Game Screen", null);
+		GameObject screen = UIPrefabs.Panel ("Panel-Game Screen", null);
 		Animator layout = screen.AddComponent<Animator> ();
 		layout.runtimeAnimatorController = new RuntimeAnimatorController ()
 			.State ("GameScreen-Portrait-On").State ("GameScreen.Landscape.On")
@@ -35,65 +35,65 @@ public static class GameScreenPrefabs {
 		screen.AddComponent<ChangeUIAnimationOnOrientationChange> ();
 
 		// The no-internet prompt: TriggerGameScreenPrompt opens it, and its OK button closes it the same way.
-		GameObject prompt = Rect ("GameScreenPrompt", screen);
+		GameObject prompt = UIPrefabs.Panel ("GameScreenPrompt", screen);
 		ButtonManager promptButtons = prompt.AddComponent<ButtonManager> ();
-		GameObject promptContent = Rect ("NoInternetPrompt", prompt);
-		Label (promptContent, "Text-NoInternet", "Please Enable Internet Connection!");
-		NewButton (promptContent, "Button-PromptOK", "OK").onClick.AddListener (promptButtons.TurnOffGameScreenPrompt);
+		GameObject promptContent = UIPrefabs.Panel ("NoInternetPrompt", prompt);
+		UIPrefabs.Label (promptContent, "Text-NoInternet", "Please Enable Internet Connection!");
+		UIPrefabs.Button (promptContent, "Button-PromptOK", "OK").onClick.AddListener (promptButtons.TurnOffGameScreenPrompt);
 		Animator promptAnimator = ShowHide (prompt, promptContent, false, "TriggerGameScreenPrompt", "TriggerGameScreenPrompt");
 
-		GameObject bar = Rect ("Bar", screen);
+		GameObject bar = UIPrefabs.Panel ("Bar", screen);
 		ChangePosWhenHandedChanges handed = bar.AddComponent<ChangePosWhenHandedChanges> ();
 		handed.RightHandPos = new Vector3 (300f, 0f, 0f);
 		handed.LeftHandPos = new Vector3 (-300f, 0f, 0f);
 		bar.AddComponent<ScaleUIOnOrientationChange> ().ScaleOnLandScape = 0.8f;
 		// The draw-one mark over the drawn pile; a draw-three game hides it.
-		Label (screen, "Text-DrawOne", "Draw one").gameObject.AddComponent<DisableObjectWhenIn3Cards> ();
+		UIPrefabs.Label (screen, "Text-DrawOne", "Draw one").gameObject.AddComponent<DisableObjectWhenIn3Cards> ();
 
-		GameObject menu = Rect ("Button-Menu", bar);
-		Label (menu, "Text", "Menu");
+		GameObject menu = UIPrefabs.Panel ("Button-Menu", bar);
+		UIPrefabs.Label (menu, "Text", "Menu");
 		menu.AddComponent<ChangeGameStateOnClick> ().newState = UIState.HOME_OVERLAY;
 
 		UndoController undo = screen.AddComponent<UndoController> ();
-		undo.UndoButtons = new [] { NewButton (bar, "Button-Undo", null) };
+		undo.UndoButtons = new [] { UIPrefabs.Button (bar, "Button-Undo", null) };
 		undo.UndoCountText = new [] { Count (undo.UndoButtons [0], "Undo") };
 		undo.animation = promptAnimator;
 
 		HintController hint = screen.AddComponent<HintController> ();
-		hint.HintButtons = new [] { NewButton (bar, "Button-Hint", null) };
+		hint.HintButtons = new [] { UIPrefabs.Button (bar, "Button-Hint", null) };
 		hint.HintCountText = new [] { Count (hint.HintButtons [0], "Hint") };
 		hint.animation = promptAnimator;
 
 		StatTrackingManager stats = screen.AddComponent<StatTrackingManager> ();
-		stats.ScoreText = Tmp (screen, "Text-Score");
-		stats.MovesText = Tmp (screen, "Text-Moves");
-		stats.TimerText = Tmp (screen, "Text-Time");
+		stats.ScoreText = UIPrefabs.TextPro (screen, "Text-Score", "");
+		stats.MovesText = UIPrefabs.TextPro (screen, "Text-Moves", "");
+		stats.TimerText = UIPrefabs.TextPro (screen, "Text-Time", "");
 
 		// Hidden until the logic calls for it; the button's press is wired by the Classic logic.
-		GameObject autoComplete = Rect ("AutoComplete", screen);
+		GameObject autoComplete = UIPrefabs.Panel ("AutoComplete", screen);
 		AutoCompleteController autoCompleteController = autoComplete.AddComponent<AutoCompleteController> ();
-		autoCompleteController.AutoCompleteButton = NewButton (autoComplete, "Button-AutoComplete", "Auto Complete");
+		autoCompleteController.AutoCompleteButton = UIPrefabs.Button (autoComplete, "Button-AutoComplete", "Auto Complete");
 		autoCompleteController.animator = ShowHide (autoComplete, autoCompleteController.AutoCompleteButton.gameObject, false,
 			"TriggerAutoCompleteOff", "TriggerAutoCompletePortrait", "TriggerAutoCompleteLandscape");
 		// A rotation while it shows re-lays it in place.
 		autoCompleteController.animator.runtimeAnimatorController
 			.Transition ("Shown", "Shown", "TriggerAutoCompletePortrait").Transition ("Shown", "Shown", "TriggerAutoCompleteLandscape");
 
-		GameObject flying = Rect ("FlyingScore", screen);
+		GameObject flying = UIPrefabs.Panel ("FlyingScore", screen);
 		FlyingScore flyingScore = flying.AddComponent<FlyingScore> ();
-		flyingScore.text = Tmp (flying, "Text-FlyingScore");
+		flyingScore.text = UIPrefabs.TextPro (flying, "Text-FlyingScore", "");
 		flyingScore.ScorePoint = stats.ScoreText.transform;
 		flyingScore.animator = flying.AddComponent<Animator> ();
 		flyingScore.animator.runtimeAnimatorController = new RuntimeAnimatorController ()
 			.State ("Idle").State ("Fly").Transition ("Any", "Fly", "ScoreTrigger").Transition ("Fly", "Idle");
 
-		GameObject outOfMove = Rect ("OutOfMovePanel", screen);
+		GameObject outOfMove = UIPrefabs.Panel ("OutOfMovePanel", screen);
 		OutOfMovePanelBehaviour outOfMovePanel = outOfMove.AddComponent<OutOfMovePanelBehaviour> ();
-		outOfMovePanel.OutOfMoveUI = Rect ("OutOfMoveUI", outOfMove);
-		Label (outOfMovePanel.OutOfMoveUI, "Text-OutOfMoves", "No more moves!");
-		outOfMovePanel.OkButton = NewButton (outOfMovePanel.OutOfMoveUI, "Button-OutOfMovesOK", "OK");
+		outOfMovePanel.OutOfMoveUI = UIPrefabs.Panel ("OutOfMoveUI", outOfMove);
+		UIPrefabs.Label (outOfMovePanel.OutOfMoveUI, "Text-OutOfMoves", "No more moves!");
+		outOfMovePanel.OkButton = UIPrefabs.Button (outOfMovePanel.OutOfMoveUI, "Button-OutOfMovesOK", "OK");
 
-		Rect ("WinOnTap", screen).AddComponent<WinOnTap> ().gameObject.AddComponent<BoxCollider> ();
+		UIPrefabs.Panel ("WinOnTap", screen).AddComponent<WinOnTap> ().gameObject.AddComponent<BoxCollider> ();
 		return screen;
 	}
 
@@ -101,14 +101,14 @@ public static class GameScreenPrefabs {
 	/// The prompt to watch a video for more undos or hints; RewardedVideoPanel wires its buttons.
 	/// </summary>
 	static GameObject RewardedVideoPanel () {
-		GameObject panel = Rect ("RewardedVideoPanel", null);
-		GameObject content = Rect ("RewardedVideoPrompt", panel);
-		Label (content, "Text-RewardedVideo", "Watch a video to get more?");
+		GameObject panel = UIPrefabs.Panel ("RewardedVideoPanel", null);
+		GameObject content = UIPrefabs.Panel ("RewardedVideoPrompt", panel);
+		UIPrefabs.Label (content, "Text-RewardedVideo", "Watch a video to get more?");
 		RewardedVideoPanel prompt = panel.AddComponent<RewardedVideoPanel> ();
 		prompt.blockRaycast = panel.AddComponent<CanvasGroup> ();
-		prompt.okButton = NewButton (content, "Button-OK", "Watch");
-		prompt.cancelButton = NewButton (content, "Button-Close", "No Thanks");
-		prompt.removeAdsButton = NewButton (content, "Button-RemoveAds", "Remove Ads");
+		prompt.okButton = UIPrefabs.Button (content, "Button-OK", "Watch");
+		prompt.cancelButton = UIPrefabs.Button (content, "Button-Close", "No Thanks");
+		prompt.removeAdsButton = UIPrefabs.Button (content, "Button-RemoveAds", "Remove Ads");
 		// The panel keeps its animator off until the first prompt; turned on, it starts by scaling the prompt in.
 		prompt.animator = ShowHide (panel, content, true, "TriggerScaleOut", "TriggerScaleIn");
 		prompt.removeAdsButton.gameObject.AddComponent<OnClickRemoveAds> ().animator = prompt.animator;
@@ -119,11 +119,11 @@ public static class GameScreenPrefabs {
 	/// Shown by AdController when a rewarded video can't be had.
 	/// </summary>
 	static GameObject RewardedVideoNotReadyPanel () {
-		GameObject panel = Rect ("RewardedVideoNotReadyPanel", null);
-		GameObject content = Rect ("RewardedVideoNotReady", panel);
-		Label (content, "Text-NotReady", "The video is not ready. Please try again later.");
+		GameObject panel = UIPrefabs.Panel ("RewardedVideoNotReadyPanel", null);
+		GameObject content = UIPrefabs.Panel ("RewardedVideoNotReady", panel);
+		UIPrefabs.Label (content, "Text-NotReady", "The video is not ready. Please try again later.");
 		Animator animator = ShowHide (panel, content, false, "TriggerScaleOut", "TriggerScaleIn");
-		NewButton (content, "Button-NotReadyOK", "OK").onClick.AddListener (() => animator.SetTrigger ("TriggerScaleOut"));
+		UIPrefabs.Button (content, "Button-NotReadyOK", "OK").onClick.AddListener (() => animator.SetTrigger ("TriggerScaleOut"));
 		return panel;
 	}
 
@@ -144,37 +144,12 @@ public static class GameScreenPrefabs {
 		return animator;
 	}
 
-	static GameObject Rect (string name, GameObject parent) {
-		GameObject go = new GameObject (name);
-		go.AddComponent<RectTransform> ();
-		if (parent != null)
-			go.transform.SetParent (parent.transform, false);
-		return go;
-	}
-
-	static Text Label (GameObject parent, string name, string text) {
-		Text label = Rect (name, parent).AddComponent<Text> ();
-		label.text = text;
-		return label;
-	}
-
-	static TextMeshProUGUI Tmp (GameObject parent, string name) {
-		return Rect (name, parent).AddComponent<TextMeshProUGUI> ();
-	}
-
-	static Button NewButton (GameObject parent, string name, string label) {
-		GameObject go = Rect (name, parent);
-		if (label != null)
-			Label (go, "Text", label);
-		return go.AddComponent<Button> ();
-	}
-
 	/// <summary>
 	/// The count badge of an undo or hint button (hidden with it when the count is unlimited), then its label.
 	/// </summary>
 	static TextMeshProUGUI Count (Button button, string label) {
-		TextMeshProUGUI count = Tmp (Rect ("Badge", button.gameObject), "Text-Count");
-		Label (button.gameObject, "Text", label);
+		TextMeshProUGUI count = UIPrefabs.TextPro (UIPrefabs.Panel ("Badge", button.gameObject), "Text-Count", "");
+		UIPrefabs.Label (button.gameObject, "Text", label);
 		return count;
 	}
 }
