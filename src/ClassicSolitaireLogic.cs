@@ -12,7 +12,6 @@ using SolitaireFramework;
 /// above it. Foundation cards are in CardsOnPile as well as in their CardFoundation.
 /// </summary>
 public class ClassicSolitaireLogic : CardGamelogic {
-	const int winsToAskRating = 3;
 	const float moveDuration = 0.3f;
 	static readonly Quaternion faceUp = Quaternion.Euler(0f, 180f, 0f);
 
@@ -287,24 +286,6 @@ public class ClassicSolitaireLogic : CardGamelogic {
 		return hints.Count > 0;
 	}
 
-	/// <summary>
-	/// The table cards and the top drawn card.
-	/// </summary>
-	List<CardBehaviour> PlayableCards() {
-		List<CardBehaviour> cards = new List<CardBehaviour>(CardsOnTable);
-		if (DrawnCards.Count > 0) {
-			cards.Add(DrawnCards.Last());
-		}
-		return cards;
-	}
-
-	/// <summary>
-	/// Whether a tap on the deck would draw or refresh (as DrawnCardSequence decides).
-	/// </summary>
-	bool CanDrawCard() {
-		return CardsOnDeck.Count > 0 || DrawnCards.Count > CardsPerDraw && !(LimitRefreshDeck() && refreshDeck >= RefreshDeckAmount);
-	}
-
 	#endregion
 
 	#region moves
@@ -563,23 +544,9 @@ public class ClassicSolitaireLogic : CardGamelogic {
 		}
 	}
 
-	public override void OnGameWin(CardGamelogic cgl) {
-		base.OnGameWin(cgl);
-		gameWinCount++;
-		if (!AppRating.IsAppRated && gameWinCount >= winsToAskRating) {
-			UIManager.Instance.ChangeState(UIState.GAME_RATING);
-		} else {
-			UIManager.Instance.ChangeState(UIState.GAME_WIN);
-		}
-	}
-
 	#endregion
 
 	#region hints
-
-	protected override void HintController_OnHintButtonPress() {
-		StartCoroutine(ShowHintSequence());
-	}
 
 	/// <summary>
 	/// Shows a move, else the draw, else the refresh, spending a hint; with none of them, the
@@ -618,18 +585,6 @@ public class ClassicSolitaireLogic : CardGamelogic {
 		}
 		Utilities.DebugLog("Hint: " + card.GetCard() + " to " + targetTransform.name);
 		EnableHintArrow(new Transform[] { card.transform, targetTransform });
-		yield return null;
-	}
-
-	public override IEnumerator ShowDrawCardHint() {
-		Utilities.DebugLog("Hint: draw");
-		EnableHintArrow(new Transform[] { cardGameLayout.DeckHolder });
-		yield return null;
-	}
-
-	public override IEnumerator ShowRefreshDeckHint() {
-		Utilities.DebugLog("Hint: refresh");
-		EnableHintArrow(new Transform[] { cardGameLayout.DeckHolder });
 		yield return null;
 	}
 

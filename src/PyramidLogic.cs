@@ -12,8 +12,6 @@ using System.Linq;
 /// </summary>
 public class PyramidLogic : CardGamelogic
 {
-    const int winsToAskRating = 3;
-
     /// <summary>
     /// The saved game, filled by PlayerStateController when the save is a pyramid one.
     /// </summary>
@@ -348,24 +346,6 @@ public class PyramidLogic : CardGamelogic
         CheckGameOver();
     }
 
-    /// <summary>
-    /// The table cards and the top drawn card.
-    /// </summary>
-    List<CardBehaviour> GetPlayableCards()
-    {
-        List<CardBehaviour> cards = new List<CardBehaviour>(CardsOnTable);
-        if (DrawnCards.Count > 0)
-        {
-            cards.Add(DrawnCards.Last());
-        }
-        return cards;
-    }
-
-    bool CanRefreshDeck()
-    {
-        return CardsOnDeck.Count == 0 && DrawnCards.Count > CardsPerDraw && (!LimitRefreshDeck() || refreshDeck < RefreshDeckAmount);
-    }
-
     void CheckGameOver()
     {
         List<CardBehaviour> hints = new List<CardBehaviour>();
@@ -373,24 +353,10 @@ public class PyramidLogic : CardGamelogic
         {
             OnGameWin(this);
         }
-        else if (!CheckCardCanMove(GetPlayableCards(), ref hints) && CardsOnDeck.Count == 0 && !CanRefreshDeck())
+        else if (!CheckCardCanMove(PlayableCards(), ref hints) && !CanDrawCard())
         {
             Utilities.DebugLog("No pair or king left");
             UIManager.Instance.ChangeState(UIState.GAME_LOSE);
-        }
-    }
-
-    public override void OnGameWin(CardGamelogic cgl)
-    {
-        base.OnGameWin(cgl);
-        gameWinCount++;
-        if (!AppRating.IsAppRated && gameWinCount >= winsToAskRating)
-        {
-            UIManager.Instance.ChangeState(UIState.GAME_RATING);
-        }
-        else
-        {
-            UIManager.Instance.ChangeState(UIState.GAME_WIN);
         }
     }
 
@@ -423,11 +389,6 @@ public class PyramidLogic : CardGamelogic
         return false;
     }
 
-    protected override void HintController_OnHintButtonPress()
-    {
-        StartCoroutine(ShowHintSequence());
-    }
-
     /// <summary>
     /// Shows a king or a pair, else the draw, else the refresh, spending a hint; with none of them
     /// the out-of-moves panel.
@@ -436,7 +397,7 @@ public class PyramidLogic : CardGamelogic
     {
         List<CardBehaviour> hints = new List<CardBehaviour>();
         IEnumerator hint;
-        if (CheckCardCanMove(GetPlayableCards(), ref hints))
+        if (CheckCardCanMove(PlayableCards(), ref hints))
         {
             hint = hints.Count == 1 ? ShowOneCardHint(hints[0]) : ShowHints(hints[0], hints[1]);
         }
@@ -444,7 +405,7 @@ public class PyramidLogic : CardGamelogic
         {
             hint = ShowDrawCardHint();
         }
-        else if (CanRefreshDeck())
+        else if (CanDrawCard())
         {
             hint = ShowRefreshDeckHint();
         }
@@ -468,20 +429,6 @@ public class PyramidLogic : CardGamelogic
     {
         Utilities.DebugLog("Hint: " + card.GetCard());
         EnableHintArrow(new Transform[] { card.transform });
-        yield return null;
-    }
-
-    public override IEnumerator ShowDrawCardHint()
-    {
-        Utilities.DebugLog("Hint: draw");
-        EnableHintArrow(new Transform[] { cardGameLayout.DeckHolder });
-        yield return null;
-    }
-
-    public override IEnumerator ShowRefreshDeckHint()
-    {
-        Utilities.DebugLog("Hint: refresh");
-        EnableHintArrow(new Transform[] { cardGameLayout.DeckHolder });
         yield return null;
     }
 }

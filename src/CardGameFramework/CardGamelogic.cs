@@ -22,6 +22,7 @@ namespace CardGameFramework{
         private int m_refreshDeck = 0;
 
         public static int gameWinCount;
+        const int winsToAskRating = 3;
         private static int undoCount;
         private static int hintCount;
         private static int m_cardsPerDraw = -1;
@@ -261,6 +262,8 @@ namespace CardGameFramework{
         /// </summary>
         public virtual IEnumerator ShowDrawCardHint()
         {
+            Utilities.DebugLog("Hint: draw");
+            EnableHintArrow(new Transform[] { cardGameLayout.DeckHolder });
             yield return null;
         }
 
@@ -269,6 +272,8 @@ namespace CardGameFramework{
         /// </summary>
         public virtual IEnumerator ShowRefreshDeckHint()
         {
+            Utilities.DebugLog("Hint: refresh");
+            EnableHintArrow(new Transform[] { cardGameLayout.DeckHolder });
             yield return null;
         }
 
@@ -410,6 +415,12 @@ namespace CardGameFramework{
         {
             if (OnGameWinEvent != null)
                 OnGameWinEvent(cgl);
+            // The app asks for a rating from the third win on, until it is rated.
+            gameWinCount++;
+            if (!AppRating.IsAppRated && gameWinCount >= winsToAskRating)
+                UIManager.Instance.ChangeState(UIState.GAME_RATING);
+            else
+                UIManager.Instance.ChangeState(UIState.GAME_WIN);
         }
 
         public virtual CardGameLayout GetGameLayout()
@@ -619,6 +630,27 @@ namespace CardGameFramework{
         protected virtual bool LimitRefreshDeck()
         {
             return true;
+        }
+
+        /// <summary>
+        /// Whether a tap on the deck would draw or refresh, as DrawnCardSequence decides.
+        /// </summary>
+        protected bool CanDrawCard()
+        {
+            return CardsOnDeck.Count > 0 || DrawnCards.Count > CardsPerDraw && !(LimitRefreshDeck() && refreshDeck >= RefreshDeckAmount);
+        }
+
+        /// <summary>
+        /// The table cards and the top drawn card.
+        /// </summary>
+        protected List<CardBehaviour> PlayableCards()
+        {
+            List<CardBehaviour> cards = new List<CardBehaviour>(CardsOnTable);
+            if (DrawnCards.Count > 0)
+            {
+                cards.Add(DrawnCards.Last());
+            }
+            return cards;
         }
 
         protected System.Collections.IEnumerator DrawnCardSequence()
@@ -1095,6 +1127,7 @@ namespace CardGameFramework{
 
         protected virtual void HintController_OnHintButtonPress()
         {
+            StartCoroutine(ShowHintSequence());
         }
 
         protected virtual void UIManager_OnChangeUIStateEvent(UIState newstate)
