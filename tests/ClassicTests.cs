@@ -2,6 +2,7 @@ using CardGameFramework;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// The Classic game: job 2 deal, job 3 draw and refresh, job 4 moves, job 8 auto-complete, job 9 win, loss
@@ -12,24 +13,9 @@ public class ClassicTests
 {
 	const string SaveFile = "Classic_Solitaire_Data.json";
 
-	static PlayerRun AtHome(int seed, string prefs = "")
-	{
-		var p = new PlayerRun(seed);
-		File.WriteAllText(Path.Combine(p.DataDir, "PlayerPrefs.json"), "{\"Ints\":{\"TutorialComplete\":1" + prefs + "}}");
-		return p;
-	}
-
 	/// <summary>Home, Classic, the draw option ("Draw1"/"Draw3"), then the commands and quit.</summary>
 	static string Play(PlayerRun p, string draw, params string[] commands) =>
 		p.Run(new[] { "wait 4", "click Button-Classic", "click Button-" + draw, "wait 2" }.Concat(commands).Append("quit").ToArray());
-
-	/// <summary>The lines of the n-th `show` (from 1).</summary>
-	static string[] Show(string output, int n)
-	{
-		string part = output.Split("> show\n")[n];
-		int end = part.IndexOf("\n> ");
-		return (end < 0 ? part : part.Substring(0, end)).Split('\n');
-	}
 
 	static string[] Cards(string[] show) => show.Where(l => l.StartsWith("card ")).ToArray();
 
@@ -63,7 +49,7 @@ public class ClassicTests
 	{
 		var p = AtHome(1);
 		string output = Play(p, "Draw1", "show", "tap Deck", "show");
-		string[] deal = Show(output, 1);
+		string[] deal = ShowLines(output, 1);
 		Assert.Equal("deck 24 drawn 0 pile 0 table 28", Counts(deal));
 		var places = Cards(deal).GroupBy(l => l.Split(' ')[2] + " " + l.Split(' ')[3]).ToArray();
 		Assert.Single(places, g => g.Count() == 24 && g.All(l => l.StartsWith("card ## ")));
@@ -71,7 +57,7 @@ public class ClassicTests
 		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, columns.Select(c => c.Count()).OrderBy(n => n));
 		Assert.All(columns, c => Assert.All(c.OrderBy(l => l[3]).Select((l, row) => l[1] == "##" == (row > 0)), Assert.True));
 		Assert.Contains("before finding a winner", p.Log);
-		Assert.Equal("deck 23 drawn 1 pile 0 table 28", Counts(Show(output, 2)));
+		Assert.Equal("deck 23 drawn 1 pile 0 table 28", Counts(ShowLines(output, 2)));
 	}
 
 	[Fact]
@@ -150,10 +136,10 @@ public class ClassicTests
 		// The second tap comes while the refresh still runs.
 		string output = Play(p, "Draw3", new[] { "tap Deck", "show" }.Concat(pass).Concat(new[] { "show", "tap Deck", "tap Deck", "wait 3", "show" })
 			.Concat(pass).Concat(new[] { "tap Deck", "show" }).ToArray());
-		Assert.Equal("deck 21 drawn 3 pile 0 table 28", Counts(Show(output, 1)));
-		Assert.Equal("deck 0 drawn 24 pile 0 table 28", Counts(Show(output, 2)));
-		Assert.Equal(Cards(Show(output, 1)), Cards(Show(output, 3)));
-		Assert.Equal("deck 0 drawn 24 pile 0 table 28", Counts(Show(output, 4)));
+		Assert.Equal("deck 21 drawn 3 pile 0 table 28", Counts(ShowLines(output, 1)));
+		Assert.Equal("deck 0 drawn 24 pile 0 table 28", Counts(ShowLines(output, 2)));
+		Assert.Equal(Cards(ShowLines(output, 1)), Cards(ShowLines(output, 3)));
+		Assert.Equal("deck 0 drawn 24 pile 0 table 28", Counts(ShowLines(output, 4)));
 		Assert.Single(p.Log.Split('\n'), l => l == "[log] [sound] invalidMoveSound");
 	}
 
@@ -166,7 +152,7 @@ public class ClassicTests
 		var p = AtHome(50);
 		string output = Play(p, "Draw1", "show", "tap Card_Heart_Ace", "drag Card_Spade_4 Card_Heart_5", "drag Card_Club_King EmptySlot-0",
 			"tap Card_Spade_Ace", "tap Card_Club_8", "drag Card_Heart_5 Card_Spade_6", "tap Card_Club_5", "drag Card_Heart_8 Card_Club_King", "show");
-		string[] before = Show(output, 1), after = Show(output, 2);
+		string[] before = ShowLines(output, 1), after = ShowLines(output, 2);
 		Assert.Equal("deck 24 drawn 0 pile 2 table 26", Counts(after));
 		Assert.Equal(("0.17 0.87", "0.31 0.87"), (At(after, "Heart_Ace"), At(after, "Spade_Ace")));
 		Assert.Equal("0.10 0.74", At(after, "Club_King"));
@@ -185,9 +171,9 @@ public class ClassicTests
 		// Left: the clubs' and diamonds' queens on their kings, the heart king, the spade king under the heart queen.
 		WriteSave(p, "C13@0 D13@1 H13@2 S13@3- D12@7 C12@8 H12@10", "", new[] { 11, 11, 11, 12 });
 		string output = p.Run("wait 4", "show", "tap Card_Heart_Queen", "show", "click Button-AutoComplete", "wait 5", "show", "quit");
-		Assert.DoesNotContain("button Button-AutoComplete", Show(output, 1));
-		Assert.Contains("button Button-AutoComplete Auto Complete", Show(output, 2));
-		Assert.Equal("deck 0 drawn 0 pile 52 table 0", Counts(Show(output, 3)));
+		Assert.DoesNotContain("button Button-AutoComplete", ShowLines(output, 1));
+		Assert.Contains("button Button-AutoComplete Auto Complete", ShowLines(output, 2));
+		Assert.Equal("deck 0 drawn 0 pile 52 table 0", Counts(ShowLines(output, 3)));
 		Assert.Contains("ui GAME_WIN", output);
 	}
 
@@ -221,12 +207,12 @@ public class ClassicTests
 		string output = Play(p, "Draw1", "tap Deck", "tap Card_Spade_Ace", "show", "click Button-Menu", "click Button-Restart", "wait 2",
 			"tap Deck", "tap Card_Spade_Ace", "show", "click Button-Menu", "click Button-NewGame", "wait 2", "tap Deck", "show",
 			"click Button-Menu", "click Button-Resume", "show", "click Button-Menu", "click Button-Home", "show");
-		Assert.Equal(Cards(Show(output, 1)), Cards(Show(output, 2)));
-		Assert.NotEqual(Cards(Show(output, 1)).Where(l => !l.StartsWith("card ##")), Cards(Show(output, 3)).Where(l => !l.StartsWith("card ##")));
-		Assert.Equal("deck 23 drawn 1 pile 0 table 28", Counts(Show(output, 3)));
-		Assert.Contains("state UIManager GAME", Show(output, 4));
-		Assert.Contains("state UIManager HOME", Show(output, 5));
-		Assert.Empty(Cards(Show(output, 5)));
+		Assert.Equal(Cards(ShowLines(output, 1)), Cards(ShowLines(output, 2)));
+		Assert.NotEqual(Cards(ShowLines(output, 1)).Where(l => !l.StartsWith("card ##")), Cards(ShowLines(output, 3)).Where(l => !l.StartsWith("card ##")));
+		Assert.Equal("deck 23 drawn 1 pile 0 table 28", Counts(ShowLines(output, 3)));
+		Assert.Contains("state UIManager GAME", ShowLines(output, 4));
+		Assert.Contains("state UIManager HOME", ShowLines(output, 5));
+		Assert.Empty(Cards(ShowLines(output, 5)));
 	}
 
 	[Fact]
@@ -236,10 +222,10 @@ public class ClassicTests
 		// can go on the spade king.
 		var p = AtHome(50);
 		string output = Play(p, "Draw3", "tap Deck", "tap Card_Heart_Ace", "tap Card_Club_Ace", "drag Card_Diamond_Queen Card_Spade_King", "click Button-Hint", "show", "pause");
-		string[] paused = Show(output, 1);
+		string[] paused = ShowLines(output, 1);
 		Assert.True(File.Exists(Path.Combine(p.DataDir, SaveFile)));
 		output = p.Run("wait 4", "show", "click Button-Undo", "show", "pause", "click Button-Menu", "click Button-Home", "quit");
-		string[] resumed = Show(output, 1), undone = Show(output, 2);
+		string[] resumed = ShowLines(output, 1), undone = ShowLines(output, 2);
 		Assert.DoesNotContain("ui HOME", output.Substring(0, output.IndexOf("> show")));
 		Assert.Equal(Cards(paused).OrderBy(l => l), Cards(resumed).OrderBy(l => l));
 		Assert.Equal(paused.Where(l => l.StartsWith("button Button-")), resumed.Where(l => l.StartsWith("button Button-")));
@@ -259,7 +245,7 @@ public class ClassicTests
 		var p = AtHome(1);
 		WriteSave(p, "C13@0 D13@1 H13@2 S13@3 D12@7 C12@8", "", new[] { 11, 11, 12, 12 }, 3);
 		string output = p.Run("wait 4", "show", "tap Deck", "quit");
-		Assert.Contains("button Button-AutoComplete Auto Complete", Show(output, 1));
+		Assert.Contains("button Button-AutoComplete Auto Complete", ShowLines(output, 1));
 		Assert.Contains("[sound] invalidMoveSound", p.Log);
 	}
 }

@@ -77,6 +77,33 @@ public sealed class PlayerRun
 
 	public string Log => File.Exists(Path.Combine(DataDir, "Player.log")) ? File.ReadAllText(Path.Combine(DataDir, "Player.log")) : "";
 
+	/// <summary>
+	/// Marks the tutorial done (and stores the other ints in prefs, e.g. ,"TotalUndo":1), so the game
+	/// starts at HOME.
+	/// </summary>
+	public void FinishTutorial(string prefs = "")
+	{
+		File.WriteAllText(Path.Combine(DataDir, "PlayerPrefs.json"), "{\"Ints\":{\"TutorialComplete\":1" + prefs + "}}");
+	}
+
+	/// <summary>A player that starts at HOME.</summary>
+	public static PlayerRun AtHome(int seed = 1, string prefs = "")
+	{
+		var p = new PlayerRun(seed);
+		p.FinishTutorial(prefs);
+		return p;
+	}
+
+	/// <summary>What the n-th `show` (from 1) in the output printed.</summary>
+	public static string ShowText(string output, int n)
+	{
+		string part = output.Split("> show\n")[n];
+		int end = part.IndexOf("\n> ");
+		return end < 0 ? part : part.Substring(0, end);
+	}
+
+	public static string[] ShowLines(string output, int n) => ShowText(output, n).Split('\n');
+
 	/// <summary>The lines of the last `show` in the output.</summary>
 	public static string[] LastShow(string output)
 	{

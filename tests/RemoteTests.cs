@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// Job 17: remote settings and the prompts on HOME; job 23: the screen details where their panels place them.
@@ -11,19 +12,10 @@ public class RemoteTests
 {
 	static PlayerRun AtHome(string url = null)
 	{
-		var p = new PlayerRun();
-		File.WriteAllText(Path.Combine(p.DataDir, "PlayerPrefs.json"), "{\"Ints\":{\"TutorialComplete\":1}}");
+		var p = PlayerRun.AtHome();
 		if (url != null)
 			p.Env["XP_OUT_URL"] = url;
 		return p;
-	}
-
-	/// <summary>The lines of the n-th `show` (from 1) in the output.</summary>
-	static string Show(string output, int n)
-	{
-		string part = output.Split("> show\n")[n];
-		int end = part.IndexOf("\n> ");
-		return end < 0 ? part : part.Substring(0, end);
 	}
 
 	const string Motd = "text Message Welcome back! Try today's Strategy deal.";
@@ -40,20 +32,20 @@ public class RemoteTests
 		using (server)
 			output = p.Run(new[] { "wait 4", "show", "click Button-Close", "key N", "show", "click Button-Close" }
 				.Concat(classic).Append("show").Concat(Enumerable.Repeat("tap Deck", 9)).Append("quit").ToArray());
-		Assert.Contains(Motd, Show(output, 1));
-		Assert.Contains("button Button-Image", Show(output, 1));
-		Assert.Contains("text Message Win 2 classic games today for a reward!", Show(output, 2));
-		Assert.DoesNotContain(Motd, Show(output, 2));
-		Assert.Contains("button Button-Undo 8", Show(output, 3));
-		Assert.Contains("button Button-Hint 7", Show(output, 3));
+		Assert.Contains(Motd, ShowText(output, 1));
+		Assert.Contains("button Button-Image", ShowText(output, 1));
+		Assert.Contains("text Message Win 2 classic games today for a reward!", ShowText(output, 2));
+		Assert.DoesNotContain(Motd, ShowText(output, 2));
+		Assert.Contains("button Button-Undo 8", ShowText(output, 3));
+		Assert.Contains("button Button-Hint 7", ShowText(output, 3));
 
 		int seen = p.Log.Length;
 		// The refresh after the ninth draw takes two seconds; a tap during it is ignored.
 		string[] drawAll = Enumerable.Repeat("tap Deck", 9).Append("wait 3").Concat(Enumerable.Repeat("tap Deck", 9)).ToArray();
 		output = p.Run(new[] { "wait 7" }.Concat(classic).Concat(drawAll).Append("show").Append("quit").ToArray());
-		Assert.Contains("button Button-Undo 8", Show(output, 1));
-		Assert.Contains("button Button-Hint 7", Show(output, 1));
-		Assert.Contains("deck 0 drawn 24", Show(output, 1));
+		Assert.Contains("button Button-Undo 8", ShowText(output, 1));
+		Assert.Contains("button Button-Hint 7", ShowText(output, 1));
+		Assert.Contains("deck 0 drawn 24", ShowText(output, 1));
 		Assert.Matches(@"\[notification\] scheduled (Your Solitaire deal is waiting|A fresh Pyramid is ready)", p.Log.Substring(seen));
 	}
 
@@ -63,21 +55,21 @@ public class RemoteTests
 		using var server = new SettingsServer(("clientVersionRequired", "2.0.0"), ("clientVersionSuggested", "1.5.0"));
 		var p = AtHome(server.Url);
 		string output = p.Run("wait 4", "show", "click Button-Update", "quit");
-		Assert.Contains("text Message Please update Solitaire to keep playing.", Show(output, 1));
-		Assert.DoesNotContain("button Button-Close", Show(output, 1));
+		Assert.Contains("text Message Please update Solitaire to keep playing.", ShowText(output, 1));
+		Assert.DoesNotContain("button Button-Close", ShowText(output, 1));
 		Assert.Contains("[url] market://details?id=solitaire", p.Log);
 
 		server.Set(("clientVersionRequired", "1.0.0"));
 		output = p.Run("wait 4", "show", "click Button-Close", "show", "quit");
-		Assert.Contains(Suggested, Show(output, 1));
-		Assert.DoesNotContain("text Message", Show(output, 2));
+		Assert.Contains(Suggested, ShowText(output, 1));
+		Assert.DoesNotContain("text Message", ShowText(output, 2));
 
 		output = p.Run("wait 4", "show", "quit");
-		Assert.DoesNotContain("text Message", Show(output, 1));
+		Assert.DoesNotContain("text Message", ShowText(output, 1));
 
 		server.Set(("clientVersionSuggested", "1.6.0"));
 		output = p.Run("wait 4", "show", "quit");
-		Assert.Contains(Suggested, Show(output, 1));
+		Assert.Contains(Suggested, ShowText(output, 1));
 	}
 
 	[Fact]
@@ -86,16 +78,16 @@ public class RemoteTests
 		using var server = new SettingsServer();
 		var p = AtHome(server.Url);
 		string output = p.Run("wait 4", "show", "click Button-Classic", "show", "quit");
-		Assert.Contains(Motd, Show(output, 1));
-		Assert.Contains("state UIManager DRAW_CARD_OPTIONS", Show(output, 2));
-		Assert.DoesNotContain("text Message", Show(output, 2));
+		Assert.Contains(Motd, ShowText(output, 1));
+		Assert.Contains("state UIManager DRAW_CARD_OPTIONS", ShowText(output, 2));
+		Assert.DoesNotContain("text Message", ShowText(output, 2));
 
 		output = p.Run("wait 4", "show", "quit");
-		Assert.DoesNotContain("text Message", Show(output, 1));
+		Assert.DoesNotContain("text Message", ShowText(output, 1));
 
 		server.Set(("motdTimestamp", "2026-12-02"));
 		output = p.Run("wait 4", "show", "quit");
-		Assert.Contains(Motd, Show(output, 1));
+		Assert.Contains(Motd, ShowText(output, 1));
 	}
 
 	[Fact]
@@ -108,8 +100,8 @@ public class RemoteTests
 		string win = p.Log.Substring(p.Log.IndexOf("Tap WinOnTap"));
 		Assert.Equal(2, win.Split("[sound] drawOneCardSound").Length - 1);
 		// The info panel hides the home menu, and Rate opens the store.
-		Assert.Contains("text Title Solitaire 1.0.0", Show(output, 1));
-		Assert.DoesNotContain("button Button-Classic", Show(output, 1));
+		Assert.Contains("text Title Solitaire 1.0.0", ShowText(output, 1));
+		Assert.DoesNotContain("button Button-Classic", ShowText(output, 1));
 		Assert.Contains("[url] market://details?id=solitaire", p.Log);
 		Assert.DoesNotContain("[exception]", p.Log);
 	}

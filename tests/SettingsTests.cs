@@ -1,30 +1,16 @@
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// Job 15: settings; job 16: orientation; job 18: the reminder; job 22: tilt.
 /// </summary>
 public class SettingsTests
 {
-	static PlayerRun AtHome()
-	{
-		var p = new PlayerRun(3);
-		File.WriteAllText(Path.Combine(p.DataDir, "PlayerPrefs.json"), "{\"Ints\":{\"TutorialComplete\":1}}");
-		return p;
-	}
-
 	// Seed 3, draw 1: a draw turns up the ten of spades, the ace of diamonds lies face-up on the table.
 	static readonly string[] ClassicWithAceHome =
 		{ "wait 3", "click Button-Classic", "click Button-Draw1", "wait 4", "tap Deck", "tap Card_Diamond_Ace" };
-
-	/// <summary>The lines of the n-th `show` (from 1) in the output.</summary>
-	static string[] Show(string output, int n)
-	{
-		string part = output.Split("> show\n")[n];
-		int end = part.IndexOf("\n> ");
-		return (end < 0 ? part : part.Substring(0, end)).Split('\n');
-	}
 
 	static string[] Cards(string[] show) => show.Where(l => l.StartsWith("card ")).ToArray();
 
@@ -45,36 +31,36 @@ public class SettingsTests
 	[Fact]
 	public void RightHandOffMirrorsTheGameSoundOffSilencesAndBothAreKept()
 	{
-		var p = AtHome();
+		var p = AtHome(3);
 		string output = p.Run(ClassicWithAceHome.Concat(new[] { "show", "click Button-Menu", "click Button-Settings", "show",
 			"wait 5", "show", "click Toggle-RightHand", "click Toggle-Sound", "click Button-Close", "click Button-Resume",
 			"show", "quit" }).ToArray());
-		string[] right = Show(output, 1), left = Show(output, 4);
+		string[] right = ShowLines(output, 1), left = ShowLines(output, 4);
 		Assert.Equal((0.86, 0.17, 0.90), (X(right, "Card_Spade_10"), X(right, "Card_Diamond_Ace"), X(right, "##", "0.87")));
 		Assert.Equal((0.21, 0.90, 0.17), (X(left, "Card_Spade_10"), X(left, "Card_Diamond_Ace"), X(left, "##", "0.87")));
 		Assert.Equal(Cards(right).Where(l => !l.Contains(" 0.87")), Cards(left).Where(l => !l.Contains(" 0.87")));
 		// The game's clock stands still while its menu and settings are open.
-		Assert.Equal(Show(output, 2).Single(l => l.StartsWith("text Text-Time")), Show(output, 3).Single(l => l.StartsWith("text Text-Time")));
+		Assert.Equal(ShowLines(output, 2).Single(l => l.StartsWith("text Text-Time")), ShowLines(output, 3).Single(l => l.StartsWith("text Text-Time")));
 		string log = p.Log;
 		Assert.DoesNotContain("[sound]", log.Substring(log.LastIndexOf("[sound] UISettingTapSound") + 10));
 
 		int seen = p.Log.Length;
 		output = p.Run("wait 3", "click Button-Classic", "click Button-Draw1", "wait 4", "tap Deck", "show",
 			"click Button-Menu", "click Button-Settings", "show", "quit");
-		Assert.Equal(0.17, X(Show(output, 1), "##", "0.87"));
-		Assert.Contains("toggle Toggle-RightHand off", Show(output, 2));
-		Assert.Contains("toggle Toggle-Sound off", Show(output, 2));
+		Assert.Equal(0.17, X(ShowLines(output, 1), "##", "0.87"));
+		Assert.Contains("toggle Toggle-RightHand off", ShowLines(output, 2));
+		Assert.Contains("toggle Toggle-Sound off", ShowLines(output, 2));
 		Assert.DoesNotContain("[sound]", p.Log.Substring(seen));
 	}
 
 	[Fact]
 	public void RotatingReLaysTableAndPilesForLandscapeAndBack()
 	{
-		var p = AtHome();
+		var p = AtHome(3);
 		string output = p.Run(ClassicWithAceHome.Concat(new[] { "show", "rotate landscape", "show", "rotate portrait", "show", "quit" }).ToArray());
-		string[] landscape = Show(output, 2);
-		Assert.Equal(Cards(Show(output, 1)), Cards(Show(output, 3)));
-		Assert.NotEqual(Cards(Show(output, 1)), Cards(landscape));
+		string[] landscape = ShowLines(output, 2);
+		Assert.Equal(Cards(ShowLines(output, 1)), Cards(ShowLines(output, 3)));
+		Assert.NotEqual(Cards(ShowLines(output, 1)), Cards(landscape));
 		// Landscape: foundations on the left, the deck and its drawn card on the right, the table between, none on another.
 		double foundation = X(landscape, "Card_Diamond_Ace"), drawn = X(landscape, "Card_Spade_10"), deck = X(landscape, "##", "0.89");
 		Assert.True(foundation < 0.3 && drawn > 0.5 && deck > drawn, string.Join("\n", landscape));
@@ -86,10 +72,10 @@ public class SettingsTests
 	[Fact]
 	public void LeftHandInLandscapeMovesTheDeckLeftAndTheTableOffItsDrawnCards()
 	{
-		var p = AtHome();
+		var p = AtHome(3);
 		string output = p.Run("wait 3", "click Button-Classic", "click Button-Draw3", "wait 4", "tap Deck", "rotate landscape",
 			"click Button-Menu", "click Button-Settings", "click Toggle-RightHand", "click Button-Close", "click Button-Resume", "show", "quit");
-		string[] left = Show(output, 1);
+		string[] left = ShowLines(output, 1);
 		string[] fan = { "Card_Diamond_2", "Card_Diamond_Queen", "Card_Heart_Queen" };
 		double deck = X(left, "##", "0.89"), drawn = fan.Max(c => X(left, c));
 		Assert.True(deck < 0.3 && fan.All(c => X(left, c) >= deck), string.Join("\n", left));
@@ -99,10 +85,10 @@ public class SettingsTests
 	[Fact]
 	public void ReminderIsScheduledAfterHomeCancelledWhenOffAndOffIsKept()
 	{
-		var p = AtHome();
+		var p = AtHome(3);
 		p.Run("wait 6", "click Button-Settings", "click Toggle-Notification", "click Button-Close", "quit");
 		string output = p.Run("wait 6", "click Button-Settings", "show", "click Toggle-Notification", "click Button-Close", "quit");
-		Assert.Contains("toggle Toggle-Notification off", Show(output, 1));
+		Assert.Contains("toggle Toggle-Notification off", ShowLines(output, 1));
 		var lines = Regex.Matches(p.Log, @"\[notification\] (cancelled all|scheduled .*)").Select(m => m.Groups[1].Value).ToArray();
 		// First start: HOME schedules, off cancels; next start: HOME only cancels, on schedules again.
 		Assert.Equal("cscccs", string.Concat(lines.Select(l => l[0])));
@@ -112,12 +98,12 @@ public class SettingsTests
 	[Fact]
 	public void TiltShiftsCardPartsWithinTheirCapsAndTheyEaseBackWhenLevel()
 	{
-		var p = AtHome();
+		var p = AtHome(3);
 		string output = p.Run("wait 3", "click Button-Classic", "click Button-Draw1", "wait 4", "show",
 			"tilt 2", "show", "wait 3", "show", "tilt 0", "wait 4", "show", "quit");
-		Assert.Equal(0, Tilt(Show(output, 1)));
-		Assert.InRange(Tilt(Show(output, 2)), 0.001, 0.01);
-		Assert.Equal(0.01, Tilt(Show(output, 3)));
-		Assert.InRange(Tilt(Show(output, 4)), 0, 0.0005);
+		Assert.Equal(0, Tilt(ShowLines(output, 1)));
+		Assert.InRange(Tilt(ShowLines(output, 2)), 0.001, 0.01);
+		Assert.Equal(0.01, Tilt(ShowLines(output, 3)));
+		Assert.InRange(Tilt(ShowLines(output, 4)), 0, 0.0005);
 	}
 }

@@ -19,7 +19,7 @@ public class StartTests
 	public void FinishedTutorialStartsAtHome()
 	{
 		var player = new PlayerRun();
-		File.WriteAllText(Path.Combine(player.DataDir, "PlayerPrefs.json"), "{\"Ints\":{\"TutorialComplete\":1}}");
+		player.FinishTutorial();
 		var output = player.Run("wait 4", "show", "quit");
 		Assert.Contains("state UIManager HOME", PlayerRun.LastShow(output));
 		Assert.DoesNotContain("ui TUTORIAL_PROMPT", output);

@@ -4,34 +4,21 @@ using UnityEngine;
 using UnityEngine.UI;
 using VoxelBusters.NativePlugins;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// Job 19: purchases; job 20: best score and boards; job 21: the native ad.
 /// </summary>
 public class StoreTests
 {
-	static PlayerRun AtHome()
-	{
-		var p = new PlayerRun();
-		File.WriteAllText(Path.Combine(p.DataDir, "PlayerPrefs.json"), "{\"Ints\":{\"TutorialComplete\":1}}");
-		return p;
-	}
-
-	static string Show(string output, int n)
-	{
-		string part = output.Split("> show\n")[n];
-		int end = part.IndexOf("\n> ");
-		return end < 0 ? part : part.Substring(0, end);
-	}
-
 	[Fact]
 	public void UnpaidRemoveAdsLeavesAdsOnAndRestoreFindsNone()
 	{
 		var p = AtHome();
 		string output = p.Run("wait 4", "click Button-RemoveAds", "click Button-Settings", "click Button-Restore", "show",
 			"click Button-OK", "click Button-Close", "click Button-Strategy", "wait 2", "quit");
-		Assert.Contains("text Message There were no purchases made on this account", Show(output, 1));
-		Assert.Contains("button Button-RemoveAds", Show(output, 1));
+		Assert.Contains("text Message There were no purchases made on this account", ShowText(output, 1));
+		Assert.Contains("button Button-RemoveAds", ShowText(output, 1));
 		int failed = p.Log.IndexOf("[billing] remove_ads FAILED");
 		Assert.True(failed >= 0 && p.Log.IndexOf("[ad] interstitial") > failed, p.Log);
 	}
@@ -42,9 +29,9 @@ public class StoreTests
 		var p = AtHome();
 		p.Env["SOLITAIRE_OFFLINE"] = "1";
 		string output = p.Run("wait 4", "click Button-RemoveAds", "show", "click Button-Settings", "click Button-Restore", "show", "quit");
-		Assert.Contains("text Text-NoInternet Please enable your internet connection", Show(output, 1));
+		Assert.Contains("text Text-NoInternet Please enable your internet connection", ShowText(output, 1));
 		Assert.DoesNotContain("[billing] remove_ads", p.Log);
-		Assert.Contains("text Message Please Enable Internet Connection!", Show(output, 2));
+		Assert.Contains("text Message Please Enable Internet Connection!", ShowText(output, 2));
 	}
 
 	[Fact]
@@ -54,9 +41,9 @@ public class StoreTests
 		string output = p.Run("wait 4", "click Button-BestScore", "show", "click Button-Close", "wait 1",
 			"click Button-Boards", "click Button-Draw3", "show", "quit");
 		Assert.Contains("Local user authentication finished.", p.Log);
-		Assert.Contains("text Title Best score", Show(output, 1));
-		Assert.Contains("state UIManager LEADERBOARD", Show(output, 2));
-		Assert.Contains("text Title Leaderboard, draw 3", Show(output, 2));
+		Assert.Contains("text Title Best score", ShowText(output, 1));
+		Assert.Contains("state UIManager LEADERBOARD", ShowText(output, 2));
+		Assert.Contains("text Title Leaderboard, draw 3", ShowText(output, 2));
 	}
 
 	[Fact]
@@ -64,9 +51,9 @@ public class StoreTests
 	{
 		var p = AtHome();
 		string output = p.Run("wait 4", "click Button-Strategy", "wait 2", "click Button-Menu", "show", "quit");
-		Assert.Contains("text Title Stand-in ad", Show(output, 1));
-		Assert.Contains("text SocialContext Blank placeholder", Show(output, 1));
-		Assert.Contains("button Button-AdAction Learn more", Show(output, 1));
+		Assert.Contains("text Title Stand-in ad", ShowText(output, 1));
+		Assert.Contains("text SocialContext Blank placeholder", ShowText(output, 1));
+		Assert.Contains("button Button-AdAction Learn more", ShowText(output, 1));
 	}
 }
 

@@ -1,4 +1,5 @@
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// Job 12: the Strategy (pyramid) game; the Strategy part of job 11: save on pause, resume on the next start.
@@ -6,32 +7,18 @@ using Xunit;
 /// </summary>
 public class StrategyTests
 {
-	static PlayerRun AtHome()
-	{
-		var p = new PlayerRun(3);
-		File.WriteAllText(Path.Combine(p.DataDir, "PlayerPrefs.json"), "{\"Ints\":{\"TutorialComplete\":1}}");
-		return p;
-	}
-
 	static readonly string[] Strategy = { "wait 3", "click Button-Strategy", "wait 3" };
 
 	/// <summary>A tap on each card of the moves, given as "Diamond_9 Heart_4,Heart_King,...".</summary>
 	static IEnumerable<string> Taps(string moves) =>
 		moves.Split(',', ' ').Select(c => "tap Card_" + c);
 
-	static string[] Show(string output, int n)
-	{
-		string part = output.Split("> show\n")[n];
-		int end = part.IndexOf("\n> ");
-		return (end < 0 ? part : part.Substring(0, end)).Split('\n');
-	}
-
 	static string[] Cards(string[] show) => show.Where(l => l.StartsWith("card ")).ToArray();
 
 	[Fact]
 	public void DealLaysAPyramidOfTwentyEightOverEightColumnsOfThreeWithOnlyUncoveredCardsPlayable()
 	{
-		string[] cards = Cards(PlayerRun.LastShow(AtHome().Run(Strategy.Append("show").Append("quit").ToArray())));
+		string[] cards = Cards(PlayerRun.LastShow(AtHome(3).Run(Strategy.Append("show").Append("quit").ToArray())));
 		Assert.Equal(52, cards.Length);
 		Assert.DoesNotContain(cards, l => l.StartsWith("card ##"));
 		// Rows by height, top down: the pyramid's 1 to 7, then the columns' three rows of 8.
@@ -44,7 +31,7 @@ public class StrategyTests
 	[Fact]
 	public void KingsLeaveAlonePairsOfThirteenLeaveOthersAreRefusedUndoAndHintWorkAndClearingWins()
 	{
-		var p = AtHome();
+		var p = AtHome(3);
 		string output = p.Run(Strategy.Concat(new[] { "click Button-Hint", "tap Card_Spade_3", "tap Card_Diamond_2",
 			"drag Card_Spade_3 Card_Diamond_2", "tap Card_Diamond_9", "tap Card_Heart_4", "drag Card_Spade_Queen Card_Heart_Ace", "show" })
 			.Concat(Taps("Diamond_2 Diamond_Jack,Spade_6 Diamond_7,Heart_King")).Concat(new[] { "show", "click Button-Undo", "click Button-Undo", "show" })
@@ -55,26 +42,26 @@ public class StrategyTests
 		// The hint shows a pair and spends one; 3 and 2, tapped or dragged, are refused and 3 goes back to its place.
 		Assert.Contains("Hint: [Card]_Spade_3 with [Card]_Heart_10", p.Log);
 		Assert.Equal(2, p.Log.Split("[sound] invalidMoveSound").Length - 1);
-		string[] paired = Show(output, 1);
+		string[] paired = ShowLines(output, 1);
 		// 9+4 tapped and Q+A dragged leave for the pile, freeing 7♦ above them and J♦ above the ace.
 		Assert.All(new[] { "button Button-Hint 4", "card Card_Spade_3 0.15 0.53 *", "deck 0 drawn 0 pile 4 table 48",
 			"card Card_Diamond_7 0.44 0.57 *", "card Card_Diamond_Jack 0.10 0.38 *" }, l => Assert.Contains(l, paired));
 		Assert.Equal(4, paired.Count(l => l.EndsWith(" 0.17 0.87")));
 		// The king, freed by 6+7, leaves alone.
-		Assert.Contains("deck 0 drawn 0 pile 9 table 43", Show(output, 2));
-		Assert.Contains("card Card_Heart_King 0.17 0.87", Show(output, 2));
+		Assert.Contains("deck 0 drawn 0 pile 9 table 43", ShowLines(output, 2));
+		Assert.Contains("card Card_Heart_King 0.17 0.87", ShowLines(output, 2));
 		// Two undos bring back the king and the pair 6+7, which covers the king again; two undos are spent.
-		string[] undone = Show(output, 3);
+		string[] undone = ShowLines(output, 3);
 		Assert.All(new[] { "deck 0 drawn 0 pile 6 table 46", "button Button-Undo 8", "card Card_Heart_King 0.38 0.60",
 			"card Card_Spade_6 0.33 0.57 *", "card Card_Diamond_7 0.44 0.57 *" }, l => Assert.Contains(l, undone));
 		Assert.Contains("ui GAME_WIN", output);
-		Assert.Contains("deck 0 drawn 0 pile 52 table 0", Show(output, 4));
+		Assert.Contains("deck 0 drawn 0 pile 52 table 0", ShowLines(output, 4));
 	}
 
 	[Fact]
 	public void PausedGameComesBackAtStartWithTableCountsAndUndoThenADeadEndLosesAndLeavesNoSave()
 	{
-		var p = AtHome();
+		var p = AtHome(3);
 		string before = p.Run(Strategy.Concat(Taps("Spade_Ace Club_Queen,Spade_8 Club_5,Heart_4 Heart_9,Diamond_8 Diamond_5"))
 			.Concat(new[] { "click Button-Hint", "show", "pause", "quit" }).ToArray());
 		string output = p.Run(new[] { "wait 6", "show", "click Button-Undo", "show" }.Concat(Taps("Diamond_8 Diamond_5,Spade_7 Heart_6," +
@@ -84,10 +71,10 @@ public class StrategyTests
 		// The same cards in the same places (the pile's are made after the table's), scores, undos and hints;
 		// the hint's arrows are not kept.
 		static bool Kept(string l) => !l.StartsWith("text Text-Time") && !l.StartsWith("arrow ");
-		Assert.Equal(Show(before, 1).Where(Kept).Order(), Show(output, 1).Where(Kept).Order());
-		Assert.Contains("button Button-Hint 4", Show(output, 1));
+		Assert.Equal(ShowLines(before, 1).Where(Kept).Order(), ShowLines(output, 1).Where(Kept).Order());
+		Assert.Contains("button Button-Hint 4", ShowLines(output, 1));
 		// Undo takes back the last move made before the pause: 8♦ and 5♦ cover A♦ and 6♥ again.
-		string[] undone = Show(output, 2);
+		string[] undone = ShowLines(output, 2);
 		Assert.All(new[] { "button Button-Undo 9", "deck 0 drawn 0 pile 6 table 46", "card Card_Diamond_Ace 0.56 0.40",
 			"card Card_Heart_6 0.67 0.40", "card Card_Diamond_8 0.56 0.38 *", "card Card_Diamond_5 0.67 0.38 *" }, l => Assert.Contains(l, undone));
 		Assert.EndsWith("ui GAME_LOSE", output.Substring(0, output.LastIndexOf("> quit")).TrimEnd());

@@ -1,4 +1,5 @@
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// Job 13: the Classic tutorial; job 14: the pyramid tutorial (SOLITAIRE_TUTORIAL=pyramid).
@@ -16,13 +17,6 @@ public class TutorialTests
 	static string[] Play(params string[][] parts)
 	{
 		return new[] { "wait 4", "click Button-PlayTutorial", "wait 3" }.Concat(parts.SelectMany(p => p)).ToArray();
-	}
-
-	static string Show(string output, int n)
-	{
-		string part = output.Split("> show\n")[n];
-		int end = part.IndexOf("\n> ");
-		return end < 0 ? part : part.Substring(0, end);
 	}
 
 	/// <summary>The cards that can be played (the step's cards), by name.</summary>
@@ -51,13 +45,13 @@ public class TutorialTests
 		Assert.Equal("LOADING TUTORIAL_PROMPT GAME_TUTORIAL CLASSIC_TUTORIAL_START CLASSIC_TUTORIAL_KING CLASSIC_TUTORIAL_JACK CLASSIC_TUTORIAL_7 "
 			+ "CLASSIC_TUTORIAL_ACE CLASSIC_TUTORIAL_2 CLASSIC_TUTORIAL_PLAY TUTORIAL_IDLE CLASSIC_TUTORIAL_DRAW CLASSIC_TUTORIAL_10 "
 			+ "CLASSIC_END_TUTORIAL GAME_WIN_TUTORIAL GAME", States(output));
-		Assert.Contains("text Text-Step Move a card onto one a rank higher of the other colour", Show(output, 1));
-		Assert.Equal("Card_Club_King Card_Heart_Queen", Playable(Show(output, 1)));
+		Assert.Contains("text Text-Step Move a card onto one a rank higher of the other colour", ShowText(output, 1));
+		Assert.Equal("Card_Club_King Card_Heart_Queen", Playable(ShowText(output, 1)));
 		// Free play lasts until no move is left: the last one opens the draw step.
 		Assert.True(output.IndexOf("ui CLASSIC_TUTORIAL_DRAW") > output.IndexOf("> tap Card_Diamond_Ace"), output);
-		Assert.Contains("deck 24 drawn 0 pile 3 table 25", Show(output, 2));
-		Assert.Contains("state UIManager GAME", Show(output, 3));
-		Assert.Contains("deck 24 drawn 0 pile 0 table 28", Show(output, 3));
+		Assert.Contains("deck 24 drawn 0 pile 3 table 25", ShowText(output, 2));
+		Assert.Contains("state UIManager GAME", ShowText(output, 3));
+		Assert.Contains("deck 24 drawn 0 pile 0 table 28", ShowText(output, 3));
 		Assert.DoesNotContain("[exception]", p.Log);
 		Assert.Equal("state UIManager HOME", NextStart(p));
 	}
@@ -70,9 +64,9 @@ public class TutorialTests
 		Assert.Contains("Invalid move: [Card]_Club_King", p.Log);
 		Assert.Contains("[sound] invalidMoveSound", p.Log);
 		Assert.Contains("no collider on Deck", output);
-		Assert.Contains("state TutorialUIManager CLASSIC_TUTORIAL_START", Show(output, 1));
-		Assert.Contains("deck 24 drawn 0 pile 0 table 28", Show(output, 1));
-		Assert.Equal("Card_Club_King Card_Heart_Queen", Playable(Show(output, 1)));
+		Assert.Contains("state TutorialUIManager CLASSIC_TUTORIAL_START", ShowText(output, 1));
+		Assert.Contains("deck 24 drawn 0 pile 0 table 28", ShowText(output, 1));
+		Assert.Equal("Card_Club_King Card_Heart_Queen", Playable(ShowText(output, 1)));
 	}
 
 	[Fact]
@@ -80,8 +74,8 @@ public class TutorialTests
 	{
 		var skipped = new PlayerRun();
 		string output = skipped.Run(Play(new[] { "tap Card_Heart_Queen", "click Button-Skip", "wait 3", "show", "quit" }));
-		Assert.Contains("state UIManager GAME", Show(output, 1));
-		Assert.Contains("state TutorialUIManager NONE", Show(output, 1));
+		Assert.Contains("state UIManager GAME", ShowText(output, 1));
+		Assert.Contains("state TutorialUIManager NONE", ShowText(output, 1));
 		Assert.Equal("state UIManager HOME", NextStart(skipped));
 
 		var quit = new PlayerRun();
@@ -102,10 +96,10 @@ public class TutorialTests
 			"show", "click Button-Play", "wait 3", "show", "quit" }));
 		Assert.Equal("LOADING TUTORIAL_PROMPT GAME_TUTORIAL TUTORIAL_MATCH_CARDS TUTORIAL_SELECT_KING TUTORIAL_IDLE TUTORIAL_DRAW_CARD "
 			+ "TUTORIAL_MATCH_CARDS TUTORIAL_FINISH_GAME END_TUTORIAL GAME_WIN_TUTORIAL GAME", States(output));
-		Assert.Contains("text Text-Step Pick two cards that add up to 13", Show(output, 1));
-		Assert.Equal("Card_Heart_3 Card_Club_10", Playable(Show(output, 1)));
-		Assert.Contains("deck 0 drawn 0 pile 30 table 0", Show(output, 2));
-		Assert.Contains("deck 24 drawn 0 pile 0 table 28", Show(output, 3));
+		Assert.Contains("text Text-Step Pick two cards that add up to 13", ShowText(output, 1));
+		Assert.Equal("Card_Heart_3 Card_Club_10", Playable(ShowText(output, 1)));
+		Assert.Contains("deck 0 drawn 0 pile 30 table 0", ShowText(output, 2));
+		Assert.Contains("deck 24 drawn 0 pile 0 table 28", ShowText(output, 3));
 		Assert.DoesNotContain("[exception]", p.Log);
 		Assert.Equal("state UIManager HOME", NextStart(p));
 	}
@@ -118,9 +112,9 @@ public class TutorialTests
 		string output = p.Run(Play(PyramidSteps.Take(3).ToArray(),
 			new[] { "tap Card_Diamond_Queen", "tap Card_Diamond_10", "show", "tap Deck", "show", "quit" }));
 		Assert.Contains("[sound] invalidMoveSound", p.Log);
-		Assert.Contains("deck 2 drawn 0 pile 3 table 25", Show(output, 1));
-		Assert.Contains("state TutorialUIManager TUTORIAL_MATCH_CARDS", Show(output, 2));
-		Assert.Equal("Card_Club_Queen Card_Spade_Ace", Playable(Show(output, 2)));
+		Assert.Contains("deck 2 drawn 0 pile 3 table 25", ShowText(output, 1));
+		Assert.Contains("state TutorialUIManager TUTORIAL_MATCH_CARDS", ShowText(output, 2));
+		Assert.Equal("Card_Club_Queen Card_Spade_Ace", Playable(ShowText(output, 2)));
 		Assert.DoesNotContain("TUTORIAL_DRAW_CARD", output);
 	}
 }
