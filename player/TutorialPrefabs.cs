@@ -54,7 +54,7 @@ public static class TutorialPrefabs {
 		Button hintButton = Button (panel, "Button-Hint", "Hint");
 		hintButton.interactable = false;
 		hint.HintButtons = new[] { hintButton };
-		hint.HintCountText = new[] { TextPro (hintButton.gameObject, "HintCount", "") };
+		hint.HintCountText = new[] { TextPro (Panel ("Badge", hintButton.gameObject), "HintCount", "") };
 		hint.animation = Animate (panel, NoInternet (panel, buttons));
 		GoOnClick (panel, "Button-Skip", "Skip tutorial", UIState.GAME);
 		return panel;

@@ -266,15 +266,17 @@ public class ClassicSolitaireLogic : CardGamelogic {
 	}
 
 	/// <summary>
-	/// A move worth making: to a foundation, or of a run not lying on another card (which would only
-	/// move sideways) onto a card or into an empty column. Foundation cards do not count.
+	/// A move worth making: to a foundation, or of a run onto a card or into an empty column, when
+	/// the run lies on no other card or the card it uncovers can then go to a foundation (else it
+	/// would only move sideways). Foundation cards do not count.
 	/// </summary>
 	public override bool IsCardCanMove(CardBehaviour card) {
 		CardFoundation foundation = null;
 		if (!card.Interactable || card.myCardList == CardsOnPile) {
 			return false;
 		}
-		return CanGoToFoundation(card, ref foundation) || card.parentCard == null && (FindTableTarget(card) != null || CanGoToEmptySlot(card));
+		return CanGoToFoundation(card, ref foundation) || (card.parentCard == null || Foundations.Exists(f => f.CanAddCard(card.parentCard.GetCard())))
+			&& (FindTableTarget(card) != null || CanGoToEmptySlot(card));
 	}
 
 	public override bool CheckCardCanMove(List<CardBehaviour> ListToCheck, ref List<CardBehaviour> hints) {

@@ -20,6 +20,7 @@ public class HintController : MonoBehaviour {
 	public TextMeshProUGUI[] HintCountText;
 
 	public Animator animation;
+	public bool unlimitHint = false;
 
 	private CardGamelogic gamelogic;
 
@@ -31,6 +32,13 @@ public class HintController : MonoBehaviour {
 			HintButtons [i].onClick.AddListener (ShowHint);
 		}
 
+		// show or hide number of hints based on Ad or NoAd
+		if (!AdController.ShowAd)
+		{
+			IAPController_OnFinishPurchasedRemoveAd ();
+		}
+		CardGamelogic.UnLimitHint = unlimitHint;
+
 		if (PlayerStateController.HasSavedData)
 		{
 			CardGamelogic_IncreasementHintCounterEvent (PlayerStateController.m_CardGameData.HintCount);
@@ -41,11 +49,27 @@ public class HintController : MonoBehaviour {
 		}
 
 		CardGamelogic.IncreasementHintCounterEvent += CardGamelogic_IncreasementHintCounterEvent;
+		IAPController.OnFinishPurchasedRemoveAd += IAPController_OnFinishPurchasedRemoveAd;
 	}
 
 	void OnDisable()
 	{
 		CardGamelogic.IncreasementHintCounterEvent -= CardGamelogic_IncreasementHintCounterEvent;
+		IAPController.OnFinishPurchasedRemoveAd -= IAPController_OnFinishPurchasedRemoveAd;
+	}
+
+	/// <summary>
+	/// Hints become unlimited and their count is hidden.
+	/// </summary>
+	void IAPController_OnFinishPurchasedRemoveAd ()
+	{
+		unlimitHint = true;
+		CardGamelogic.UnLimitHint = unlimitHint;
+
+		for (int i=0; i<HintCountText.Length; i++)
+		{
+			HintCountText [i].transform.parent.gameObject.SetActive (false);
+		}
 	}
 
 	void CardGamelogic_IncreasementHintCounterEvent (int count)

@@ -191,13 +191,22 @@ public class ClassicTests
 	}
 
 	[Fact]
-	public void StuckGameIsLost()
+	public void StuckGameIsLostButNotWhileAMoveUncoversACardForAFoundation()
 	{
 		var p = AtHome(1);
 		// The queens are up over the kings and jacks; the spade ten is the last card that can go.
 		WriteSave(p, "H13@0- D13@1- C13@2- S13@3- C11@7- S11@8- H11@9- D11@10- S12@14 C12@15 D12@16 H12@17", "S10@-1", new[] { 10, 10, 10, 9 });
 		string output = p.Run("wait 4", "tap Card_Spade_10", "quit");
 		Assert.EndsWith("ui GAME\n> tap Card_Spade_10\nui GAME_LOSE", output.Substring(0, output.IndexOf("\n> quit")));
+
+		// Once the diamond 6 is home, the heart 7 can leave the spade 8 for the club 8, and the spade 8 go home.
+		p = AtHome(1);
+		string[] down = "C6 C7 C9 C10 C11 C12 C13 D7 D8 D9 D10 D11 D12 D13 H8 H9 H10 H11 H12 H13 S9 S10 S11 S12 H6 S13".Split(' ');
+		WriteSave(p, string.Join(" ", down.Select((c, i) => c + "@" + (i % 2 + i / 2 * 7) + "-")) + " S8@91 C8@92 H7@98", "D6@-1", new[] { 5, 5, 5, 7 });
+		output = p.Run("wait 4", "tap Card_Diamond_6", "tap Card_Heart_7", "tap Card_Spade_8", "show", "quit");
+		Assert.DoesNotContain("GAME_LOSE", output);
+		Assert.Contains("deck 0 drawn 0 pile 24 table 28", ShowText(output, 1));
+		Assert.NotNull(At(ShowLines(output, 1), "Heart_6"));
 	}
 
 	[Fact]

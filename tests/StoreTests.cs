@@ -68,7 +68,7 @@ public class InProcessEngineCollection { }
 public class StorePaysTests
 {
 	[Fact]
-	public void PaidRemoveAdsRemovesAdsAndMakesUndosUnlimited()
+	public void PaidRemoveAdsRemovesAdsAndMakesUndosAndHintsUnlimited()
 	{
 		new GameObject("ServerDataController").AddComponent<ServerDataController>();
 		new GameObject("AdController").AddComponent<AdController>();
@@ -76,12 +76,14 @@ public class StorePaysTests
 		var undoObject = new GameObject("UndoController");
 		undoObject.SetActive(false);
 		var undo = undoObject.AddComponent<UndoController>();
-		var badge = new GameObject("Badge");
-		var count = new GameObject("Text-Count");
-		count.transform.SetParent(badge.transform);
+		var hint = undoObject.AddComponent<HintController>();
 		undo.UndoButtons = new Button[0];
-		undo.UndoCountText = new[] { count.AddComponent<TextMeshProUGUI>() };
+		undo.UndoCountText = new[] { Badge() };
+		hint.HintButtons = new Button[0];
+		hint.HintCountText = new[] { Badge() };
 		undoObject.SetActive(true);
+		CardGamelogic.HintCount = 0;
+		Assert.Equal(0, CardGamelogic.HintCount);
 		var removeAds = new GameObject("Button-RemoveAds").AddComponent<OnClickRemoveAds>();
 
 		Assert.True(AdController.ShowAd);
@@ -91,8 +93,26 @@ public class StorePaysTests
 
 		Assert.False(AdController.ShowAd);
 		Assert.False(removeAds.gameObject.activeSelf);
-		Assert.False(badge.activeSelf);
+		Assert.False(undo.UndoCountText[0].transform.parent.gameObject.activeSelf);
+		Assert.False(hint.HintCountText[0].transform.parent.gameObject.activeSelf);
 		CardGamelogic.UndoCount = 0;
 		Assert.Equal(CardGamelogic.UNDO_COUNT, CardGamelogic.UndoCount);
+		Assert.Equal(CardGamelogic.HINT_COUNT, CardGamelogic.HintCount);
+
+		// A later game screen reads the saved purchase.
+		CardGamelogic.UnLimitHint = false;
+		undoObject.SetActive(false);
+		hint.HintCountText = new[] { Badge() };
+		undoObject.SetActive(true);
+		Assert.False(hint.HintCountText[0].transform.parent.gameObject.activeSelf);
+		CardGamelogic.HintCount = 0;
+		Assert.Equal(CardGamelogic.HINT_COUNT, CardGamelogic.HintCount);
+	}
+
+	static TextMeshProUGUI Badge()
+	{
+		var count = new GameObject("Text-Count");
+		count.transform.SetParent(new GameObject("Badge").transform);
+		return count.AddComponent<TextMeshProUGUI>();
 	}
 }
