@@ -293,10 +293,15 @@ public class ClassicSolitaireLogic : CardGamelogic {
 	#region moves
 
 	/// <summary>
-	/// Plays the card to its best target: a foundation, a card on the table, an empty column.
+	/// Plays the card to its best target: a foundation, a card on the table, an empty column. A card
+	/// still in the deck is drawn.
 	/// </summary>
 	public override void OnTapCard(CardBehaviour card) {
 		if (isCardMoving) {
+			return;
+		}
+		if (card.myCardList == CardsOnDeck) {
+			DrawCard();
 			return;
 		}
 		CardFoundation foundation = null;
@@ -313,8 +318,8 @@ public class ClassicSolitaireLogic : CardGamelogic {
 	}
 
 	/// <summary>
-	/// Plays the card to the foundation or column nearest to where it was dropped; dropped back on
-	/// its own place, it returns there.
+	/// Plays the card to the foundation or column nearest to where it was dropped, onto a playable
+	/// card; dropped back on its own place, or dragged from the deck, it returns there.
 	/// </summary>
 	public override void OnEndDragCard(CardBehaviour card) {
 		Vector3 drop = card.transform.position;
@@ -332,9 +337,9 @@ public class ClassicSolitaireLogic : CardGamelogic {
 			} else {
 				InvalidMove(card);
 			}
-		} else if (column == ownColumn) {
+		} else if (column == ownColumn || card.myCardList == CardsOnDeck) {
 			StartCoroutine(card.MoveBackToOriginalPosition());
-		} else if (target != null && target.numberOfBlockerCards == 0 && IsValidMove(card.GetCard(), target.GetCard())) {
+		} else if (target != null && target.Interactable && target.numberOfBlockerCards == 0 && IsValidMove(card.GetCard(), target.GetCard())) {
 			StartCoroutine(MoveToCard(card, target));
 		} else if (target == null && card.GetCard().GetCardIntValue() == 13) {
 			StartCoroutine(MoveToSlot(card, column));

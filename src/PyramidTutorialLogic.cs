@@ -26,6 +26,7 @@ public class PyramidTutorialLogic : PyramidLogic
     public DrawCardTrigger triggerDrawCardScript;
     private static TutorialUIManager m_tutorialUIMananger;
     private int currentTutorialStep;
+    private bool quittingTheGame = false;
 
     /// <summary>
     /// Steps run in list order. Slot -1 points the arrow at the deck and slot 28 at the drawn-card
@@ -61,10 +62,23 @@ public class PyramidTutorialLogic : PyramidLogic
             hint.SetActive(false);
         }
     }
+    /// <summary>
+    /// As in ClassicTutorialLogic: leaving the tutorial, unless the app quits, clears its step and marks it done.
+    /// </summary>
     protected override void OnDisable()
     {
         base.OnDisable();
         UIManager.OnChangeUIStateEvent -= UIManager_OnChangeUIStateEvent;
+        if (!quittingTheGame)
+        {
+            m_tutorialUIMananger.ChangeState(UIState.NONE, null);
+            CardGamelogic.TutorialFinish = true;
+        }
+    }
+
+    private void OnApplicationQuit()
+    {
+        quittingTheGame = true;
     }
 
     /// <summary>

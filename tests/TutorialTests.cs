@@ -41,7 +41,8 @@ public class TutorialTests
 	{
 		var p = new PlayerRun();
 		string output = p.Run(Play(new[] { "show" }, ClassicSteps,
-			new[] { "show", "tap Deck", "tap Card_Diamond_10", "click Button-OK", "click Button-Play", "wait 3", "show", "quit" }));
+			new[] { "show", "drag Card_Diamond_10 Card_Spade_Jack", "tap Card_Diamond_10", "drag Card_Diamond_10 Card_Club_Jack", "show",
+				"tap Card_Diamond_10", "click Button-OK", "click Button-Play", "wait 3", "show", "quit" }));
 		Assert.Equal("LOADING TUTORIAL_PROMPT GAME_TUTORIAL CLASSIC_TUTORIAL_START CLASSIC_TUTORIAL_KING CLASSIC_TUTORIAL_JACK CLASSIC_TUTORIAL_7 "
 			+ "CLASSIC_TUTORIAL_ACE CLASSIC_TUTORIAL_2 CLASSIC_TUTORIAL_PLAY TUTORIAL_IDLE CLASSIC_TUTORIAL_DRAW CLASSIC_TUTORIAL_10 "
 			+ "CLASSIC_END_TUTORIAL GAME_WIN_TUTORIAL GAME", States(output));
@@ -50,8 +51,12 @@ public class TutorialTests
 		// Free play lasts until no move is left: the last one opens the draw step.
 		Assert.True(output.IndexOf("ui CLASSIC_TUTORIAL_DRAW") > output.IndexOf("> tap Card_Diamond_Ace"), output);
 		Assert.Contains("deck 24 drawn 0 pile 3 table 25", ShowText(output, 2));
-		Assert.Contains("state UIManager GAME", ShowText(output, 3));
-		Assert.Contains("deck 24 drawn 0 pile 0 table 28", ShowText(output, 3));
+		// The deck's top card is drawn by a tap, stays in the deck when dragged, and is refused on the dimmed club jack.
+		Assert.Contains("state TutorialUIManager CLASSIC_TUTORIAL_10", ShowText(output, 3));
+		Assert.Contains("deck 23 drawn 1 pile 3 table 25", ShowText(output, 3));
+		Assert.Contains("Invalid move: [Card]_Diamond_10\n[log] [sound] invalidMoveSound", p.Log);
+		Assert.Contains("state UIManager GAME", ShowText(output, 4));
+		Assert.Contains("deck 24 drawn 0 pile 0 table 28", ShowText(output, 4));
 		Assert.DoesNotContain("[exception]", p.Log);
 		Assert.Equal("state UIManager HOME", NextStart(p));
 	}
@@ -70,17 +75,23 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void SkippingTheTutorialEndsItButQuittingDoesNot()
+	public void SkippingEitherTutorialEndsItButQuittingDoesNot()
 	{
-		var skipped = new PlayerRun();
-		string output = skipped.Run(Play(new[] { "tap Card_Heart_Queen", "click Button-Skip", "wait 3", "show", "quit" }));
-		Assert.Contains("state UIManager GAME", ShowText(output, 1));
-		Assert.Contains("state TutorialUIManager NONE", ShowText(output, 1));
-		Assert.Equal("state UIManager HOME", NextStart(skipped));
+		foreach (var (tutorial, step) in new[] { ("classic", "tap Card_Heart_Queen"), ("pyramid", "tap Card_Heart_3") })
+		{
+			var skipped = new PlayerRun();
+			skipped.Env["SOLITAIRE_TUTORIAL"] = tutorial;
+			string output = skipped.Run(Play(new[] { step, "click Button-Skip", "wait 3", "show", "quit" }));
+			Assert.Contains("state UIManager GAME", ShowText(output, 1));
+			Assert.Contains("state TutorialUIManager NONE", ShowText(output, 1));
+			Assert.DoesNotContain("text Text-Step", ShowText(output, 1));
+			Assert.Equal("state UIManager HOME", NextStart(skipped));
 
-		var quit = new PlayerRun();
-		quit.Run(Play(new[] { "tap Card_Heart_Queen", "quit" }));
-		Assert.Equal("state UIManager TUTORIAL_PROMPT", NextStart(quit));
+			var quit = new PlayerRun();
+			quit.Env["SOLITAIRE_TUTORIAL"] = tutorial;
+			quit.Run(Play(new[] { step, "quit" }));
+			Assert.Equal("state UIManager TUTORIAL_PROMPT", NextStart(quit));
+		}
 	}
 
 	[Fact]
