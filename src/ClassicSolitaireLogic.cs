@@ -111,17 +111,19 @@ public class ClassicSolitaireLogic : CardGamelogic {
 	}
 
 	/// <summary>
-	/// Deals the table cards row by row to their slots; slots divisible by 8 turn face-up.
+	/// Deals the table cards row by row to their slots; slots divisible by 8 turn face-up. A card
+	/// lands on its slot in the layout of the moment, which a turn of the screen may have changed.
 	/// </summary>
 	protected IEnumerator DealCardsToTable() {
 		isCardMoving = true;
 		foreach (CardBehaviour card in CardsOnTable.OrderBy(c => c.CardSlot).ToList()) {
 			card.isDealt = true;
 			Vector3 slotPosition = GetSlotPosition(card.CardSlot);
+			System.Action land = () => card.transform.position = GetSlotPosition(card.CardSlot);
 			if (card.CardSlot % 8 == 0) {
-				StartCoroutine(card.FlipCardCoroutine(slotPosition, faceUp, moveDuration, cardGameLayout.CardAnimationCurve));
+				StartCoroutine(card.FlipCardCoroutine(slotPosition, faceUp, moveDuration, cardGameLayout.CardAnimationCurve, land));
 			} else {
-				StartCoroutine(card.MoveCardCoroutine(slotPosition, moveDuration, cardGameLayout.CardAnimationCurve));
+				StartCoroutine(card.MoveCardCoroutine(slotPosition, moveDuration, cardGameLayout.CardAnimationCurve, onFinish: land));
 			}
 			yield return new WaitForSeconds(Random.Range(cardGameLayout.RandomDealingDelay.x, cardGameLayout.RandomDealingDelay.y));
 		}

@@ -98,14 +98,15 @@ public class PyramidLogic : CardGamelogic
     }
 
     /// <summary>
-    /// Turns every table card up and sends it from the deck holder to its slot; free cards become
-    /// playable.
+    /// Turns every table card up and sends it from the deck holder to its slot, in the layout of the
+    /// moment it lands; free cards become playable.
     /// </summary>
     public IEnumerator DealCardsToPyramidSequence(float scale, CardDeck deck = null)
     {
         foreach (CardBehaviour card in CardsOnTable)
         {
-            StartCoroutine(card.FlipCardCoroutine(GetSlotPosition(card.CardSlot), Quaternion.Euler(0f, 180f, 0f), cardGameLayout.RandomDealingDuration.y, cardGameLayout.CardAnimationCurve));
+            StartCoroutine(card.FlipCardCoroutine(GetSlotPosition(card.CardSlot), Quaternion.Euler(0f, 180f, 0f), cardGameLayout.RandomDealingDuration.y, cardGameLayout.CardAnimationCurve,
+                () => card.transform.position = GetSlotPosition(card.CardSlot)));
             yield return new WaitForSeconds(cardGameLayout.RandomDealingDelay.x);
         }
         yield return new WaitForSeconds(cardGameLayout.RandomDealingDuration.y);

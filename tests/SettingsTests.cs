@@ -67,6 +67,13 @@ public class SettingsTests
 		Assert.All(TableX(landscape, deck, "Card_Diamond_Ace", "Card_Spade_10"), x => Assert.InRange(x, foundation + 0.04, drawn - 0.04));
 		// The game screen's animator took the landscape layout, so the way back to portrait is not refused as "already in".
 		Assert.DoesNotContain("already in", p.Log.Substring(p.Log.LastIndexOf("waiting")));
+
+		// A turn while the cards are dealt, Classic to landscape and Strategy to portrait, lays them as a turn after the deal.
+		output = p.Run("wait 3", "click Button-Classic", "click Button-Draw1", "rotate landscape", "wait 4", "show",
+			"rotate portrait", "rotate landscape", "show", "click Button-Menu", "click Button-Home",
+			"click Button-Strategy", "rotate portrait", "wait 4", "show", "rotate landscape", "rotate portrait", "show", "quit");
+		Assert.Equal(Cards(ShowLines(output, 2)).Order(), Cards(ShowLines(output, 1)).Order());
+		Assert.Equal(Cards(ShowLines(output, 4)).Order(), Cards(ShowLines(output, 3)).Order());
 	}
 
 	[Fact]
