@@ -558,27 +558,6 @@ public class ClassicSolitaireLogic : CardGamelogic {
 	#region hints
 
 	/// <summary>
-	/// Shows a move, else the draw, else the refresh, spending a hint; with none of them, the
-	/// out-of-moves panel.
-	/// </summary>
-	public override IEnumerator ShowHintSequence() {
-		List<CardBehaviour> hints = new List<CardBehaviour>();
-		IEnumerator hint;
-		if (CheckCardCanMove(PlayableCards(), ref hints)) {
-			hint = ShowOneCardHint(hints[0]);
-		} else if (CardsOnDeck.Count > 0) {
-			hint = ShowDrawCardHint();
-		} else if (CanDrawCard()) {
-			hint = ShowRefreshDeckHint();
-		} else {
-			HintController.outOfMovePanel.EnableOutOfMoveUI();
-			yield break;
-		}
-		HintCount--;
-		yield return StartCoroutine(hint);
-	}
-
-	/// <summary>
 	/// Arrows at the card and at where it goes.
 	/// </summary>
 	public override IEnumerator ShowOneCardHint(CardBehaviour card) {

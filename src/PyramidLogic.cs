@@ -233,12 +233,7 @@ public class PyramidLogic : CardGamelogic
         if (card.Interactable && IsCardCanMove(card))
         {
             float nearest = cardGameLayout.HorizontalSpace * 0.5f;
-            List<CardBehaviour> freeCards = CardsOnTable.FindAll(c => c.numberOfBlockerCards == 0);
-            if (DrawnCards.Count > 0)
-            {
-                freeCards.Add(DrawnCards.Last());
-            }
-            foreach (CardBehaviour c in freeCards)
+            foreach (CardBehaviour c in PlayableCards().FindAll(free => free.numberOfBlockerCards == 0))
             {
                 Vector2 offset = c.transform.position - card.transform.position;
                 if (c != card && offset.magnitude < nearest)
@@ -391,32 +386,11 @@ public class PyramidLogic : CardGamelogic
     }
 
     /// <summary>
-    /// Shows a king or a pair, else the draw, else the refresh, spending a hint; with none of them
-    /// the out-of-moves panel.
+    /// A king alone, or a pair.
     /// </summary>
-    public override IEnumerator ShowHintSequence()
+    protected override IEnumerator ShowMoveHint(List<CardBehaviour> hints)
     {
-        List<CardBehaviour> hints = new List<CardBehaviour>();
-        IEnumerator hint;
-        if (CheckCardCanMove(PlayableCards(), ref hints))
-        {
-            hint = hints.Count == 1 ? ShowOneCardHint(hints[0]) : ShowHints(hints[0], hints[1]);
-        }
-        else if (CardsOnDeck.Count > 0)
-        {
-            hint = ShowDrawCardHint();
-        }
-        else if (CanDrawCard())
-        {
-            hint = ShowRefreshDeckHint();
-        }
-        else
-        {
-            HintController.outOfMovePanel.EnableOutOfMoveUI();
-            yield break;
-        }
-        HintCount--;
-        yield return StartCoroutine(hint);
+        return hints.Count == 1 ? ShowOneCardHint(hints[0]) : ShowHints(hints[0], hints[1]);
     }
 
     public override IEnumerator ShowHints(CardBehaviour cardToMove, CardBehaviour matchedCard)

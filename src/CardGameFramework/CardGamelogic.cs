@@ -285,9 +285,41 @@ namespace CardGameFramework{
             yield return null;
         }
 
+        /// <summary>
+        /// Shows a move, else the draw, else the refresh, spending a hint; with none of them, the
+        /// out-of-moves panel.
+        /// </summary>
         public virtual IEnumerator ShowHintSequence()
         {
-            yield return null;
+            List<CardBehaviour> hints = new List<CardBehaviour>();
+            IEnumerator hint;
+            if (CheckCardCanMove(PlayableCards(), ref hints))
+            {
+                hint = ShowMoveHint(hints);
+            }
+            else if (CardsOnDeck.Count > 0)
+            {
+                hint = ShowDrawCardHint();
+            }
+            else if (CanDrawCard())
+            {
+                hint = ShowRefreshDeckHint();
+            }
+            else
+            {
+                HintController.outOfMovePanel.EnableOutOfMoveUI();
+                yield break;
+            }
+            HintCount--;
+            yield return StartCoroutine(hint);
+        }
+
+        /// <summary>
+        /// The hint for the moves that CheckCardCanMove found: the first card's.
+        /// </summary>
+        protected virtual IEnumerator ShowMoveHint(List<CardBehaviour> hints)
+        {
+            return ShowOneCardHint(hints[0]);
         }
 
         /// <summary>
