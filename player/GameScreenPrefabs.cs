@@ -50,9 +50,7 @@ public static class GameScreenPrefabs {
 		// The draw-one mark over the drawn pile; a draw-three game hides it.
 		UIPrefabs.Label (screen, "Text-DrawOne", "Draw one").gameObject.AddComponent<DisableObjectWhenIn3Cards> ();
 
-		GameObject menu = UIPrefabs.Panel ("Button-Menu", bar);
-		UIPrefabs.Label (menu, "Text", "Menu");
-		menu.AddComponent<ChangeGameStateOnClick> ().newState = UIState.HOME_OVERLAY;
+		UIPrefabs.GoOnClick (bar, "Button-Menu", "Menu", UIState.HOME_OVERLAY);
 
 		UndoController undo = screen.AddComponent<UndoController> ();
 		undo.UndoButtons = new [] { UIPrefabs.Button (bar, "Button-Undo", null) };

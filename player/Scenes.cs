@@ -121,12 +121,13 @@ public static class Scenes {
 		particles.particleForCard2 = new ParticleSystem[4];
 		particles.dragParticleMat = new Material[4];
 		particles.ToPileTrailParticleMat = new Material[4];
+		Shader additive = Shader.Find ("Particles/Additive");
 		for (int i = 0; i < 4; i++) {
 			CardType suit = (CardType)i;
 			particles.particleForCard1 [i] = Particle (particles.transform, "Particle1-" + suit);
 			particles.particleForCard2 [i] = Particle (particles.transform, "Particle2-" + suit);
-			particles.dragParticleMat [i] = new Material (Shader.Find ("Particles/Additive")) { name = "Drag-" + suit };
-			particles.ToPileTrailParticleMat [i] = new Material (Shader.Find ("Particles/Additive")) { name = "ToPile-" + suit };
+			particles.dragParticleMat [i] = new Material (additive) { name = "Drag-" + suit };
+			particles.ToPileTrailParticleMat [i] = new Material (additive) { name = "ToPile-" + suit };
 		}
 		particles.particleOnPile = Particle (particles.transform, "ParticleOnPile");
 		particles.TrailParticle = Particle (particles.transform, "TrailParticle");
