@@ -44,6 +44,11 @@ namespace UnityEngine
 		public static void ApplicationQuit()
 		{
 			Broadcast("OnApplicationQuit", null);
+			DestroyRoots();
+		}
+
+		static void DestroyRoots()
+		{
 			foreach (GameObject go in s_Objects.ToArray())
 				if (!go.m_Destroyed && ReferenceEquals(go.transform.m_Parent, null)) DestroyNow(go);
 		}
@@ -122,8 +127,7 @@ namespace UnityEngine
 			if (s_InFrame) { s_PendingScene = index; return; }
 			Action build;
 			if (!s_Scenes.TryGetValue(index, out build)) { Debug.LogError("Scene " + index + " couldn't be loaded: it is not registered."); return; }
-			foreach (GameObject go in s_Objects.ToArray())
-				if (!go.m_Destroyed && ReferenceEquals(go.transform.m_Parent, null)) DestroyNow(go);
+			DestroyRoots();
 			s_Destroys.RemoveAll(o => !Object.IsAlive(o));
 			InScope(() => { build(); return null; });
 		}
@@ -178,17 +182,8 @@ namespace UnityEngine
 			GameObject go = comp != null ? comp.gameObject : original as GameObject;
 			GameObject clone = InScope(() =>
 			{
-				GameObject c;
-				if (go.m_PrefabPath != null)
-				{
-					c = s_PrefabBuilds[go.m_PrefabPath]();
-					c.name = go.name + "(Clone)";
-				}
-				else
-				{
-					c = CloneTree(go);
-					c.name = go.name + "(Clone)";
-				}
+				GameObject c = go.m_PrefabPath != null ? s_PrefabBuilds[go.m_PrefabPath]() : CloneTree(go);
+				c.name = go.name + "(Clone)";
 				if (position.HasValue) c.transform.position = position.Value;
 				if (rotation.HasValue) c.transform.rotation = rotation.Value;
 				return c;
@@ -337,9 +332,11 @@ namespace UnityEngine
 				foreach (GameObject g in tree)
 				{
 					g.m_Destroyed = true;
-					foreach (Component c in g.m_Components) { c.m_Destroyed = true; StopCoroutines(c as MonoBehaviour, co => true); }
-					s_Objects.RemoveAll(o => ReferenceEquals(o, g));
+					foreach (Component c in g.m_Components) c.m_Destroyed = true;
 				}
+				s_Objects.RemoveAll(o => o.m_Destroyed);
+				foreach (Coroutine co in s_Coroutines.ToArray())
+					if (co.m_Owner.m_Destroyed) Finish(co);
 			}
 			else if (comp != null)
 			{

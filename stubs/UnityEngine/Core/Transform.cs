@@ -58,7 +58,6 @@ namespace UnityEngine
 		{
 			if (ReferenceEquals(p, m_Parent)) return;
 			bool wasActive = m_GameObject.activeInHierarchy;
-			List<GameObject> tree = wasActive ? Engine.ActiveTree(m_GameObject) : null;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			if (!ReferenceEquals(m_Parent, null)) m_Parent.m_Children.Remove(this);
@@ -72,7 +71,8 @@ namespace UnityEngine
 				m_LocalScale = new Vector3(ps.x != 0 ? scale.x / ps.x : 0, ps.y != 0 ? scale.y / ps.y : 0, ps.z != 0 ? scale.z / ps.z : 0);
 			}
 			bool isActive = m_GameObject.activeInHierarchy;
-			if (wasActive && !isActive) Engine.Deactivate(tree);
+			// The subtree's own active flags stay as they were, so the tree to deactivate is read after the move.
+			if (wasActive && !isActive) Engine.Deactivate(Engine.ActiveTree(m_GameObject));
 			else if (!wasActive && isActive) Engine.Activate(m_GameObject);
 		}
 
