@@ -17,8 +17,6 @@ public class ClassicTests
 	static string Play(PlayerRun p, string draw, params string[] commands) =>
 		p.Run(new[] { "wait 4", "click Button-Classic", "click Button-" + draw, "wait 2" }.Concat(commands).Append("quit").ToArray());
 
-	static string[] Cards(string[] show) => show.Where(l => l.StartsWith("card ")).ToArray();
-
 	/// <summary>"x y" of a face-up card, or null when it is not shown face-up.</summary>
 	static string At(string[] show, string card) =>
 		show.Where(l => l.StartsWith("card Card_" + card + " ")).Select(l => l.Split(' ')[2] + " " + l.Split(' ')[3]).SingleOrDefault();

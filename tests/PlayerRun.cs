@@ -28,7 +28,7 @@ public sealed class PlayerRun
 		Directory.CreateDirectory(DataDir);
 	}
 
-	static string RepoRoot()
+	internal static string RepoRoot()
 	{
 		var dir = new DirectoryInfo(AppContext.BaseDirectory);
 		while (!File.Exists(Path.Combine(dir.FullName, "Solitaire.sln")))
@@ -103,6 +103,9 @@ public sealed class PlayerRun
 	}
 
 	public static string[] ShowLines(string output, int n) => ShowText(output, n).Split('\n');
+
+	/// <summary>The card lines of a `show`.</summary>
+	public static string[] Cards(string[] show) => show.Where(l => l.StartsWith("card ")).ToArray();
 
 	/// <summary>The lines of the last `show` in the output.</summary>
 	public static string[] LastShow(string output)

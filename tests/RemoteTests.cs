@@ -127,11 +127,8 @@ sealed class SettingsServer : IDisposable
 		listener.Stop();
 		m_Base = "http://127.0.0.1:" + port + "/";
 
-		var repo = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!File.Exists(Path.Combine(repo.FullName, "Solitaire.sln")))
-			repo = repo.Parent;
 		Directory.CreateDirectory(m_Dir);
-		foreach (string file in Directory.GetFiles(Path.Combine(repo.FullName, "stubs", "server")))
+		foreach (string file in Directory.GetFiles(Path.Combine(PlayerRun.RepoRoot(), "stubs", "server")))
 			File.Copy(file, Path.Combine(m_Dir, Path.GetFileName(file)));
 		Set(changes);
 		Set(("motdImage", m_Base + "motd.png"));

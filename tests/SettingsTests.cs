@@ -12,8 +12,6 @@ public class SettingsTests
 	static readonly string[] ClassicWithAceHome =
 		{ "wait 3", "click Button-Classic", "click Button-Draw1", "wait 4", "tap Deck", "tap Card_Diamond_Ace" };
 
-	static string[] Cards(string[] show) => show.Where(l => l.StartsWith("card ")).ToArray();
-
 	/// <summary>The viewport x of the named card (or "##" for the first face-down card at height y).</summary>
 	static double X(string[] show, string card, string y = null) =>
 		double.Parse(show.First(l => l.StartsWith("card " + card + " ") && (y == null || l.Contains(" " + y))).Split(' ')[2],

@@ -13,8 +13,6 @@ public class StrategyTests
 	static IEnumerable<string> Taps(string moves) =>
 		moves.Split(',', ' ').Select(c => "tap Card_" + c);
 
-	static string[] Cards(string[] show) => show.Where(l => l.StartsWith("card ")).ToArray();
-
 	[Fact]
 	public void DealLaysAPyramidOfTwentyEightOverEightColumnsOfThreeWithOnlyUncoveredCardsPlayable()
 	{
