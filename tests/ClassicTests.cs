@@ -25,8 +25,8 @@ public class ClassicTests
 
 	/// <summary>A hand-made save: table cards like "H12@10" (heart queen in slot 10), "-" after the slot for
 	/// face-down; the drawn pile likewise; foundation f holds suit f (Club, Diamond, Heart, Spades) up to tops[f];
-	/// the undo history holds that many refreshes.</summary>
-	static void WriteSave(PlayerRun p, string table, string drawn, int[] tops, int refreshes = 0)
+	/// the undo history holds that many refreshes; the deck likewise, its first card drawn next.</summary>
+	static void WriteSave(PlayerRun p, string table, string drawn, int[] tops, int refreshes = 0, string deck = "")
 	{
 		var data = new ClassicSolitaireGameData();
 		CardData Parse(string s)
@@ -36,6 +36,7 @@ public class ClassicTests
 		}
 		data.cardGameData.CardsOnTable.AddRange(table.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Parse));
 		data.cardGameData.DrawnCards.AddRange(drawn.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Parse));
+		data.cardGameData.CardsOnDeck.AddRange(deck.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Parse));
 		for (int f = 0; f < 4; f++)
 			data.CardsOnFoundations.Add(new CardFoundationData(Enumerable.Range(1, tops[f]).Select(v => Parse("CDHS"[f] + v.ToString() + "@0")).ToList()));
 		data.cardGameData.MoveData.AddRange(Enumerable.Range(0, refreshes).Select(_ => new CardMoveData { MoveType = MoveType.RefreshDeck }));
@@ -141,15 +142,18 @@ public class ClassicTests
 		Assert.Single(p.Log.Split('\n'), l => l == "[log] [sound] invalidMoveSound");
 	}
 
-	// Seed 50, draw 1: the heart ace alone in column 0, spade 4 on the heart 5 beside it, the club king in column 3
+	// A fresh deal: the heart ace alone in column 0, spade 4 on the heart 5 beside it, the club king in column 3
 	// over the spade ace; the club 8 goes on the diamond 9 and uncovers the spade 6, which takes the heart 5 and 4;
 	// the club 5 has nowhere to go.
 	[Fact]
 	public void TapAndDragLandLegalMovesTurnUpUncoveredCardsAndRefuseIllegalOnes()
 	{
-		var p = AtHome(50);
-		string output = Play(p, "Draw1", "show", "tap Card_Heart_Ace", "drag Card_Spade_4 Card_Heart_5", "drag Card_Club_King EmptySlot-0",
-			"tap Card_Spade_Ace", "tap Card_Club_8", "drag Card_Heart_5 Card_Spade_6", "tap Card_Club_5", "drag Card_Heart_8 Card_Club_King", "show");
+		var p = AtHome(1);
+		WriteSave(p, "H1@0 C5@1- D13@2- S6@3- S9@4- H13@5- H11@6- S4@8 H3@9- C8@10- D10@11- C9@12- D8@13- H5@16 S1@17- D2@18- S12@19- "
+			+ "C11@20- C13@24 H10@25- S5@26- C10@27- D9@32 C3@33- C12@34- C2@40 S13@41- H8@48", "", new int[4], 0,
+			"C7@-1 S3@-1 D7@-1 D6@-1 D4@-1 H4@-1 D3@-1 C1@-1 S11@-1 D11@-1 D5@-1 C6@-1 H7@-1 D12@-1 H6@-1 S8@-1 H12@-1 H9@-1 H2@-1 S10@-1 S7@-1 C4@-1 D1@-1 S2@-1");
+		string output = p.Run("wait 4", "show", "tap Card_Heart_Ace", "drag Card_Spade_4 Card_Heart_5", "drag Card_Club_King EmptySlot-0",
+			"tap Card_Spade_Ace", "tap Card_Club_8", "drag Card_Heart_5 Card_Spade_6", "tap Card_Club_5", "drag Card_Heart_8 Card_Club_King", "show", "quit");
 		string[] before = ShowLines(output, 1), after = ShowLines(output, 2);
 		Assert.Equal("deck 24 drawn 0 pile 2 table 26", Counts(after));
 		Assert.Equal(("0.17 0.87", "0.31 0.87"), (At(after, "Heart_Ace"), At(after, "Spade_Ace")));
@@ -242,9 +246,30 @@ public class ClassicTests
 		Assert.Contains("button Button-Undo 9", undone);
 		Assert.Contains("> click Button-Home\nui HOME", output);
 		Assert.False(File.Exists(Path.Combine(p.DataDir, SaveFile)));
+
+		// An empty save counts as none: the game starts at HOME, and the file is gone.
+		File.WriteAllText(Path.Combine(p.DataDir, SaveFile), "");
+		output = p.Run("wait 4", "quit");
+		Assert.Contains("ui HOME", output);
+		Assert.DoesNotContain("[exception]", p.Log);
+		Assert.False(File.Exists(Path.Combine(p.DataDir, SaveFile)));
 	}
 
 	// Faults found in the rules the jobs rest on.
+
+	[Fact]
+	public void ASecondShakeWithinTheFirstLeavesTheCameraWhereItStood()
+	{
+		var camera = new GameObject("Shaken Camera").AddComponent<CameraBehaviour>();
+		camera.shakeDuration = 0.3f;
+		camera.ShakeRange = new Vector2(-1f, 1f);
+		Vector3 start = camera.transform.position;
+		camera.ShakeEffect();
+		Engine.Run(0.1f);
+		camera.ShakeEffect();
+		Engine.Run(1f);
+		Assert.True(camera.transform.position == start, camera.transform.position.ToString());
+	}
 
 	[Fact]
 	public void ResumedGameReadyToFinishShowsAutoCompleteAndItsSpentRefreshesOnlySound()

@@ -18,18 +18,25 @@ namespace CardGameFramework {
 			ShakeEffect ();
 		}
 
+		Coroutine shake;
+		Vector3 initPos;
+
 		public void ShakeEffect () {
-			StartCoroutine (StartShakeEffect ());
+			if (shake != null) {
+				StopCoroutine (shake);
+				transform.position = initPos;
+			}
+			shake = StartCoroutine (StartShakeEffect ());
 		}
 
 		/// <summary>
 		/// Each frame the offset is added to the current position, so the shake drifts around, and
-		/// the end snaps back to where it started.
+		/// the end snaps back to where it started. A new shake first ends the running one there.
 		/// </summary>
 		IEnumerator StartShakeEffect () {
 			float startTime = Time.time;
 			float dif = Time.time - startTime;
-			Vector3 initPos = transform.position;
+			initPos = transform.position;
 			while (dif <= shakeDuration) {
 				// With ShakeRange (-1, 1) each axis moves by up to 0.1 units per frame.
 				transform.position += new Vector3 (Random.Range (ShakeRange.x, ShakeRange.y) * 0.1f,
@@ -38,6 +45,7 @@ namespace CardGameFramework {
 				yield return null;
 			}
 			transform.position = initPos;
+			shake = null;
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace CardGameFramework {
             m_id = globalID;
         }
         /// <summary>
-        /// The id constructor leaves globalID unchanged, so later generated ids can collide with
+        /// The id constructor moves globalID up to the loaded id, so later generated ids follow the
         /// loaded ones.
         /// </summary>
         public Card(CardType cardType, int cardValue, int id)
@@ -33,6 +33,7 @@ namespace CardGameFramework {
             type = cardType;
             value = cardValue;
             m_id = id;
+            globalID = Mathf.Max(globalID, id);
         }
 
         /// <summary>
@@ -133,11 +134,11 @@ namespace CardGameFramework {
 		}
 
 		/// <summary>
-		/// The hash is inherited and not based on the fields Equals compares.
+		/// The hash is the id, which Equals compares, so equal cards hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return m_id;
 		}
 
     }

@@ -34,6 +34,12 @@ namespace CardGameFramework {
 			NotificationSettingToggle.isOn = GameSettings.NotificationOn;
 			SoundSettingToggle.isOn = GameSettings.SoundOn;
 		}
+
+		public void OnDisable() {
+			handSettingToggle.onValueChanged.RemoveListener(ToggleHandSetting);
+			NotificationSettingToggle.onValueChanged.RemoveListener(ToggleNotificationSetting);
+			SoundSettingToggle.onValueChanged.RemoveListener(ToggleSoundSetting);
+		}
 		
 		/// <summary>
 		/// Shows exactly one of the pair: onUI when isOn, offUI otherwise.

@@ -52,7 +52,7 @@ namespace CardGameFramework {
             }
         }
 
-        void Awake() {
+        void OnEnable() {
             UIManager.OnChangeUIStateEvent += UIManager_OnChangeUIStateEvent;
         }
 
@@ -85,10 +85,16 @@ namespace CardGameFramework {
         static bool CheckSaveData() {
             if (File.Exists(writePath)) {
                 string dataAsJson = File.ReadAllText(writePath);
-                DeserializeJsonData(dataAsJson);
 
                 Utilities.DebugLog("delete file: " + writePath);
                 File.Delete(writePath);
+
+                // An empty or broken file counts as no save.
+                try {
+                    DeserializeJsonData(dataAsJson);
+                } catch (JsonException) {
+                    return false;
+                }
 
                 return true;
             }
