@@ -22,14 +22,20 @@ public class AppRating : MonoBehaviour
     }
 
     /// <summary>
-    /// Listeners are added each time the object is enabled and never removed, so every re-enable
-    /// adds another call per click.
+    /// Listeners are added each time the object is enabled and removed when it is disabled.
     /// </summary>
     void OnEnable()
     {
         YesButton.onClick.AddListener(OnPressYesButton);
         NoButton.onClick.AddListener(OnPressNoButton);
         LaterButton.onClick.AddListener(OnPressLaterButton);
+    }
+
+    void OnDisable()
+    {
+        YesButton.onClick.RemoveListener(OnPressYesButton);
+        NoButton.onClick.RemoveListener(OnPressNoButton);
+        LaterButton.onClick.RemoveListener(OnPressLaterButton);
     }
 
     void OnPressYesButton()

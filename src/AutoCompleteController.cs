@@ -23,10 +23,10 @@ public class AutoCompleteController : MonoBehaviour {
 
 
 	/// <summary>
-	/// Registers with the static logic hook and both events; OnDisable undoes all three, so a
-	/// re-enabled object that does not run Start again stays unsubscribed.
+	/// Registers with the static logic hook and both events on each enable; OnDisable undoes all
+	/// three.
 	/// </summary>
-	private void Start() {
+	private void OnEnable() {
 		ClassicSolitaireLogic.autoCompleteController = this;
 
 		CardGameFramework.CardGamelogic.RestartGameEvent += CardGamelogic_RestartGameEvent;

@@ -8,7 +8,7 @@ public class BackgroundBehaviour : MonoBehaviour {
     public GameObject LandscapeImage;
     public GameObject PortraitImage;
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
         OrientationController.OnChangeOrientation += ChangeBackground;
         ChangeBackground(OrientationController.CurrentScreenOrientation);	
 	}

@@ -23,7 +23,7 @@ public class ButtonEffects : MonoBehaviour {
 	}
 
 	void OnDisable(){
-		StopCoroutine(StartButtonSheen());
+		StopAllCoroutines();
 	}
 
 	IEnumerator StartButtonSheen(){

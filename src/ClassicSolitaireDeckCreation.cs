@@ -250,8 +250,8 @@ public class ClassicSolitaireDeckCreation {
 	/// </summary>
 	/// <returns><c>true</c>, if deck was winnable, <c>false</c> otherwise.</returns>
 	bool WinnableDeck(){
-		// Greedy simulation: moves aces, kings and fitting cards until no face-up table card or
-		// reachable draw card is left (win) or no move is found (loss).
+		// Greedy simulation: moves aces, kings and fitting cards until no table card is left (win)
+		// or no move is found (loss); spent draw cards leave only the table's moves.
 		List<WinCard> winDeck = new List<WinCard>();
 		List<WinCard> winAvailableCards = new List<WinCard>();
 		List<WinCard> winMatchingAvailCards = new List<WinCard>();
@@ -300,7 +300,7 @@ public class ClassicSolitaireDeckCreation {
 		GetAvailableDeckCardsForWinning(winDeck, winAvailableCards, 0);
 
 		bool winMoveAvailable = false;
-		while (winMatchingAvailCards.Count > 0 && winAvailableCards.Count > 0) {
+		while (winMatchingAvailCards.Count > 0) {
 			winMoveAvailable = false;
 
 			// Table cards are tried first; draw cards only when the table has no move.

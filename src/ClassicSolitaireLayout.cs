@@ -241,7 +241,9 @@ public class ClassicSolitaireLayout : CardGameLayout {
 
             foreach(CardBehaviour c in cardGameLogic.CardsOnTable) {
                 if (c.parentCard == null) {
-                    c.transform.position = cardGameLogic.GetSlotPosition(c.CardSlot);
+                    // Undealt cards stay stacked at the deck, as ChangeLayout lays them.
+                    c.transform.position = c.isDealt ? cardGameLogic.GetSlotPosition(c.CardSlot)
+                        : DeckHolder.position - new Vector3(0, 0, offsetOnZ * (cardGameLogic.CardsOnTable.IndexOf(c) + 24));
                 }
             }
         }

@@ -187,8 +187,12 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 		// Takes 24 random cards from random columns into the deck first.
 		for(int i=0; i<24; i++)
 		{
-			int randomColumn = Random.Range(0, 4);
-			// If the chosen column is empty, Range(0,0) returns 0 and the indexer throws.
+			// An emptied column is passed over, as in the loop below.
+			int randomColumn = 0;
+			do{
+				randomColumn = Random.Range(0, 4);
+			}
+			while (Table[randomColumn].Count == 0);
 			int randomIndex = Random.Range(0, Table[randomColumn].Count);			
 			
 			Card newCard = Table[randomColumn][randomIndex];

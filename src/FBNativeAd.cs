@@ -43,9 +43,10 @@ public class FBNativeAd : MonoBehaviour
         {
             Debug.Log("Native ad loaded.");
             Debug.Log("Loading images...");
-            // The icon load runs as a coroutine on this component, so disabling or destroying the
-            // object stops it.
+            // The image loads run as coroutines on this component, so disabling or destroying the
+            // object stops them.
             StartCoroutine(nativeAd.LoadIconImage(nativeAd.IconImageURL));
+            StartCoroutine(nativeAd.LoadCoverImage(nativeAd.CoverImageURL));
             Debug.Log("Images loaded.");
             if (title != null)
             {

@@ -18,6 +18,10 @@ public class GameModeManager : MonoBehaviour {
 	void Start () {
 		UIManager.OnChangeUIStateEvent += DetermineGameMode;
 	}
+
+	void OnDestroy () {
+		UIManager.OnChangeUIStateEvent -= DetermineGameMode;
+	}
 	
 	/// <summary>
 	/// Entering GAME after the tutorial always switches to Classic, so the tutorial plays only once

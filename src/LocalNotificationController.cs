@@ -66,8 +66,19 @@ public class LocalNotificationController : MonoBehaviour {
 		}
 	}	
 
+	/// <summary>
+	/// Start subscribes once its wait is over; an enable after that subscribes again.
+	/// </summary>
+	void OnEnable () {
+		if (message != null) {
+			GameSettings.OnNotificationSettingChange += GameSettings_OnNotificationSettingChange;
+			UIManager.OnChangeUIStateEvent += UIManager_OnChangeUIStateEvent;
+		}
+	}
+
 	void OnDisable () {
 		GameSettings.OnNotificationSettingChange -= GameSettings_OnNotificationSettingChange;
+		UIManager.OnChangeUIStateEvent -= UIManager_OnChangeUIStateEvent;
 	}
 
 	/// <summary>

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// In Undo mode, shows an out-of-moves notice 4 seconds after a pile move that leaves no legal
-/// move, unless undo is pressed first.
+/// move, unless undo is pressed or a later pile move leaves one first.
 /// </summary>
 public class OutOfMovePanelBehaviour : MonoBehaviour
 {
@@ -30,6 +30,7 @@ public class OutOfMovePanelBehaviour : MonoBehaviour
 
     void OnDisable()
     {
+        OkButton.onClick.RemoveListener(DisableOutOfMoveUI);
         if (GameModeManager.currentGameMode == GameModeManager.GameMode.Undo)
         {
             CardGamelogic.CardMovedToPileEvent -= CheckValidMove;
@@ -64,6 +65,10 @@ public class OutOfMovePanelBehaviour : MonoBehaviour
         {
             // The delay lets an undo cancel the notice through CancelInvoke.
             Invoke("EnableOutOfMoveUI", 4);
+        }
+        else
+        {
+            CancelInvoke();
         }
         if (isDrawnCardMoved)
         {

@@ -308,13 +308,18 @@ public class ServerDataController : MonoBehaviour {
         {
             Utilities.DebugLogError("Server error: " + request.error.ToString());            
             yield return new WaitForSeconds(15f);
+            request.Dispose();
             request = new WWW(Constants.XP_OUT_URL);
             yield return request;
         }
 
-        // This replaces the previous response even when the status is not "success", and
-        // internalVars then falls back to empty values.
-        serverResponse = JsonConvert.DeserializeObject<RealResponseFormat>(request.text);
+        // This replaces the previous response even when the status is not "success" or the body
+        // is not JSON, and internalVars then falls back to empty values.
+        try {
+            serverResponse = JsonConvert.DeserializeObject<RealResponseFormat>(request.text);
+        } catch (JsonException) {
+            serverResponse = null;
+        }
         if (serverResponse != null && serverResponse.status == "success")
         {
             Utilities.DebugLog("Woot! Data received.");
@@ -407,6 +412,9 @@ public class ServerDataController : MonoBehaviour {
     {
         WWW www = new WWW(motdImage);
         yield return www;
+        // A failed download or a prompt closed meanwhile leaves the button hidden.
+        if (!string.IsNullOrEmpty(www.error) || motdPrompt == null)
+            yield break;
 
         // The 2x2 size is only a placeholder. LoadImageIntoTexture resizes the texture to the
         // downloaded image.
@@ -582,8 +590,8 @@ public class ServerDataController : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Writes key_0 to key_(n-1). Null or empty input leaves the previously saved entries
-    /// untouched.
+    /// Writes key_0 to key_(n-1) and removes the keys after them. Null or empty input leaves the
+    /// previously saved entries untouched.
     /// </summary>
     void SaveStringListToPlayerPref(List<string> stringToSave, string key)
     {
@@ -592,6 +600,11 @@ public class ServerDataController : MonoBehaviour {
         for (int i = 0; i < stringToSave.Count; i++)
         {
             PlayerPrefs.SetString(key + "_" + i, stringToSave[i]);
+        }
+        // Entries past the end of a shorter list go, so none of the old texts is read after it.
+        for (int i = stringToSave.Count; PlayerPrefs.HasKey(key + "_" + i); i++)
+        {
+            PlayerPrefs.DeleteKey(key + "_" + i);
         }
     }
 

@@ -31,6 +31,11 @@ public class TiltDeviceController : MonoBehaviour
         UIManager.OnChangeUIStateEvent += EnableGyro;
     }
 
+    void OnDestroy()
+    {
+        UIManager.OnChangeUIStateEvent -= EnableGyro;
+    }
+
     /// <summary>
     /// The gyro runs only while the UI is in the GAME state.
     /// </summary>

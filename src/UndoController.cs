@@ -81,6 +81,11 @@ public class UndoController : MonoBehaviour {
 
 	void OnDisable()
 	{
+		for (int i=0; i<UndoButtons.Length; i++)
+		{
+			UndoButtons [i].onClick.RemoveListener (UndoMove);
+		}
+
 		CardGamelogic.RestartGameEvent-= CardGamelogic_RestartGameEvent;
 		CardGamelogic.IncreasementUndoCounterEvent -= CardGamelogic_IncreasementUndoCounterEvent;
 		IAPController.OnFinishPurchasedRemoveAd-= IAPController_OnFinishPurchasedRemoveAd;

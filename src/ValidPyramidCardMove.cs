@@ -61,8 +61,8 @@ public class ValidPyramidCardMove : CardMove {
 			pyramidMove.card = new CardData (item.Key.GetCard (), item.Key.CardSlot, 0);
 			pyramidMove.moveInfo = item.Value;
 
-			// This indexer throws unless a blocked list was stored for this card.
-			foreach (CardBehaviour bc in blockedCardInfo [item.Key])
+			// A card added without a blocked list has no blocked cards to save.
+			foreach (CardBehaviour bc in blockedCardInfo.ContainsKey (item.Key) ? blockedCardInfo [item.Key] : new List<CardBehaviour> ())
 			{
 				pyramidMove.blockedCards.Add (new CardData (bc.GetCard (), bc.CardSlot, 0));
 			}

@@ -81,7 +81,7 @@ public class SettingsTests
 		string output = p.Run("wait 3", "click Button-Classic", "click Button-Draw3", "wait 4", "tap Deck", "rotate landscape",
 			"click Button-Menu", "click Button-Settings", "click Toggle-RightHand", "click Button-Close", "click Button-Resume", "show", "quit");
 		string[] left = ShowLines(output, 1);
-		string[] fan = { "Card_Diamond_2", "Card_Diamond_Queen", "Card_Heart_Queen" };
+		string[] fan = { "Card_Diamond_King", "Card_Spade_9", "Card_Club_7" };
 		double deck = X(left, "##", "0.89"), drawn = fan.Max(c => X(left, c));
 		Assert.True(deck < 0.3 && fan.All(c => X(left, c) >= deck), string.Join("\n", left));
 		Assert.All(TableX(left, deck, fan), x => Assert.InRange(x, drawn + 0.04, 0.6));

@@ -129,3 +129,20 @@ public class TutorialTests
 		Assert.DoesNotContain("TUTORIAL_DRAW_CARD", output);
 	}
 }
+
+/// <summary>The Classic tutorial's deck, made in this process.</summary>
+[Collection("In-process engine")]
+public class TutorialDeckTests
+{
+	[Fact]
+	public void DeckHoldsEveryCardOnceWhenItsDrawsEmptyAColumn()
+	{
+		var go = new UnityEngine.GameObject("Tutorial");
+		go.SetActive(false);
+		var logic = go.AddComponent<ClassicTutorialLogic>();
+		// Seed 527: the 24 draws into the deck reach one column a fourteenth time.
+		UnityEngine.Random.InitState(527);
+		var deck = logic.GenerateTutorialCardDeck();
+		Assert.Equal(52, deck.cards.Select(c => c.GetCardAsset()).Distinct().Count());
+	}
+}

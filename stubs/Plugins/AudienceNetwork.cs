@@ -19,6 +19,7 @@ namespace AudienceNetwork
 		public string SocialContext { get; private set; }
 		public string CallToAction { get; private set; }
 		public string IconImageURL { get; private set; }
+		public string CoverImageURL { get; private set; }
 		public Sprite CoverImage { get; private set; }
 		public Sprite IconImage { get; private set; }
 
@@ -33,7 +34,7 @@ namespace AudienceNetwork
 			SocialContext = "Blank placeholder";
 			CallToAction = "Learn more";
 			IconImageURL = "";
-			CoverImage = Blank();
+			CoverImageURL = "";
 			Debug.Log("[ad] native ad loaded");
 			if (NativeAdDidLoad != null)
 				NativeAdDidLoad();
@@ -42,6 +43,12 @@ namespace AudienceNetwork
 		public IEnumerator LoadIconImage(string url)
 		{
 			IconImage = Blank();
+			yield break;
+		}
+
+		public IEnumerator LoadCoverImage(string url)
+		{
+			CoverImage = Blank();
 			yield break;
 		}
 

@@ -80,6 +80,8 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Prefs.Ints[key] = value; Save(); }
 		public static void SetString(string key, string value) { Prefs.Strings[key] = value; Save(); }
 
+		public static void DeleteKey(string key) { Prefs.Ints.Remove(key); Prefs.Strings.Remove(key); Save(); }
+
 		public static bool HasKey(string key)
 		{
 			return Prefs.Ints.ContainsKey(key) || Prefs.Strings.ContainsKey(key);

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
@@ -49,5 +49,8 @@ namespace UnityEngine
 		/// Gives the texture the size of the downloaded PNG.
 		/// </summary>
 		public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
+
+		/// <summary>Nothing native is held here; the response was released when it was read.</summary>
+		public void Dispose() { }
 	}
 }
