@@ -54,6 +54,11 @@ public class HintController : MonoBehaviour {
 
 	void OnDisable()
 	{
+		for (int i=0; i<HintButtons.Length; i++)
+		{
+			HintButtons [i].onClick.RemoveListener (ShowHint);
+		}
+
 		CardGamelogic.IncreasementHintCounterEvent -= CardGamelogic_IncreasementHintCounterEvent;
 		IAPController.OnFinishPurchasedRemoveAd -= IAPController_OnFinishPurchasedRemoveAd;
 	}

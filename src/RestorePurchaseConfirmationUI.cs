@@ -20,6 +20,7 @@ public class RestorePurchaseConfirmationUI : MonoBehaviour {
 	}
 
 	void OnDisable () {
+		okButton.onClick.RemoveListener (CloseConfirmationUI);
 		VoxelBusters.NativePlugins.Billing.DidFinishRestoringPurchasesEvent -=
 			OnDidFinishRestoringPurchases;
 	}

@@ -32,6 +32,9 @@ public class RewardedVideoPanel : MonoBehaviour {
 	void OnDisable () {
 		HintController.OnOutOfHintPress -= ShowHintPrompt;
 		UndoController.OnOutOfUndoPress -= ShowUndoPrompt;
+		okButton.onClick.RemoveListener (OnClickOkButton);
+		cancelButton.onClick.RemoveListener (OnClickCancelButton);
+		removeAdsButton.onClick.RemoveListener (OnClickCancelButton);
 	}
 
 	void OnClickOkButton () {
