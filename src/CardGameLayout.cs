@@ -292,15 +292,15 @@ public class CardGameLayout : MonoBehaviour
 		get {
 			// Placing the pile slightly in front of the far clip plane keeps it inside the view
 			// frustum, so it is not clipped. It also puts it behind anything nearer the camera.
-			float w = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
-			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Portrait_DeckHolderViewPortPos ().x, Get_Portrait_DeckHolderViewPortPos ().y, w)));
+			float depth = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
+			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Portrait_DeckHolderViewPortPos ().x, Get_Portrait_DeckHolderViewPortPos ().y, depth)));
 		}
 	}
 
 	protected Vector3 Landscape_DeckHolderPosition {
 		get {
-			float w = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
-			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Landscape_DeckHolderViewPortPos ().x, Get_Landscape_DeckHolderViewPortPos ().y, w)));
+			float depth = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
+			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Landscape_DeckHolderViewPortPos ().x, Get_Landscape_DeckHolderViewPortPos ().y, depth)));
 		}
 	}
 
@@ -315,15 +315,15 @@ public class CardGameLayout : MonoBehaviour
 
 	protected virtual Vector3 Portrait_TopPilePosition {
 		get {
-			float w = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
-			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Portrait_TopPileViewPortPos ().x, Get_Portrait_TopPileViewPortPos ().y, w)));
+			float depth = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
+			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Portrait_TopPileViewPortPos ().x, Get_Portrait_TopPileViewPortPos ().y, depth)));
 		}
 	}
 
 	protected virtual Vector3 Landscape_TopPilePosition {
 		get {
-			float w = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
-			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Landscape_TopPileViewPortPos ().x, Get_Landscape_TopPileViewPortPos ().y, w)));
+			float depth = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
+			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Landscape_TopPileViewPortPos ().x, Get_Landscape_TopPileViewPortPos ().y, depth)));
 		}
 	}
 
@@ -338,15 +338,15 @@ public class CardGameLayout : MonoBehaviour
 
 	protected Vector3 Portrait_StartLayoutPosition {
 		get {
-			float w = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
-			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Portrait_TipLayoutViewPortPos ().x, Get_Portrait_TipLayoutViewPortPos ().y, w)));
+			float depth = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
+			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Portrait_TipLayoutViewPortPos ().x, Get_Portrait_TipLayoutViewPortPos ().y, depth)));
 		}
 	}
 
 	protected Vector3 Landscape_StartLayoutPosition {
 		get {
-			float w = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
-			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Landscape_TipLayoutViewPortPos ().x, Get_Landscape_TipLayoutViewPortPos ().y, w)));
+			float depth = Camera.main.farClipPlane - offsetOnCameraFarClipPlane;
+			return Camera.main.ViewportToWorldPoint ((new Vector3 (Get_Landscape_TipLayoutViewPortPos ().x, Get_Landscape_TipLayoutViewPortPos ().y, depth)));
 		}
 	}
 

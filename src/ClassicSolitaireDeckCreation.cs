@@ -189,20 +189,19 @@ public class ClassicSolitaireDeckCreation {
 		// Grabs the index of where the first segment of 7 cards start
 		int[] splitIndices = { 0, 2, 5, 9, 14, 20, 27 };
 
-		// hasKingSlots holds the indices whose card is an ace.
-		List<int> hasKingSlots = new List<int>();
+		// aceColumns holds the indices of columns whose first card is an ace.
+		List<int> aceColumns = new List<int>();
 		for (int i = 0; i < 7; i++) {
-			// Despite the name, this holds indices of columns whose first card is an ace.
 			if(cd.cards[splitIndices[i] + 24].GetCardIntValue() == 1) {
-				hasKingSlots.Add(i);
+				aceColumns.Add(i);
 			}
 		}
 
 		// Its ok to have one ace, so every ace after the first one gets swapped out.
 		// This is only done if we have more than 1 ace.
-		if (hasKingSlots.Count > 1) {
-			for (int i = 1; i < hasKingSlots.Count; i++) {
-				int currentIndex = hasKingSlots[i];
+		if (aceColumns.Count > 1) {
+			for (int i = 1; i < aceColumns.Count; i++) {
+				int currentIndex = aceColumns[i];
 				int comparingIndex = 1;
 				Card replaceCard;
 
@@ -295,7 +294,7 @@ public class ClassicSolitaireDeckCreation {
 			}
 		}
 
-		int availableCount = 0;
+		int winDeckOffset = 0;
 		// Starts reachable draw cards from offset 0, which the helper treats as offset 2.
 		GetAvailableDeckCardsForWinning(winDeck, winAvailableCards, 0);
 
@@ -304,18 +303,18 @@ public class ClassicSolitaireDeckCreation {
 			winMoveAvailable = false;
 
 			// Table cards are tried first; draw cards only when the table has no move.
-			winMoveAvailable = FindAvailableMove(winMatchingAvailCards, winMatchingAvailCards, kingSlots, ref emptyFoundation, topFoundationIndex, winFoundations, ref availableCount, 
+			winMoveAvailable = FindAvailableMove(winMatchingAvailCards, winMatchingAvailCards, kingSlots, ref emptyFoundation, topFoundationIndex, winFoundations, ref winDeckOffset, 
 						winCardsOnTable);
 
 			if (!winMoveAvailable) {
 				bool checkedTop = false;
 				do {
-					winMoveAvailable = FindAvailableMove(winAvailableCards, winMatchingAvailCards, kingSlots, ref emptyFoundation, topFoundationIndex, winFoundations, ref availableCount,
+					winMoveAvailable = FindAvailableMove(winAvailableCards, winMatchingAvailCards, kingSlots, ref emptyFoundation, topFoundationIndex, winFoundations, ref winDeckOffset,
 								winCardsOnTable, winDeck, winMatchingAvailCards);					
 					if (winMoveAvailable) {
 						checkedTop = true;
-						GetAvailableDeckCardsForWinning(winDeck, winAvailableCards, availableCount);
-						availableCount = 0;
+						GetAvailableDeckCardsForWinning(winDeck, winAvailableCards, winDeckOffset);
+						winDeckOffset = 0;
 					}
 				} while (winMoveAvailable && (winDeck.Count > 0 && winAvailableCards.Count > 0)); 
 
@@ -324,8 +323,8 @@ public class ClassicSolitaireDeckCreation {
 					winMoveAvailable = true;
 					checkedTop = false;
 				}
-				availableCount = 0;
-				GetAvailableDeckCardsForWinning(winDeck, winAvailableCards, availableCount);
+				winDeckOffset = 0;
+				GetAvailableDeckCardsForWinning(winDeck, winAvailableCards, winDeckOffset);
 			}
 
 			if (!winMoveAvailable) {
@@ -513,11 +512,11 @@ public class ClassicSolitaireDeckCreation {
 	/// true for red on black and false for black on red.
 	/// </summary>
 	private bool IsValidMove(Card cardToMove, Card cardToCheck){
-		bool cardToMoveColor = cardToMove.GetCardSuit() == CardType.Diamond || cardToMove.GetCardSuit() == CardType.Heart;
-		bool cardToCheckColor = cardToCheck.GetCardSuit() == CardType.Club || cardToCheck.GetCardSuit() == CardType.Spades;
-		bool sameCardColor = cardToMoveColor == cardToCheckColor;
+		bool cardToMoveIsRed = cardToMove.GetCardSuit() == CardType.Diamond || cardToMove.GetCardSuit() == CardType.Heart;
+		bool cardToCheckIsBlack = cardToCheck.GetCardSuit() == CardType.Club || cardToCheck.GetCardSuit() == CardType.Spades;
+		bool oppositeColors = cardToMoveIsRed == cardToCheckIsBlack;
 		
-		return sameCardColor && (cardToMove.GetCardIntValue() == (cardToCheck.GetCardIntValue() - 1));
+		return oppositeColors && (cardToMove.GetCardIntValue() == (cardToCheck.GetCardIntValue() - 1));
 	}
 
 	/// <summary>

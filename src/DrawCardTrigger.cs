@@ -43,9 +43,9 @@ public class DrawCardTrigger : MonoBehaviour
     {
         if (s != null)
         {
-            Color isovatedIconColour = s.color;
-            isovatedIconColour.a = alphaValue;
-            s.color = isovatedIconColour;
+            Color iconColour = s.color;
+            iconColour.a = alphaValue;
+            s.color = iconColour;
         }
     }
 

@@ -24,37 +24,37 @@ public class OnChangeUIStateBehaviour : MonoBehaviour {
     {
         if (!activeGameState.Contains(newState))
         {
-            foreach (GameObject gameObject in gameObjects)
+            foreach (GameObject target in gameObjects)
             {
                 // Entries already destroyed by an earlier state change are skipped.
-                if (gameObject == null)
+                if (target == null)
                     continue;
 
                 if (destroyObject)
                 {
                     // Destroyed objects are not brought back when an active state returns.
-                    Destroy(gameObject);
+                    Destroy(target);
                 }
                 else
                 {
-                    if (!gameObject.activeSelf)
+                    if (!target.activeSelf)
                         continue;
 
-                    gameObject.SetActive(false);
+                    target.SetActive(false);
                 }
             }
         }
         else
         {
-            foreach (GameObject gameObject in gameObjects)
+            foreach (GameObject target in gameObjects)
             {
-                if (gameObject == null)
+                if (target == null)
                     continue;
 
-                if (gameObject.activeSelf)
+                if (target.activeSelf)
                     continue;
      
-                gameObject.SetActive(true);
+                target.SetActive(true);
             }
         }
     }

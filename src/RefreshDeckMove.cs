@@ -8,9 +8,9 @@ public class RefreshDeckMove : CardMove
 {
     public CardGamelogic gamelogic;
 
-    public RefreshDeckMove(CardGamelogic m_gamelogic)
+    public RefreshDeckMove(CardGamelogic logic)
     {
-        this.gamelogic = m_gamelogic;
+        this.gamelogic = logic;
     }
 
     /// <summary>

@@ -77,16 +77,16 @@ public class StrategyPyramidLayout : ClassicPyramidLayout {
         Vector3 bottomLeftCardPos = Camera.main.ViewportToWorldPoint(new Vector3(Landscape_BottomCards_ViewPortPos.x,
             Landscape_BottomCards_ViewPortPos.y, Camera.main.farClipPlane - offsetOnCameraFarClipPlane));
 
-        // Eight columns (row -3 to 4) by three cards each adds 24 slots after the base layout's
+        // Eight columns (column -3 to 4) by three cards each adds 24 slots after the base layout's
         // slots. With the base pyramid at 28 slots, these are slots 28 to 51.
-        for (int row = -3; row <= 4; row++)
+        for (int column = -3; column <= 4; column++)
         {
-            for (int col = 0; col < 3; col++)
+            for (int cardInColumn = 0; cardInColumn < 3; cardInColumn++)
             {
-                // The half-step offset centres the eight columns on the viewport point: row -3
-                // sits 3.5 spacings left and row 4 sits 3.5 spacings right.
-                Vector3 cardPosition = new Vector3(bottomLeftCardPos.x + (row - 0.5f) * Landscape_horizontalSpace,
-                    bottomLeftCardPos.y - col * Landscape_verticalSpace * LandscapeVerticalSpaceOffset, bottomLeftCardPos.z - col * offsetOnZ);
+                // The half-step offset centres the eight columns on the viewport point: column -3
+                // sits 3.5 spacings left and column 4 sits 3.5 spacings right.
+                Vector3 cardPosition = new Vector3(bottomLeftCardPos.x + (column - 0.5f) * Landscape_horizontalSpace,
+                    bottomLeftCardPos.y - cardInColumn * Landscape_verticalSpace * LandscapeVerticalSpaceOffset, bottomLeftCardPos.z - cardInColumn * offsetOnZ);
 
                 CardSlots.Add(cardPosition);
             }
@@ -102,12 +102,12 @@ public class StrategyPyramidLayout : ClassicPyramidLayout {
             Portrait_BottomCards_ViewPortPos.y, Camera.main.farClipPlane - offsetOnCameraFarClipPlane));
 
        // Same 8 by 3 grid as the landscape layout, using portrait spacing.
-       for (int row = -3; row <= 4; row++)
+       for (int column = -3; column <= 4; column++)
        {
-           for(int col = 0; col < 3; col++)
+           for(int cardInColumn = 0; cardInColumn < 3; cardInColumn++)
             {
-                Vector3 cardPosition = new Vector3(bottomLeftCardPos.x + (row - 0.5f) * Portrait_horizontalSpace,
-                    bottomLeftCardPos.y - col * Portrait_verticalSpace * PortraitVerticalSpaceOffset, bottomLeftCardPos.z - col * offsetOnZ);
+                Vector3 cardPosition = new Vector3(bottomLeftCardPos.x + (column - 0.5f) * Portrait_horizontalSpace,
+                    bottomLeftCardPos.y - cardInColumn * Portrait_verticalSpace * PortraitVerticalSpaceOffset, bottomLeftCardPos.z - cardInColumn * offsetOnZ);
 
                 CardSlots.Add(cardPosition);
             }

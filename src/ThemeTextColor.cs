@@ -17,38 +17,38 @@ public class ThemeTextColor : MonoBehaviour
 	public void AssignTextColor(Color onButton, Color onDarkBG, Color onLightBG, Color onTitle)
 	{
 		// Stays white if the enum holds a value none of the cases match.
-		Color m_Color = Color.white;
+		Color color = Color.white;
 		
 		switch(m_textColor)
 		{
 			case TextColor.TextOnButton:
-				m_Color = onButton;
+				color = onButton;
 				break;
 			case TextColor.TextOnDarkBackground:
-				m_Color = onDarkBG;
+				color = onDarkBG;
 				break;
 			case TextColor.TextOnLightBackground:
-				m_Color = onLightBG;
+				color = onLightBG;
 				break;
 			case TextColor.TextOnTitle:
-				m_Color = onTitle;
+				color = onTitle;
 				break;
 		}
 
 		// A TextMeshPro component takes precedence; the legacy Text is only coloured when none is
 		// present, and with neither the call does nothing.
-		TextMeshProUGUI m_text = GetComponent<TextMeshProUGUI>();
-		if (m_text != null)
+		TextMeshProUGUI tmpText = GetComponent<TextMeshProUGUI>();
+		if (tmpText != null)
 		{
-			m_text.color = m_Color;
+			tmpText.color = color;
 		}
 		else
 		{
-			Text m_text_U = GetComponent<Text>();
+			Text legacyText = GetComponent<Text>();
 			
-			if(m_text_U != null)
+			if(legacyText != null)
 			{
-				m_text_U.color = m_Color;
+				legacyText.color = color;
 			}
 		}
 	}

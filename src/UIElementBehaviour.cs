@@ -5,16 +5,16 @@ using UnityEngine;
 /// </summary>
 public class UIElementBehaviour : MonoBehaviour
 {
-    protected UIManager gameController;
+    protected UIManager uiManager;
 
     Animator animator;
 
     /// <summary>
     /// Init must be called before Enter or Exit, because those use the cached animator.
     /// </summary>
-    public void Init(UIManager gc)
+    public void Init(UIManager manager)
     {
-        gameController = gc;
+        uiManager = manager;
         animator = GetComponent<Animator>();
     }
 

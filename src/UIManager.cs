@@ -72,12 +72,12 @@ public class UIManager : MonoBehaviour {
 
 		//remove
 		for (int i = currentUIElements.Count - 1; i >= 0; i--) {
-			bool invalid = false;
+			bool inNewState = false;
 
 			if (m_uiPrefabs[newState] != null) {
-				invalid = m_uiPrefabs [newState].Contains (currentUIElements [i].name);
+				inNewState = m_uiPrefabs [newState].Contains (currentUIElements [i].name);
 			}
-            if (!invalid)
+            if (!inNewState)
             {
                 var script = currentUIElements[i].GetComponent<UIElementBehaviour>();
                 if (script != null)

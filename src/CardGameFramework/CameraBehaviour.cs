@@ -7,14 +7,14 @@ namespace CardGameFramework {
 		public Vector2 ShakeRange;
 
 		void OnEnable () {
-			CardGamelogic.InValidMoveEvent += CardBehaviour_OnInValidMove;
+			CardGamelogic.InValidMoveEvent += CardGamelogic_InValidMoveEvent;
 		}
 
 		void OnDisable () {
-			CardGamelogic.InValidMoveEvent -= CardBehaviour_OnInValidMove;
+			CardGamelogic.InValidMoveEvent -= CardGamelogic_InValidMoveEvent;
 		}
 
-		void CardBehaviour_OnInValidMove (CardGamelogic cgl) {
+		void CardGamelogic_InValidMoveEvent (CardGamelogic cgl) {
 			ShakeEffect ();
 		}
 

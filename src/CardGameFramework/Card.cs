@@ -123,10 +123,10 @@ namespace CardGameFramework {
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			Card _transform = (Card)obj;
-			if (m_id == _transform.m_id && 
-				GetCardSuit() == _transform.GetCardSuit() && 
-				GetCardIntValue() == _transform.GetCardIntValue()
+			Card other = (Card)obj;
+			if (m_id == other.m_id && 
+				GetCardSuit() == other.GetCardSuit() && 
+				GetCardIntValue() == other.GetCardIntValue()
 			   )
 				return true;
 			else

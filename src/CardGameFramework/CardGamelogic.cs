@@ -639,9 +639,9 @@ namespace CardGameFramework{
 
         public GameObject CreateCardFromSavedData(CardData cardData, CardGamelogic gamelogic, List<CardBehaviour> holdList, Transform transformToParent)
         {
-            Card cardComponent = Card.GetCardFromJSON(cardData);
+            Card card = Card.GetCardFromJSON(cardData);
            
-            GameObject cardObj = CreateCard(cardComponent, gamelogic, holdList);
+            GameObject cardObj = CreateCard(card, gamelogic, holdList);
             cardObj.transform.SetParent(transformToParent);
             // A prefab reparented without keeping scale may pick up the parent's scale, so the
             // card's local scale is forced back to 1.
