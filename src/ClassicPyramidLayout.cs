@@ -114,8 +114,7 @@ public class ClassicPyramidLayout : CardGameLayout {
     /// </summary>
     protected override void CalculatePortraitLayout()
     {
-        int slotCount = 0;
-        Vector3[] newSceneRowPosition = new Vector3[7];
+        Vector3[] newSceneRowPosition = new Vector3[Pyramid_Row_Count];
         Vector3 localLayoutPosition = Portrait_StartLayoutPosition;
 
         if (CardSlots.Count > 0)
@@ -125,12 +124,11 @@ public class ClassicPyramidLayout : CardGameLayout {
         for (int row = 0; row < Pyramid_Row_Count; row++)
         {
             newSceneRowPosition[row] = new Vector3(localLayoutPosition.x, localLayoutPosition.y - (row * Portrait_verticalSpace), localLayoutPosition.z - (row * offsetOnZ));
-            Vector3 tempVector = newSceneRowPosition[row] - new Vector3((row * Portrait_horizontalSpace) / 2.0f, 0, 0);
+            Vector3 rowStartPosition = newSceneRowPosition[row] - new Vector3((row * Portrait_horizontalSpace) / 2.0f, 0, 0);
             for (int i = 0; i <= row; i++)
             {
-                Vector3 cardPosition = tempVector + new Vector3(i * Portrait_horizontalSpace, 0, 0);
+                Vector3 cardPosition = rowStartPosition + new Vector3(i * Portrait_horizontalSpace, 0, 0);
                 CardSlots.Add(cardPosition);
-                slotCount++;
             }
         }
 
@@ -144,22 +142,20 @@ public class ClassicPyramidLayout : CardGameLayout {
     /// </summary>
     protected override void CalculateLandscapeLayout()
     {
-        int slotCount = 0;
-        Vector3[] newSceneRowPosition = new Vector3[7];
+        Vector3[] newSceneRowPosition = new Vector3[Pyramid_Row_Count];
         Vector3 localLayoutPosition = Landscape_StartLayoutPosition;
         if (CardSlots.Count > 0)
         {
             CardSlots.Clear();
         }
-        for (int row = 0; row < 7; row++)
+        for (int row = 0; row < Pyramid_Row_Count; row++)
         {
             newSceneRowPosition[row] = new Vector3(localLayoutPosition.x, localLayoutPosition.y - (row * Landscape_verticalSpace), localLayoutPosition.z - (row * offsetOnZ));
-            Vector3 tempVector = newSceneRowPosition[row] - new Vector3((row * Landscape_horizontalSpace) / 2.0f, 0, 0);
+            Vector3 rowStartPosition = newSceneRowPosition[row] - new Vector3((row * Landscape_horizontalSpace) / 2.0f, 0, 0);
             for (int i = 0; i <= row; i++)
             {
-                Vector3 cardPosition = tempVector + new Vector3(i * Landscape_horizontalSpace, 0, 0);
+                Vector3 cardPosition = rowStartPosition + new Vector3(i * Landscape_horizontalSpace, 0, 0);
                 CardSlots.Add(cardPosition);
-                slotCount++;
             }
         }
 

@@ -221,7 +221,7 @@ public class ClassicSolitaireLayout : CardGameLayout {
             }
             else if (c.parentCard == null) {
                 c.transform.position = cardGameLogic.GetSlotPosition(c.CardSlot) ;
-                c.transform.localScale = new Vector3(1, 1, 1);
+                c.transform.localScale = Vector3.one;
                 // Stopping coroutines keeps a running card animation from pulling the card back to
                 // an old position after the move.
                 c.StopAllCoroutines();

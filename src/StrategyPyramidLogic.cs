@@ -40,7 +40,7 @@ public class StrategyPyramidLogic : PyramidLogic
 
         // Slots 0 to 27 belong to the pyramid cards placed by AssignCardsOnTable. The bottom
         // columns use slots 28 to 51, three per column.
-        int startIndex = 28;
+        int startIndex = ClassicPyramidLayout.CardSlotsInPyramid;
 
 
         // Card on table

@@ -483,7 +483,7 @@ namespace CardGameFramework{
                 // list.
                 card.myCardList = DrawnCards;
                 card.Interactable = false;
-                Vector3 moveToPos = cardGameLayout.DrawnCardHolder.position - new Vector3(0f, 0f, DrawnCards.Count * 0.0025f);
+                Vector3 moveToPos = cardGameLayout.DrawnCardHolder.position - new Vector3(0f, 0f, DrawnCards.Count * CardGameLayout.offsetOnZ);
                 // The flip is staged halfway between deck and card horizontally and pulled 0.1
                 // towards the camera so the turning card does not clip through the pile.
                 Vector3 posWhenCompleteFlip = (cardGameLayout.DeckHolder.position + card.transform.position) * 0.5f;
@@ -877,7 +877,7 @@ namespace CardGameFramework{
                 }
                 // Depth rises with the list index, so later cards render in front: index 4 ends
                 // 0.0125 in front of the holder.
-                moveToPos -= new Vector3(0f, 0f, (i + 1) * 0.0025f);
+                moveToPos -= new Vector3(0f, 0f, (i + 1) * CardGameLayout.offsetOnZ);
                 StartCoroutine(DrawnCards[i].MoveCardCoroutine(moveToPos, animationSpeed));
             }
         }
@@ -1001,7 +1001,7 @@ namespace CardGameFramework{
                 // The z offset grows with each card moved, so with 10 cards the first card moved
                 // sits 0.0025 in front of the holder and the last sits 0.025 in front, keeping the
                 // stack from z-fighting.
-                Vector3 moveToPos = cardGameLayout.DeckHolder.position - new Vector3(0f, 0f, 0.0025f * (cardCount - i));
+                Vector3 moveToPos = cardGameLayout.DeckHolder.position - new Vector3(0f, 0f, CardGameLayout.offsetOnZ * (cardCount - i));
                 // Only the last card moved (index 0) carries the completion callback, so the wait
                 // below ends once that card lands; the empty-deck marker is hidden at the same
                 // moment because the deck is refilled.
@@ -1069,7 +1069,7 @@ namespace CardGameFramework{
             // already drawn so the card lands on top.
             if (slot == -1)
             {
-                slotPos = cardGameLayout.DrawnCardHolder.position - new Vector3(0f, 0f, DrawnCards.Count * 0.0025f);
+                slotPos = cardGameLayout.DrawnCardHolder.position - new Vector3(0f, 0f, DrawnCards.Count * CardGameLayout.offsetOnZ);
             }
             else
             {
