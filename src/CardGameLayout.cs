@@ -103,7 +103,7 @@ public class CardGameLayout : MonoBehaviour
 	{
 	}
 
-	protected virtual void AdjustDrawnCardHolder (bool righHandLayout)
+	protected virtual void AdjustDrawnCardHolder (bool rightHandLayout)
 	{
 	}
 
@@ -386,7 +386,7 @@ public class CardGameLayout : MonoBehaviour
 		return diagonalInches;
 	}
 
-	public float MutiplierOnXFor3CardsDraw {
+	public float MultiplierOnXFor3CardsDraw {
 		get {
 			return GameSettings.RightHandLayout ? FirstDrawnCardMultiplier_OnRightHand : FirstDrawnCardMultiplier_OnLeftHand;
 		}
@@ -400,7 +400,7 @@ public class CardGameLayout : MonoBehaviour
 		// The first drawn card sits at Multiplier * (HorizontalSpace / 3); each later card index
 		// shifts one third of the spacing further left. Right hand: index 0 gives 1.7 * s/3, index
 		// 2 gives -0.3 * s/3. Left hand: index 0 gives 0.3 * s/3, index 2 gives -1.7 * s/3.
-		float mult = MutiplierOnXFor3CardsDraw - cardIndex;
+		float mult = MultiplierOnXFor3CardsDraw - cardIndex;
 		return new Vector3 (mult * (HorizontalSpace / 3f), 0, 0);
 	}
 }

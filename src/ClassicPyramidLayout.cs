@@ -71,17 +71,17 @@ public class ClassicPyramidLayout : CardGameLayout {
     }
 
     //when setting change, swap position
-    void ChangeLayoutForGameSettings(bool righHandOn)
+    void ChangeLayoutForGameSettings(bool rightHandOn)
     {
         // Swaps the current positions instead of recomputing them, so it assumes the layout
         // matches the previous setting when this runs.
         Vector3 deckPosition = DeckHolder.transform.position;
         DeckHolder.transform.position = TopPile.position;
         TopPile.position = deckPosition;
-        AdjustDrawnCardHolder(righHandOn);
+        AdjustDrawnCardHolder(rightHandOn);
     }
 
-    protected void AdjustDrawnCardHolder(bool righHandLayout)
+    protected void AdjustDrawnCardHolder(bool rightHandLayout)
     {
         // The Classic mode drawn card holder is positioned by animation, so setting it here would
         // conflict.
@@ -92,7 +92,7 @@ public class ClassicPyramidLayout : CardGameLayout {
         }
 
 
-        if (righHandLayout)
+        if (rightHandLayout)
         {
             DrawnCardHolder.localPosition = new Vector3(-0.3f, 0, 0);
         }

@@ -15,7 +15,7 @@ public class ClassicSolitaireLayout : CardGameLayout {
     public float Phone_Offset_Vertical_For_Foundation = 0.5f;
     public float Tablet_Offset_Vertical_For_Foundation = 0.44f;
 
-    private Vector3 GetWolrdPosition(Vector2 pos) {
+    private Vector3 GetWorldPosition(Vector2 pos) {
         // The depth is measured back from the far clip plane so the point lands at the same depth
         // used for the rest of the table.
         float offset = (Camera.main.farClipPlane - offsetOnCameraFarClipPlane);
@@ -106,9 +106,9 @@ public class ClassicSolitaireLayout : CardGameLayout {
             if (IsTablet) {
                 // Left-handed tablet landscape uses viewport positions set per device instead of
                 // mirroring the right-hand layout.
-                DeckHolder.position = GetWolrdPosition(Tablet_LandScape_LeftHand_DeckHolder_Pos);
-                AdjustFoundationsPosition(GetWolrdPosition(Tablet_LandScape_LeftHand_TopPile_Pos));
-                startPos = GetWolrdPosition(Tablet_LandScape_LeftHand_Start_Pos);
+                DeckHolder.position = GetWorldPosition(Tablet_LandScape_LeftHand_DeckHolder_Pos);
+                AdjustFoundationsPosition(GetWorldPosition(Tablet_LandScape_LeftHand_TopPile_Pos));
+                startPos = GetWorldPosition(Tablet_LandScape_LeftHand_Start_Pos);
             }
             else
             {
@@ -235,7 +235,7 @@ public class ClassicSolitaireLayout : CardGameLayout {
 
     #region On Change Right Hand Setting
 
-    private void GameSettings_OnRightHandSettingChange(bool righHandOn) {
+    private void GameSettings_OnRightHandSettingChange(bool rightHandOn) {
         if (OrientationController.CurrentScreenOrientation == ScreenOrientation.LandscapeLeft) {
             CalculateLandscapeLayout();
 
@@ -248,7 +248,7 @@ public class ClassicSolitaireLayout : CardGameLayout {
             }
         }
         else { 
-            if (righHandOn) {
+            if (rightHandOn) {
                 DeckHolder.position = DeckHolderPosition;
                 AdjustFoundationsPosition(TopPilePosition);
             }
@@ -256,10 +256,10 @@ public class ClassicSolitaireLayout : CardGameLayout {
                 DeckHolder.position = TopPilePosition;
                 AdjustFoundationsPosition(DeckHolderPosition, -1);
             }
-            AdjustDrawnCardHolder(righHandOn);
+            AdjustDrawnCardHolder(rightHandOn);
         }
 
-        AdjustDrawnCards(righHandOn);
+        AdjustDrawnCards(rightHandOn);
     }
 
     #endregion

@@ -6,7 +6,7 @@ using SolitaireFramework;
 
 public class ClassicTutorialLogic : ClassicSolitaireLogic {
 	const string tutorialCompleteKey = "TutorialComplete";
-	private static TutorialUIManager m_tutorialUIMananger;
+	private static TutorialUIManager m_tutorialUIManager;
 	public DrawCardTrigger triggerDrawCardScript;
 	private Vector3 SLOT_EMBED_OFFSET = new Vector3(0f, 0.15f, 0f);
 	private Vector3 KING_OFFSET = new Vector3(0f, 0.3f, 0f);
@@ -48,7 +48,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 
 	public static void RegisterTutorialUIManager(TutorialUIManager m)
 	{
-		m_tutorialUIMananger = m;
+		m_tutorialUIManager = m;
 	}
 
 	protected override void OnEnable()
@@ -70,7 +70,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 		if (!quittingTheGame) {
 			base.OnDisable ();
 			UIManager.OnChangeUIStateEvent -= UIManager_OnChangeUIStateEvent;
-			m_tutorialUIMananger.ChangeState (UIState.NONE, null);
+			m_tutorialUIManager.ChangeState (UIState.NONE, null);
 			Destroy (GameObject.Find ("ClassicTutorial-End"));
 			CardGamelogic.TutorialFinish = true;
 		}
@@ -319,15 +319,15 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 		// re-enables it.
 		CardsOnDeck[0].SetCardInActive(false);
 		
-		m_tutorialUIMananger.ChangeState(data.tutorialUIState);
+		m_tutorialUIManager.ChangeState(data.tutorialUIState);
 		ShowTutorialCards(data.cardSlots);
 
 		// Reads the state just set above, so ChangeState is assumed to update currentState
 		// synchronously.
-		if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_PLAY){
+		if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_PLAY){
 			FindObjectOfType<HintController>().EnableHintButton();
 			TutorialArrows[0].GetComponent<HintArrowBehaviour>().StopHintMotion();
-		}else if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_DRAW){
+		}else if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_DRAW){
 			FindObjectOfType<HintController>().DisableHintButton();
 		}
 
@@ -346,9 +346,9 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 		TutorialArrows[0].SetActive(true);
 		HintArrowBehaviour firstArrow = TutorialArrows[0].GetComponent<HintArrowBehaviour>();
 		// Start, 10 and draw steps keep the previous arrow motion running.
-		if(m_tutorialUIMananger.currentState != UIState.CLASSIC_TUTORIAL_START &&
-		   m_tutorialUIMananger.currentState != UIState.CLASSIC_TUTORIAL_10 &&
-		   m_tutorialUIMananger.currentState != UIState.CLASSIC_TUTORIAL_DRAW){
+		if(m_tutorialUIManager.currentState != UIState.CLASSIC_TUTORIAL_START &&
+		   m_tutorialUIManager.currentState != UIState.CLASSIC_TUTORIAL_10 &&
+		   m_tutorialUIManager.currentState != UIState.CLASSIC_TUTORIAL_DRAW){
 			firstArrow.StopHintMotion();
 		}
 		var destInfo = GetArrowPosition(cardSlots[0]);
@@ -360,7 +360,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 			var startInfo = GetArrowPosition(cardSlots[1]);
 			StartCoroutine(firstArrow.BeginHintMotion(startInfo.slot, startInfo.holderTransform, startInfo.extraOffset));
 		}
-		if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_DRAW){
+		if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_DRAW){
 			CardsOnDeck[0].SetCardActive(false);
 			triggerDrawCardScript.GetComponent<Collider>().enabled = true;
 		}
@@ -392,7 +392,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 			// FindIndex returns -1 when no table card has the slot.
 			if(cardIndex > -1)
 				CardsOnTable[cardIndex].SetCardActive(true);
-			if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_KING){
+			if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_KING){
 				return new HintInfo(slot, null, -1.0f*KING_OFFSET);
 			}
 			return new HintInfo(slot, null, Vector3.zero);
@@ -400,20 +400,20 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 		else
 		{
 			// -2 marks a target given by a transform rather than a table slot.
-			if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_ACE){
+			if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_ACE){
 				return new HintInfo(-2, Foundations[0].FoundationTransform, -1.0f*SLOT_EMBED_OFFSET);
 			}
-			if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_KING){
+			if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_KING){
 				// Slot 0 with a negative offset points at the empty first column for the king.
 				return new HintInfo(0, null, -1.0f*SLOT_EMBED_OFFSET);
 			}
-			if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_DRAW){
+			if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_DRAW){
 				return new HintInfo(-2, cardGameLayout.DeckHolder, -1.0f*DRAW_OFFSET);
 			}
-			if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_10){
+			if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_10){
 				return new HintInfo(-2, cardGameLayout.DrawnCardHolder, Vector3.zero);
 			}
-			if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_2){
+			if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_2){
 				return new HintInfo(-2, Foundations[0].FoundationTransform, -1.0f*SLOT_EMBED_OFFSET);
 			}
 		}
@@ -431,7 +431,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 			return;
 		}
 
-		if(m_tutorialUIMananger.currentState == UIState.TUTORIAL_IDLE)
+		if(m_tutorialUIManager.currentState == UIState.TUTORIAL_IDLE)
 		{
 			foreach(CardBehaviour card in CardsOnTable){
 				if(card.numberOfBlockerCards == 0)
@@ -450,7 +450,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 	protected override void OnValidMoveEvent(CardGamelogic cgl, CardBehaviour cb = null)
 	{
 		// In free play, a move only reaches base handling when no valid moves remain.
-		if(m_tutorialUIMananger.currentState == UIState.TUTORIAL_IDLE)
+		if(m_tutorialUIManager.currentState == UIState.TUTORIAL_IDLE)
 		{
 			foreach(CardBehaviour card in CardsOnTable){
 				if(card.numberOfBlockerCards == 0)
@@ -461,9 +461,9 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 		}
 		// In these steps, moves are left to the pile event handler or free play, so the step is
 		// not advanced twice.
-		if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_2)
+		if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_2)
 			return;
-		if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_PLAY)
+		if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_PLAY)
 			return;
 		base.OnValidMoveEvent(cgl, cb);
 		if(CardGamelogic.TutorialFinish == true)
@@ -472,7 +472,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 		}
 		
 		// The UI is reset and arrows hidden before the next step sets its own.
-		m_tutorialUIMananger.ChangeState(UIState.NONE);		
+		m_tutorialUIManager.ChangeState(UIState.NONE);		
 		foreach(GameObject arrow in TutorialArrows)
 			arrow.SetActive(false);
 
@@ -483,7 +483,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 	{
 		base.OnDrawCardEvent(cgl, cb);
 		// Only the draw step advances on a draw; other draws are ignored.
-		if(m_tutorialUIMananger.currentState == UIState.CLASSIC_TUTORIAL_DRAW)
+		if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_DRAW)
 			ShowTutorial();
 	}
 

@@ -8,7 +8,7 @@ using UnityEngine;
 public class GameSettings : MonoBehaviour {
 
     //player prefs key name
-    private const string rightHangLayoutKey = "RightHandLayout";
+    private const string rightHandLayoutKey = "RightHandLayout";
     private const string soundSettingKey = "SoundOn";
     private const string notificationOnKey = "NotificationOn";
 
@@ -26,7 +26,7 @@ public class GameSettings : MonoBehaviour {
     public static bool RightHandLayout {
         get {
             if (rightHand == -1) {
-                rightHand = PlayerPrefs.GetInt(rightHangLayoutKey, 0);
+                rightHand = PlayerPrefs.GetInt(rightHandLayoutKey, 0);
                 return rightHand == 0;
             }
 
@@ -35,7 +35,7 @@ public class GameSettings : MonoBehaviour {
         set {
             // Stored inverted: true saves 0, false saves 1, matching the getter's "== 0" test.
             rightHand = value == true ? 0 : 1;
-            PlayerPrefs.SetInt(rightHangLayoutKey, rightHand);
+            PlayerPrefs.SetInt(rightHandLayoutKey, rightHand);
         }
     }
 

@@ -24,7 +24,7 @@ public class TutorialData
 public class PyramidTutorialLogic : PyramidLogic
 {
     public DrawCardTrigger triggerDrawCardScript;
-    private static TutorialUIManager m_tutorialUIMananger;
+    private static TutorialUIManager m_tutorialUIManager;
     private int currentTutorialStep;
     private bool quittingTheGame = false;
 
@@ -43,7 +43,7 @@ public class PyramidTutorialLogic : PyramidLogic
 
     public static void RegisterTutorialUIManager(TutorialUIManager m)
     {
-        m_tutorialUIMananger = m;
+        m_tutorialUIManager = m;
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ public class PyramidTutorialLogic : PyramidLogic
         UIManager.OnChangeUIStateEvent -= UIManager_OnChangeUIStateEvent;
         if (!quittingTheGame)
         {
-            m_tutorialUIMananger.ChangeState(UIState.NONE, null);
+            m_tutorialUIManager.ChangeState(UIState.NONE, null);
             CardGamelogic.TutorialFinish = true;
         }
     }
@@ -223,7 +223,7 @@ public class PyramidTutorialLogic : PyramidLogic
         {
             triggerDrawCardScript.GetComponent<Collider>().enabled = true;
         }
-        m_tutorialUIMananger.ChangeState(currentStep.tutorialUIState);
+        m_tutorialUIManager.ChangeState(currentStep.tutorialUIState);
         ShowTutorialCards(currentStep.cardSlots);
     }
 
@@ -290,7 +290,7 @@ public class PyramidTutorialLogic : PyramidLogic
             return;
         }
         // A valid move hides the current prompt and all arrows until the next step is shown.
-        m_tutorialUIMananger.ChangeState(UIState.NONE);
+        m_tutorialUIManager.ChangeState(UIState.NONE);
         foreach (var hint in TutorialArrows)
         {
             hint.SetActive(false);
@@ -306,11 +306,11 @@ public class PyramidTutorialLogic : PyramidLogic
         }
         // From the draw step a draw advances one step. From the idle step it skips one, because
         // the step after idle is the draw prompt the player has already acted on.
-        if (m_tutorialUIMananger.currentState == UIState.TUTORIAL_DRAW_CARD)
+        if (m_tutorialUIManager.currentState == UIState.TUTORIAL_DRAW_CARD)
         {
             ShowTutorial();
         }
-        else if (m_tutorialUIMananger.currentState == UIState.TUTORIAL_IDLE)
+        else if (m_tutorialUIManager.currentState == UIState.TUTORIAL_IDLE)
         {
             currentTutorialStep++;
             ShowTutorial();

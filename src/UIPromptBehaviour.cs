@@ -19,7 +19,7 @@ public class UIPromptBehaviour : MonoBehaviour {
 
 	static int TriggerPromptAnimation = -1;
 	
-	public event System.Action OnFinishedExitAnimtionEvent;
+	public event System.Action OnFinishedExitAnimationEvent;
 
 	/// <summary>
 	/// The callbacks map to buttons by index; extra callbacks are logged and ignored, and buttons
@@ -62,7 +62,7 @@ public class UIPromptBehaviour : MonoBehaviour {
 	}
 
 	public void FinishedExitAnimation () {
-		if (OnFinishedExitAnimtionEvent != null)
-			OnFinishedExitAnimtionEvent ();
+		if (OnFinishedExitAnimationEvent != null)
+			OnFinishedExitAnimationEvent ();
 	}
 }

@@ -54,8 +54,8 @@ public class UIPromptController : MonoBehaviour {
 
 		// Removing before adding keeps the handler single, so repeated close clicks do not queue
 		// up more than one destroy.
-		currentPrompt.OnFinishedExitAnimtionEvent -= DestroyCurrentPrompt;
-		currentPrompt.OnFinishedExitAnimtionEvent += DestroyCurrentPrompt;
+		currentPrompt.OnFinishedExitAnimationEvent -= DestroyCurrentPrompt;
+		currentPrompt.OnFinishedExitAnimationEvent += DestroyCurrentPrompt;
 		currentPrompt.PlayExitAnimation ();
 	}
 

@@ -288,18 +288,18 @@ public class UndoController : MonoBehaviour {
 						{
 							Card blockedCard = Card.GetCardFromJSON (blockedCardData);
 
-							CardBehaviour foundBockerCard;
-							if (cardGameLogic.FindCardOnTable (blockedCard, out foundBockerCard))
+							CardBehaviour foundBlockerCard;
+							if (cardGameLogic.FindCardOnTable (blockedCard, out foundBlockerCard))
 							{
 								// found the card on table
-								foundTableCardBlocker.Add (foundBockerCard);
-								foundCard.BlockedCards.Add (foundBockerCard);
+								foundTableCardBlocker.Add (foundBlockerCard);
+								foundCard.BlockedCards.Add (foundBlockerCard);
 							}
-							else if (cardGameLogic.FindCardOnPileList (blockedCard, out foundBockerCard))
+							else if (cardGameLogic.FindCardOnPileList (blockedCard, out foundBlockerCard))
 							{
 								// found blocker card on pile, just like BackPile or PileUnselectable
-								foundTableCardBlocker.Add (foundBockerCard);
-								foundCard.BlockedCards.Add (foundBockerCard);
+								foundTableCardBlocker.Add (foundBlockerCard);
+								foundCard.BlockedCards.Add (foundBlockerCard);
 							}
 						}
 

@@ -76,11 +76,11 @@ namespace CardGameFramework
         {
             // The offset is frame-rate independent via Time.deltaTime, and the result is clamped
             // just after.
-            transform.localPosition += transform.right * GetOffsetRation(myType,gameLogic.GetGameLayout()) * tiltAmount *Time.deltaTime*OffsetValueBasedOnViewPortPos;
+            transform.localPosition += transform.right * GetOffsetRatio(myType,gameLogic.GetGameLayout()) * tiltAmount *Time.deltaTime*OffsetValueBasedOnViewPortPos;
             CapParallaxMovement();
         }
 
-        float GetOffsetRation(CardComponentType myType, CardGameLayout layout)
+        float GetOffsetRatio(CardComponentType myType, CardGameLayout layout)
         {
             switch (myType)
             {
