@@ -45,7 +45,7 @@ public class ChangeUIAnimationOnOrientationChange : MonoBehaviour {
             {
                 // Exact float equality, so only an aspect of precisely 1.5 (for example 3:2) gets
                 // the small landscape layout.
-                if (UnityEngine.Camera.main.aspect==1.5f)
+                if (Camera.main.aspect==1.5f)
                 {
                     GetComponent<Animator>().SetTrigger(AnimationHashID.TriggerLandscapeSmallLayout);
                 }

@@ -56,14 +56,14 @@ public class ClassicPyramidLayout : CardGameLayout {
 
         GameSettings.OnRightHandSettingChange += ChangeLayoutForGameSettings;
         OrientationController.OnChangeOrientation += OrientationController_OnChangeOrientation;
-        CardGameFramework.CardGamelogic.FinishDealCardsEvent += CardGamelogic_FinishDealCardsEvent;
+        CardGamelogic.FinishDealCardsEvent += CardGamelogic_FinishDealCardsEvent;
     }
 
     private void OnDisable()
     {
         GameSettings.OnRightHandSettingChange -= ChangeLayoutForGameSettings;
         OrientationController.OnChangeOrientation -= OrientationController_OnChangeOrientation;
-        CardGameFramework.CardGamelogic.FinishDealCardsEvent -= CardGamelogic_FinishDealCardsEvent;
+        CardGamelogic.FinishDealCardsEvent -= CardGamelogic_FinishDealCardsEvent;
     }
 
     private void CardGamelogic_FinishDealCardsEvent(CardGamelogic obj)

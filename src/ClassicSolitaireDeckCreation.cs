@@ -123,7 +123,7 @@ public class ClassicSolitaireDeckCreation {
 
 		for (int i = 0; i < 13; i++) {
 			if (i % 2 == 0) {
-				if (UnityEngine.Random.value < 0.5f) {
+				if (Random.value < 0.5f) {
 					catArrays[0].Add(cd.cards[i * 4]);
 					catArrays[1].Add(cd.cards[((i * 4) + 3)]);
 				} else {
@@ -131,7 +131,7 @@ public class ClassicSolitaireDeckCreation {
 					catArrays[0].Add(cd.cards[((i * 4) + 3)]);
 				}
 
-				if (UnityEngine.Random.value < .5f) {
+				if (Random.value < .5f) {
 					catArrays[2].Add(cd.cards[(i * 4) + 1]);
 					catArrays[3].Add(cd.cards[(i * 4) + 2]);
 				} else {
@@ -139,7 +139,7 @@ public class ClassicSolitaireDeckCreation {
 					catArrays[2].Add(cd.cards[(i * 4) + 2]);
 				}
 			} else {
-				if (UnityEngine.Random.value < 0.5f) {
+				if (Random.value < 0.5f) {
 					catArrays[2].Add(cd.cards[i * 4]);
 					catArrays[3].Add(cd.cards[((i * 4) + 3)]);
 				} else {
@@ -147,7 +147,7 @@ public class ClassicSolitaireDeckCreation {
 					catArrays[2].Add(cd.cards[((i * 4) + 3)]);
 				}
 
-				if (UnityEngine.Random.value < .5f) {
+				if (Random.value < .5f) {
 					catArrays[0].Add(cd.cards[(i * 4) + 1]);
 					catArrays[1].Add(cd.cards[(i * 4) + 2]);
 				} else {
@@ -480,7 +480,7 @@ public class ClassicSolitaireDeckCreation {
 		if (winDeck.Count == 0) {
 			return;
 		} else if (cardsEachDraw == 1) {
-			winAvailableCards.AddRange(winDeck.ToArray().ToList());
+			winAvailableCards.AddRange(winDeck);
 			return;
 		}
 
@@ -532,7 +532,7 @@ public class ClassicSolitaireDeckCreation {
 	
 		for (int i = 0; i < 13; i++) {
 			if (i % 2 == 0) {
-				if (UnityEngine.Random.value < 0.5f) {
+				if (Random.value < 0.5f) {
 					catArrays[0].Add(cd.cards[i * 4]);
 					catArrays[1].Add(cd.cards[((i * 4) + 3)]);
 				} else {
@@ -540,7 +540,7 @@ public class ClassicSolitaireDeckCreation {
 					catArrays[0].Add(cd.cards[((i * 4) + 3)]);
 				}
 
-				if (UnityEngine.Random.value < .5f) {
+				if (Random.value < .5f) {
 					catArrays[2].Add(cd.cards[(i * 4) + 1]);
 					catArrays[3].Add(cd.cards[(i * 4) + 2]);
 				} else {
@@ -548,7 +548,7 @@ public class ClassicSolitaireDeckCreation {
 					catArrays[2].Add(cd.cards[(i * 4) + 2]);
 				}
 			} else {
-				if (UnityEngine.Random.value < 0.5f) {
+				if (Random.value < 0.5f) {
 					catArrays[2].Add(cd.cards[i * 4]);
 					catArrays[3].Add(cd.cards[((i * 4) + 3)]);
 				} else {
@@ -556,7 +556,7 @@ public class ClassicSolitaireDeckCreation {
 					catArrays[2].Add(cd.cards[((i * 4) + 3)]);
 				}
 
-				if (UnityEngine.Random.value < .5f) {
+				if (Random.value < .5f) {
 					catArrays[0].Add(cd.cards[(i * 4) + 1]);
 					catArrays[1].Add(cd.cards[(i * 4) + 2]);
 				} else {

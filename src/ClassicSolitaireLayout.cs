@@ -169,7 +169,7 @@ public class ClassicSolitaireLayout : CardGameLayout {
         }
 
         foreach (Transform tr in EmptySlotsUI) {
-            tr.transform.localScale = new Vector3(CardScaleMultiply, CardScaleMultiply, tr.localScale.z);
+            tr.localScale = new Vector3(CardScaleMultiply, CardScaleMultiply, tr.localScale.z);
         }
     }
 

@@ -426,7 +426,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 	{
 		base.OnCardMoveToPileEvent(cgl);
 		// Once finished, moves no longer advance steps.
-		if(CardGamelogic.TutorialFinish == true)
+		if(CardGamelogic.TutorialFinish)
 		{
 			return;
 		}
@@ -466,7 +466,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 		if(m_tutorialUIManager.currentState == UIState.CLASSIC_TUTORIAL_PLAY)
 			return;
 		base.OnValidMoveEvent(cgl, cb);
-		if(CardGamelogic.TutorialFinish == true)
+		if(CardGamelogic.TutorialFinish)
 		{
 			return;
 		}
@@ -518,8 +518,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 			if(!cardSrc.Interactable)
 				continue;
 			// Only the top of a face-up run is considered as a source.
-			bool condition = cardSrc.parentCard == null || !cardSrc.parentCard.Interactable;			
-			if(condition == true)
+			if(cardSrc.parentCard == null || !cardSrc.parentCard.Interactable)
 			{
 				foreach(CardBehaviour cardDest in AvailableCards)
 				{	
@@ -529,7 +528,7 @@ public class ClassicTutorialLogic : ClassicSolitaireLogic {
 					if(!cardDest.Interactable)
 						continue;
 
-					if(IsValidMove(cardSrc.GetCard(), cardDest.GetCard()) == true ) 
+					if(IsValidMove(cardSrc.GetCard(), cardDest.GetCard())) 
 					{
 						// Destination card should not have a child
 						if(cardDest.childCard != null && cardDest.childCard.Interactable)

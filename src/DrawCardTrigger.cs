@@ -17,17 +17,17 @@ public class DrawCardTrigger : MonoBehaviour
         // The icon resets to opaque on enable, so the flag can disagree with the icon until the
         // next refresh event.
         SetSpriteRendererAlpha(refreshIcon, 1f);
-        CardGameFramework.CardGamelogic.RefreshCardEvent += OutOfRefreshCard;
+        CardGamelogic.RefreshCardEvent += OutOfRefreshCard;
     }
 
     private void OnDisable()
     {
-        CardGameFramework.CardGamelogic.RefreshCardEvent -= OutOfRefreshCard;
+        CardGamelogic.RefreshCardEvent -= OutOfRefreshCard;
     }
 
     void OutOfRefreshCard(int refreshCount)
     {
-        if (refreshCount >= CardGameFramework.CardGamelogic.RefreshDeckAmount)
+        if (refreshCount >= CardGamelogic.RefreshDeckAmount)
         {
             outOfRefresh = true;
             SetSpriteRendererAlpha(refreshIcon, 0.5f);

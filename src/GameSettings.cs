@@ -34,7 +34,7 @@ public class GameSettings : MonoBehaviour {
         }
         set {
             // Stored inverted: true saves 0, false saves 1, matching the getter's "== 0" test.
-            rightHand = value == true ? 0 : 1;
+            rightHand = value ? 0 : 1;
             PlayerPrefs.SetInt(rightHandLayoutKey, rightHand);
         }
     }
@@ -49,7 +49,7 @@ public class GameSettings : MonoBehaviour {
             return soundOn == 0;
         }
         set {
-            soundOn = value == true ? 0 : 1;
+            soundOn = value ? 0 : 1;
             PlayerPrefs.SetInt(soundSettingKey, soundOn);
         }
     }
@@ -64,7 +64,7 @@ public class GameSettings : MonoBehaviour {
             return notificationOn == 0;
         }
         set {
-            notificationOn = value == true ? 0 : 1;
+            notificationOn = value ? 0 : 1;
             PlayerPrefs.SetInt(notificationOnKey, notificationOn);
         }
     }

@@ -5,7 +5,7 @@ public class GoToTutorialOnExit : StateMachineBehaviour {
 	override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
 		// Leaving this animator state routes to the tutorial prompt until the tutorial is
 		// finished, otherwise home.
-		if(CardGameFramework.CardGamelogic.TutorialFinish == false){
+		if(!CardGameFramework.CardGamelogic.TutorialFinish){
 			UIManager.Instance.ChangeState(UIState.TUTORIAL_PROMPT);
 		} else {
 			UIManager.Instance.ChangeState(UIState.HOME);

@@ -46,7 +46,7 @@ public class HintArrowBehaviour : MonoBehaviour
         currentPointingSlot = slotToPoint;
         cardHolderTransform = holderTransform;
         currentOrientation = OrientationController.CurrentScreenOrientation;
-        extraOffset = _extraOffset != null ? (Vector3)_extraOffset : Vector3.zero;
+        extraOffset = _extraOffset ?? Vector3.zero;
 
         MoveArrow();
     }

@@ -64,7 +64,6 @@ public class OrientationController : MonoBehaviour
         currentOrientation = Screen.orientation;
 
         if (previousOrientation == ScreenOrientation.LandscapeRight
-            || previousOrientation == ScreenOrientation.LandscapeRight
             || previousOrientation == ScreenOrientation.LandscapeLeft) {   //landscape mode
 
             if (currentOrientation == ScreenOrientation.Portrait
@@ -83,7 +82,6 @@ public class OrientationController : MonoBehaviour
             || previousOrientation == ScreenOrientation.PortraitUpsideDown) {
 
             if (currentOrientation == ScreenOrientation.LandscapeLeft
-                || currentOrientation == ScreenOrientation.LandscapeRight
                 || currentOrientation == ScreenOrientation.LandscapeRight) {
                 previousOrientation = currentOrientation;
 

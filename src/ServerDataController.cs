@@ -78,11 +78,11 @@ public class ServerDataController : MonoBehaviour {
             return internalVars.motdURL;
         }
     }
-    public System.DateTime? xpEndDate
+    public DateTime? xpEndDate
     {
         get { return ConvertToDateTime(internalVars.xpEndDate); }
     }
-    public System.DateTime? xpStartDate
+    public DateTime? xpStartDate
     {
         get { return ConvertToDateTime(internalVars.xpStartDate); }
     }
@@ -306,7 +306,7 @@ public class ServerDataController : MonoBehaviour {
         // calls exit at once.
         while (!string.IsNullOrEmpty(request.error))
         {
-            Utilities.DebugLogError("Server error: " + request.error.ToString());            
+            Utilities.DebugLogError("Server error: " + request.error);            
             yield return new WaitForSeconds(15f);
             request.Dispose();
             request = new WWW(Constants.XP_OUT_URL);
@@ -420,7 +420,7 @@ public class ServerDataController : MonoBehaviour {
         // downloaded image.
         Texture2D texture = new Texture2D(2, 2);
         www.LoadImageIntoTexture(texture);
-        motdPrompt.buttons[1].transform.FindChild("Image").GetComponent<UnityEngine.UI.Image>().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        motdPrompt.buttons[1].transform.FindChild("Image").GetComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         motdPrompt.buttons[1].gameObject.SetActive(true);
     }
     /// <summary>
@@ -527,8 +527,7 @@ public class ServerDataController : MonoBehaviour {
         }
         else
         {            
-            DateTime date = DateTime.Parse(formattedDate);            
-            return date;
+            return DateTime.Parse(formattedDate);
         }
     }
     /// <summary>
@@ -539,8 +538,7 @@ public class ServerDataController : MonoBehaviour {
         if (savedDateTime == null)
             return null;
         DateTime d = savedDateTime.Value;
-        string realServerFormat = d.Year + "-" + d.Month + "-" + d.Day;
-        return realServerFormat;
+        return d.Year + "-" + d.Month + "-" + d.Day;
     }
     /// <summary>
     /// Needs an image, name, store URL and start date. Times are compared in local time.
@@ -554,7 +552,7 @@ public class ServerDataController : MonoBehaviour {
         DateTime dateNow = DateTime.Now;
         if (xpEndDate != null)
         {
-            var endDate = ((System.DateTime)xpEndDate);
+            var endDate = (DateTime)xpEndDate;
             // The end date parses as midnight, so adding one day keeps the promotion running
             // through the whole end day.
             endDate = endDate.AddDays(1);

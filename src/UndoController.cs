@@ -198,9 +198,7 @@ public class UndoController : MonoBehaviour {
 			// out of number. Show ad
 			if (CardGamelogic.UndoCount == 0)
 			{
-				bool hasInternet = AdController.hasInternet;
-
-				if (hasInternet)
+				if (AdController.hasInternet)
 				{
 					Utilities.DebugLog ("has internet");
 

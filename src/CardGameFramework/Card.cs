@@ -47,9 +47,7 @@ namespace CardGameFramework {
             if (string.IsNullOrEmpty(cardValue) || string.IsNullOrEmpty(cardType))
                 return null;
 
-            string cardID = string.Format("{0}_{1}_{2}",prefix,cardType, cardValue);
-
-            return cardID;
+            return string.Format("{0}_{1}_{2}",prefix,cardType, cardValue);
         }
 
         public int GetCardID()

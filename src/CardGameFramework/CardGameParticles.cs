@@ -171,7 +171,7 @@ namespace CardGameFramework
                 {
                     return;
                 }
-                particle = (ParticleSystem)Instantiate(TrailParticle, Vector3.zero, Quaternion.identity);
+                particle = Instantiate(TrailParticle, Vector3.zero, Quaternion.identity);
                 // Parented under this object so pooled particles share its lifetime.
                 particle.transform.SetParent(transform);
                 dragParticleList.Add(particle);

@@ -685,7 +685,7 @@ namespace CardGameFramework{
             return cards;
         }
 
-        protected System.Collections.IEnumerator DrawnCardSequence()
+        protected IEnumerator DrawnCardSequence()
         {
             // Nothing to draw when the deck is empty and the drawn pile fits in one hand;
             // recycling would only reproduce the same visible cards.
@@ -1083,26 +1083,26 @@ namespace CardGameFramework{
             // Lifts the card 0.35 towards the camera and then moves it 0.5 inward when it is near
             // a screen edge (outside 10%–90% width or 30%–90% height) so the lifted card stays
             // visible.
-            Vector3 pos = cardTransform.position + cardTransform.transform.forward * 0.35f;
+            Vector3 pos = cardTransform.position + cardTransform.forward * 0.35f;
 
             Vector3 viewport = Camera.main.WorldToViewportPoint(pos);
 
             if (viewport.x < 0.1f)
             {
-                pos -= cardTransform.transform.right * 0.5f;
+                pos -= cardTransform.right * 0.5f;
             }
             else if (viewport.x > 0.9f)
             {
-                pos += cardTransform.transform.right * 0.5f;
+                pos += cardTransform.right * 0.5f;
             }
 
             if (viewport.y < 0.3f)
             {
-                pos += cardTransform.transform.up * 0.5f;
+                pos += cardTransform.up * 0.5f;
             }
             else if (viewport.y > 0.9f)
             {
-                pos -= cardTransform.transform.up * 0.5f;
+                pos -= cardTransform.up * 0.5f;
             }
 
             return pos;

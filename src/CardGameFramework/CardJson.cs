@@ -51,7 +51,7 @@ namespace CardGameFramework
 
             //Save CardsOnTable
             //Create a copy of list and sort it based on cardslot
-            List<CardBehaviour> saveList = classicLogic.CardsOnTable.ToArray().ToList();
+            List<CardBehaviour> saveList = classicLogic.CardsOnTable.ToList();
             // Ascending by CardSlot, so cards are saved in slot order. Equal slots keep no
             // guaranteed order because List.Sort is not stable.
             saveList.Sort((CardBehaviour card1, CardBehaviour card2) =>
@@ -140,8 +140,7 @@ namespace CardGameFramework
             int count = listToSave.Count;
             for (int i = 0; i < count; i++)
             {
-                CardData toSave = listToSave[i].ToCardData();
-                savedList.Add(toSave);
+                savedList.Add(listToSave[i].ToCardData());
             }
         }
 

@@ -132,13 +132,10 @@ namespace CardGameFramework {
         }
 
         string GetCardJson(CardGamelogic gameLogic) {
-            string json = string.Empty;
-
             // A game logic that is not ClassicSolitaireLogic is a pyramid game, saved with its mode.
             ClassicSolitaireLogic csLogic = gameLogic as ClassicSolitaireLogic;
 
-            json = csLogic != null ? CardJson.ConvertClassicDataToJSON(csLogic) : CardJson.ConvertPyramidDataToJSON(gameLogic, (int)GameModeManager.currentGameMode);
-            return json;
+            return csLogic != null ? CardJson.ConvertClassicDataToJSON(csLogic) : CardJson.ConvertPyramidDataToJSON(gameLogic, (int)GameModeManager.currentGameMode);
         }
 
         static void DeserializeJsonData(string json) {
